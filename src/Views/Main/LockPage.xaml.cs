@@ -1,0 +1,24 @@
+using GalaSoft.MvvmLight.Messaging;
+using ALMEVIA.PC.ViewModel.Main;
+
+namespace ALMEVIA.PC.Views.Main
+{
+    /// <summary>
+    ///LockPage.xaml 的交互逻辑
+    /// </summary>
+    public partial class LockPage
+    {
+        public LockPage()
+        {
+            InitializeComponent();
+            var vm = new LockPageViewModel();
+            this.DataContext = vm;
+            this.Unloaded += (s, e) =>
+            {
+                // Unregisters the view model, not the page, since the view model owns its
+                // messenger registrations.
+                Messenger.Default.Unregister(vm);
+            };
+        }
+    }
+}
