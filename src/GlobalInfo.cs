@@ -1,7 +1,8 @@
-using ALMEVIA.PC.APIServices.ApiModel.Note;
-using ALMEVIA.PC.APIServices.ApiModel.Team;
+using static ALMEVIA.PC.APIServices.ApiModel.Note;
+using static ALMEVIA.PC.APIServices.ApiModel.Team;
 using ALMEVIA.PC.Models.Common;
-using ALMEVIA.PC.Models.Note;
+using ContentRemindInfo = ALMEVIA.PC.Models.Note.ContentRemindInfo;
+using static ALMEVIA.PC.Models.Note;
 using ALMEVIA.PC.Utils;
 using ALMEVIA.PC.Views.Feedback;
 using ALMEVIA.PC.Views.Main;

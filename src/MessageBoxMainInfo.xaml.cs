@@ -5,7 +5,6 @@
  * ShowDialog runs on the application dispatcher, so any thread can call it and get back the user's
  * choice.
  */
-using ALMEVIA.PC.MyControl;
 using System.Windows;
 using System.Windows.Input;
 

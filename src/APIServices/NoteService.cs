@@ -1,5 +1,5 @@
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.APIServices.ApiModel.Note;
+using static ALMEVIA.PC.APIServices.ApiModel.Note;
 using System.Collections.Generic;
 
 namespace ALMEVIA.PC.APIServices

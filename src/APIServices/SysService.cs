@@ -1,5 +1,5 @@
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.APIServices.ApiModel.Sys;
+using static ALMEVIA.PC.APIServices.ApiModel.Sys;
 using System.Collections.Generic;
 
 namespace ALMEVIA.PC.APIServices

@@ -1,6 +1,6 @@
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.APIServices.ApiModel.Note;
-using ALMEVIA.PC.APIServices.ApiModel.Team;
+using static ALMEVIA.PC.APIServices.ApiModel.Note;
+using static ALMEVIA.PC.APIServices.ApiModel.Team;
 using System.Collections.Generic;
 
 namespace ALMEVIA.PC.APIServices

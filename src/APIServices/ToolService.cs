@@ -1,5 +1,5 @@
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.APIServices.ApiModel.Tool;
+using static ALMEVIA.PC.APIServices.ApiModel.Tool;
 
 namespace ALMEVIA.PC.APIServices
 {

@@ -1,5 +1,5 @@
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.APIServices.ApiModel.UserSafe;
+using static ALMEVIA.PC.APIServices.ApiModel.UserSafe;
 
 namespace ALMEVIA.PC.APIServices
 {

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.APIServices.ApiModel.User;
+using static ALMEVIA.PC.APIServices.ApiModel.User;
 
 namespace ALMEVIA.PC.APIServices
 {

@@ -14,8 +14,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using ALMEVIA.PC.APIServices.ApiModel.Team;
-using ALMEVIA.PC.APIServices.ApiModel.Note;
+using static ALMEVIA.PC.APIServices.ApiModel.Team;
+using static ALMEVIA.PC.APIServices.ApiModel.Note;
 
 namespace ALMEVIA.PC.AlmeviaControls
 {

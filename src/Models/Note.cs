@@ -629,5 +629,14 @@ namespace ALMEVIA.PC.Models
             public String RemindTime { get; set; }
         }
         #endregion
+
+        /// <summary>
+        /// 日志排序：1倒叙 0正序
+        /// </summary>
+        public enum NoteActionSortType
+        {
+            Asc = 0,
+            Desc = 1
+        }
     }
 }

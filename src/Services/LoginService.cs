@@ -1,12 +1,12 @@
-using ALMEVIA.PC.APIServices.ApiModel.User;
+using static ALMEVIA.PC.APIServices.ApiModel.User;
 using ALMEVIA.PC.Models;
-using ALMEVIA.PC.Models.User;
+using static ALMEVIA.PC.Models.User;
 using ALMEVIA.PC.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using ALMEVIA.PC.Models.Login;
+using static ALMEVIA.PC.Models.Login;
 using ALMEVIA.PC.APIServices;
 using ALMEVIA.PC.APIServices.ApiModel;
 

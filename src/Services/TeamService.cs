@@ -1,8 +1,8 @@
 using ALMEVIA.PC.APIServices;
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.APIServices.ApiModel.Team;
+using static ALMEVIA.PC.APIServices.ApiModel.Team;
 using ALMEVIA.PC.Models;
-using ALMEVIA.PC.Models.Team;
+using static ALMEVIA.PC.Models.Team;
 using ALMEVIA.PC.Utils;
 using Newtonsoft.Json;
 using System;

@@ -1,7 +1,7 @@
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.APIServices.ApiModel.UserData;
+using static ALMEVIA.PC.APIServices.ApiModel.UserData;
 using ALMEVIA.PC.Models;
-using ALMEVIA.PC.Models.Note;
+using static ALMEVIA.PC.Models.Note;
 using ALMEVIA.PC.Utils;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.APIServices.ApiModel.UserSafe;
+using static ALMEVIA.PC.APIServices.ApiModel.UserSafe;
 using ALMEVIA.PC.Models;
 using System.Linq;
 using System.Text;

@@ -1,7 +1,8 @@
 using ALMEVIA;
 using ALMEVIA.PC;
 using ALMEVIA.PC.APIServices;
-using ALMEVIA.PC.Models.Note;
+using ApiModel = ALMEVIA.PC.APIServices.ApiModel;
+using static ALMEVIA.PC.Models.Note;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-using ALMEVIA.PC.Models.Note;
+using static ALMEVIA.PC.Models.Note;
 
 namespace ALMEVIA.PC.Utils
 {

@@ -154,7 +154,7 @@ namespace ALMEVIA.PC.Utils
         /// <param name="arg"></param>
         /// <param name="tran"></param>
         /// <returns></returns>
-        public int Execute(string sqlStr, object arg, SQLiteTransaction tran = null)
+        public int Execute(string sqlStr, object arg = null, SQLiteTransaction tran = null)
         {
             SQLiteConnection conn;
 

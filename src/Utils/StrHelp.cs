@@ -3,7 +3,7 @@
  * link from the signed-in account and client version, and sizes a tag button by measuring its
  * label in 12pt SimSun, never narrower than the shared minimum width.
  */
-using ALMEVIA.PC.Models.User;
+using static ALMEVIA.PC.Models.User;
 using ALMEVIA.PC.Services;
 using System.Globalization;
 using System.Text;

@@ -1,4 +1,4 @@
-using ALMEVIA.PC.APIServices.ApiModel.Team;
+using static ALMEVIA.PC.APIServices.ApiModel.Team;
 
 namespace ALMEVIA.PC.Utils
 {

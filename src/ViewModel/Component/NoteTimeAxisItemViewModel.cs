@@ -1,8 +1,7 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using ALMEVIA.PC.Common;
 using System.Linq.Expressions;
-using ALMEVIA.PC.Models.Note;
+using static ALMEVIA.PC.Models.Note;
 
 namespace ALMEVIA.PC.ViewModel.Component
 {

@@ -1,7 +1,7 @@
 using GalaSoft.MvvmLight;
-using ALMEVIA.PC.Models.Note;
-using ALMEVIA.PC.Models.Team;
-using ALMEVIA.PC.Models.User;
+using static ALMEVIA.PC.Models.Note;
+using static ALMEVIA.PC.Models.Team;
+using static ALMEVIA.PC.Models.User;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;
 using System;

@@ -1,7 +1,7 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using ALMEVIA.PC.Models.User;
+using static ALMEVIA.PC.Models.User;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;
 

@@ -1,7 +1,7 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using ALMEVIA.PC.Models.Note;
+using static ALMEVIA.PC.Models.Note;
 using ALMEVIA.PC.Utils;
 using System.Windows;
 using System.Windows.Controls;

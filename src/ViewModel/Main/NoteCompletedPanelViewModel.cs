@@ -9,7 +9,7 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.Models.Note;
+using static ALMEVIA.PC.Models.Note;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;
 using NoteApiService = ALMEVIA.PC.APIServices.NoteService;

@@ -1,5 +1,5 @@
-using ALMEVIA.PC.Models.Note;
-using ALMEVIA.PC.Models.User;
+using static ALMEVIA.PC.Models.Note;
+using static ALMEVIA.PC.Models.User;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;
 using ALMEVIA.PC.Views.Main;

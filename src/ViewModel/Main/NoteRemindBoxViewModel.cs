@@ -10,8 +10,8 @@ using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using ALMEVIA.PC.Models;
-using ALMEVIA.PC.Models.Note;
-using ALMEVIA.PC.Models.User;
+using static ALMEVIA.PC.Models.Note;
+using static ALMEVIA.PC.Models.User;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;
 

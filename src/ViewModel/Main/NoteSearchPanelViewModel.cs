@@ -7,7 +7,7 @@ using System.Windows;
 using GalaSoft.MvvmLight.Command;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;
-using ALMEVIA.PC.Models.Note;
+using static ALMEVIA.PC.Models.Note;
 
 namespace ALMEVIA.PC.ViewModel.Main
 {

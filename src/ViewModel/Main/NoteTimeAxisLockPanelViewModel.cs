@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight;
-using ALMEVIA.PC.Models.User;
+using static ALMEVIA.PC.Models.User;
 using GalaSoft.MvvmLight.Command;
 using ALMEVIA.PC.Services;
 using GalaSoft.MvvmLight.Messaging;

@@ -14,7 +14,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
-using ALMEVIA.PC.Models.Note;
+using static ALMEVIA.PC.Models.Note;
 
 namespace ALMEVIA.PC.ViewModel.Main
 {

@@ -1,12 +1,12 @@
 using GalaSoft.MvvmLight.Threading;
 using ALMEVIA.PC.APIServices;
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.APIServices.ApiModel.Sys;
-using ALMEVIA.PC.APIServices.ApiModel.Tool;
+using static ALMEVIA.PC.APIServices.ApiModel.Sys;
+using static ALMEVIA.PC.APIServices.ApiModel.Tool;
 using ALMEVIA.PC.Models;
 using ALMEVIA.PC.Models.Common;
-using ALMEVIA.PC.Models.Note;
-using ALMEVIA.PC.Models.User;
+using static ALMEVIA.PC.Models.Note;
+using static ALMEVIA.PC.Models.User;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;
 using ALMEVIA.PC.Views.Component;

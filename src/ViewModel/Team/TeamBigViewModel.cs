@@ -1,6 +1,6 @@
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
-using ALMEVIA.PC.Models.Team;
+using static ALMEVIA.PC.Models.Team;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;
 using ALMEVIA.PC.Views.Team;

@@ -1,6 +1,6 @@
 using ALMEVIA.PC.APIServices;
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.APIServices.ApiModel.Team;
+using static ALMEVIA.PC.APIServices.ApiModel.Team;
 using ALMEVIA.PC.Models;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using ALMEVIA.PC.APIServices;
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.APIServices.ApiModel.Tool;
+using static ALMEVIA.PC.APIServices.ApiModel.Tool;
 
 namespace ALMEVIA.PC.Views.Component
 {

@@ -10,14 +10,14 @@
  */
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
-using ALMEVIA.PC.APIServices.ApiModel.User;
+using static ALMEVIA.PC.APIServices.ApiModel.User;
 using ALMEVIA.PC.AlmeviaControls;
-using ALMEVIA.PC.Models.Login;
-using ALMEVIA.PC.Models.User;
+using static ALMEVIA.PC.Models.Login;
+using static ALMEVIA.PC.Models.User;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;
 using ALMEVIA.PC.ViewModel.Main;
-using ALMEVIA.PC.Views.Component.Win32;
+using static ALMEVIA.PC.Views.Component.Win32;
 using ALMEVIA.PC.Views.Feedback;
 using ALMEVIA.PC.Views.Guide;
 using ALMEVIA.PC.Views.Settings;

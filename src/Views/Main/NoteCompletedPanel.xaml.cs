@@ -9,9 +9,6 @@ using ALMEVIA.PC.Models;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;
 using Microsoft.Win32;
-using ALMEVIA.PC.Views.ResourcePool;
-using ThoughtWorks.QRCode.Codec;
-using ThoughtWorks.QRCode.Codec.Data;
 using GalaSoft.MvvmLight.Messaging;
 
 namespace ALMEVIA.PC.Views.Main

@@ -15,7 +15,7 @@ using System.Windows.Media.Animation;
 using GalaSoft.MvvmLight.Messaging;
 using ALMEVIA.PC.ViewModel.Main;
 using ALMEVIA.PC.Utils;
-using ALMEVIA.PC.ViewModel.Main.NotePanelViewModel;
+using static ALMEVIA.PC.ViewModel.Main.NotePanelViewModel;
 using System.Threading.Tasks;
 using ALMEVIA.PC.Services;
 using GalaSoft.MvvmLight.Threading;

@@ -1,7 +1,7 @@
 using ALMEVIA.PC.APIServices;
 using ALMEVIA.PC.APIServices.ApiModel;
-using ALMEVIA.PC.APIServices.ApiModel.User;
-using ALMEVIA.PC.APIServices.ApiModel.UserData;
+using static ALMEVIA.PC.APIServices.ApiModel.User;
+using static ALMEVIA.PC.APIServices.ApiModel.UserData;
 using ALMEVIA.PC.Models;
 using ALMEVIA.PC.Services;
 using System;

@@ -3,7 +3,7 @@
  * "TeamNote_GoToItem" message selects an entry in the list box and scrolls it into view. On
  * unload, both the page's and the view model's Messenger registrations are dropped.
  */
-using ALMEVIA.PC.APIServices.ApiModel.Team;
+using static ALMEVIA.PC.APIServices.ApiModel.Team;
 using ALMEVIA.PC.ViewModel.Team;
 using GalaSoft.MvvmLight.Messaging;
 using System;

@@ -4,9 +4,7 @@
  * becomes its DialogResult. It shifts itself vertically to stay on the primary screen when loaded
  * and whenever its size changes.
  */
-using ALMEVIA.GlobalResource.ImageSource;
-using Util.BasicHelper;
-using ALMEVIA.PC.APIServices.ApiModel.Team;
+using static ALMEVIA.PC.APIServices.ApiModel.Team;
 using ALMEVIA.PC.ViewModel.Team;
 using GalaSoft.MvvmLight.Messaging;
 using System.Windows;
