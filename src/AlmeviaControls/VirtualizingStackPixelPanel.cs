@@ -31,7 +31,7 @@ namespace ALMEVIA.PC.AlmeviaControls
         /// 滚动偏移
         /// </summary>
         public static readonly DependencyProperty ScrollOffsetProperty =
-            DependencyProperty.RegisterAttached("ScrollOffset", typeof(int), typeof(VirtualizingWrapPanel), new PropertyMetadata(10));
+            DependencyProperty.RegisterAttached("ScrollOffset", typeof(int), typeof(VirtualizingStackPixelPanel), new PropertyMetadata(10));
 
         /// <summary>
         /// The number of pixels moved per line or wheel step. It defaults to 10.

@@ -239,6 +239,15 @@ namespace ALMEVIA.PC.Models
         /// </summary>
         public class ContentRemindInfo : ObservableObject
         {
+            public const int RemindDateTypeSolar = 0;
+            public const int RemindDateTypeLunar = 1;
+            public const int RemindCycleTypeDay = 1;
+            public const int RemindCycleTypeWeek = 2;
+            public const int RemindCycleTypeMonth = 3;
+            public const int RemindCycleTypeSeason = 4;
+            public const int RemindCycleTypeYear = 5;
+            public const int ConnectWifiTypeConnect = 1;
+
             /// <summary>
             /// Reminder schedule for one note, linked back to the note by CId.
             /// </summary>

@@ -38,4 +38,12 @@ namespace ALMEVIA.PC.Utils
         AfterMove = 2,
         JustDelete = 3
     }
+
+    /// <summary>
+    /// 团队用户状态：1已加入
+    /// </summary>
+    public enum UserStateEnum
+    {
+        Normal = 1
+    }
 }

@@ -83,6 +83,8 @@ namespace ALMEVIA.PC.Utils
         public static string TeamLog_TeamSingleLogChange = "TeamLog_TeamSingleLogChange";
 
         public static string TeamRemind_TeamRemindReload = "TeamRemind_TeamRemindReload";
+        public static string TeamRemind_TeamNoteRemindBoxAssignCheckedChange = "TeamRemind_TeamNoteRemindBoxAssignCheckedChange";
+        public static string TeamRemind_TeamNoteRemindBoxClosed = "TeamRemind_TeamNoteRemindBoxClosed";
 
         public static string TeamRemind_TeamNoteRemindChange(int teamId)
         {

@@ -19,6 +19,9 @@ using ALMEVIA.PC.Models;
 using static ALMEVIA.PC.Models.Note;
 using static ALMEVIA.PC.Models.Team;
 using UserInfo = ALMEVIA.PC.Models.User.UserInfo;
+using SysSetInfo = ALMEVIA.PC.Models.User.SysSetInfo;
+using ClassInfo = ALMEVIA.PC.Models.Note.ClassInfo;
+using ContentRemindInfo = ALMEVIA.PC.Models.Note.ContentRemindInfo;
 using static ALMEVIA.PC.Models.User;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;
@@ -1240,7 +1243,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                     ObservableCollection<RemindMsgViewModel> expireRemindItems = new ObservableCollection<RemindMsgViewModel>();
                     //个签
                     List<ContentInfo> contentList =
-                        NoteService.ContentInfoListHasRemind(type: 0);
+                        NoteService.ContentInfoListHasRemind(sortType: 0);
                     foreach (ContentInfo mnd in contentList)
                     {
                         // Notes whose class can no longer be found are left out of the reminder

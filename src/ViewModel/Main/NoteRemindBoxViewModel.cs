@@ -285,7 +285,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                         // next firing time. A one-off reminder keeps the past time as it is.
                         if (RemindInfo.RemindCycleType > 0 && remindRealDateTime < DateTime.Now)
                         {
-                            remindRealDateTime = RemindInfo.GetContentRemindRealDateTime();
+                            remindRealDateTime = RemindDate.GetContentRemindRealDateTime(RemindInfo);
                         }
                         RemindInfo.RemindRealDateTime = remindRealDateTime;
                         RemindInfo.RemindRType = IsImportant ? 1 : 0;

@@ -3,6 +3,8 @@ using ALMEVIA.PC.APIServices.ApiModel;
 using static ALMEVIA.PC.APIServices.ApiModel.Team;
 using ALMEVIA.PC.Models;
 using ALMEVIA.PC.Services;
+using UserService = ALMEVIA.PC.Services.UserService;
+using TeamService = ALMEVIA.PC.APIServices.TeamService;
 using ALMEVIA.PC.Utils;
 using ALMEVIA.PC.Views;
 using ALMEVIA.PC.Views.Team;

@@ -5,6 +5,8 @@ using GalaSoft.MvvmLight.Threading;
 using ALMEVIA.PC.APIServices.ApiModel;
 using static ALMEVIA.PC.APIServices.ApiModel.Note;
 using static ALMEVIA.PC.APIServices.ApiModel.Team;
+using ContentRemindInfo = ALMEVIA.PC.APIServices.ApiModel.Team.ContentRemindInfo;
+using NoteSyncContentRemindPost = ALMEVIA.PC.APIServices.ApiModel.Team.NoteSyncContentRemindPost;
 using static ALMEVIA.PC.Models.Team;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;

@@ -14,6 +14,7 @@ using static ALMEVIA.PC.APIServices.ApiModel.User;
 using ALMEVIA.PC.AlmeviaControls;
 using static ALMEVIA.PC.Models.Login;
 using static ALMEVIA.PC.Models.User;
+using SysSetInfo = ALMEVIA.PC.Models.User.SysSetInfo;
 using ALMEVIA.PC.Services;
 using ALMEVIA.PC.Utils;
 using ALMEVIA.PC.ViewModel.Main;

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using System.Timers;
 using ALMEVIA.PC.APIServices;
+using UserService = ALMEVIA.PC.Services.UserService;
 using GalaSoft.MvvmLight.Threading;
 
 namespace ALMEVIA.PC.Views.Settings

@@ -4,6 +4,8 @@ using static ALMEVIA.PC.APIServices.ApiModel.User;
 using static ALMEVIA.PC.APIServices.ApiModel.UserData;
 using ALMEVIA.PC.Models;
 using ALMEVIA.PC.Services;
+using UserService = ALMEVIA.PC.Services.UserService;
+using UserDataService = ALMEVIA.PC.APIServices.UserDataService;
 using System;
 using System.Windows;
 using System.Windows.Input;
