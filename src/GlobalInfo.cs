@@ -4,14 +4,8 @@ using ALMEVIA.PC.Models.Common;
 using ContentRemindInfo = ALMEVIA.PC.Models.Note.ContentRemindInfo;
 using static ALMEVIA.PC.Models.Note;
 using ALMEVIA.PC.Utils;
-using ALMEVIA.PC.Views.Feedback;
-using ALMEVIA.PC.Views.Main;
-using ALMEVIA.PC.Views.Settings;
-using ALMEVIA.PC.Views.Team;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Windows.Media;
-using System.Windows.Threading;
 
 namespace ALMEVIA.PC
 {
@@ -19,7 +13,7 @@ namespace ALMEVIA.PC
     /// Process-wide mutable state shared by windows and view models; nothing here is synchronized,
     /// so it is expected to be touched from the UI thread.
     /// </summary>
-    public static class GlobalInfo
+    public static partial class GlobalInfo
     {
         #region 客户端信息
 
@@ -81,11 +75,6 @@ namespace ALMEVIA.PC
         public static ContentRemindInfo TempAddNoteRemindInfo = null;
 
         /// <summary>
-        /// 同步数据定时器
-        /// </summary>
-        public static DispatcherTimer SyncGetTimer = null;
-
-        /// <summary>
         /// Current note search text; empty means no filter.
         /// </summary>
         public static string NoteSearchKey = "";
@@ -114,11 +103,6 @@ namespace ALMEVIA.PC
 
         public static bool IsOpenClassAnimation = false;
 
-        /// <summary>
-        /// One shared player, so starting a new sound replaces the one that is playing.
-        /// </summary>
-        public static MediaPlayer GMediaPlayer = new MediaPlayer();
-
         #endregion 笔记全局信息
 
         #region 团队全局信息
@@ -129,59 +113,7 @@ namespace ALMEVIA.PC
         public static string TeamDotRedColor = "#ff0000";
         #endregion 团队全局信息
 
-        #region 全局窗体和页面求情
-
-        public static MainWindow MainWindow = null;
-
-        public static SettingsWindow SettingsWindow = null;
-
-        public static SkinWindow SkinWindow = null;
-
-        public static MainPage MainPage = null;
-
-        public static LockPage LockPage = null;
-        #endregion 全局窗体和页面求情
-
         #region 派生窗体
-        /// <summary>
-        /// 问题  建议窗体
-        /// </summary>
-        public static FeedbackWindow FeedbackWindow = null;
-        /// <summary>
-        /// 我的团队
-        /// </summary>
-        public static MyTeamsWindow MyTeamsWindow = null;
-
-        public static TeamSingleLogWindow TeamSingleLogWindow = null;
-
-        /// <summary>
-        /// 团队大窗口
-        /// </summary>
-        public static Dictionary<int, TeamBigWindow> TeamBigWindowDic = new Dictionary<int, TeamBigWindow>();
-
-        /// <summary>
-        /// 打开团队窗口
-        /// </summary>
-        /// <param name="teamId"></param>
-        public static void TeamBigWindowShow(int teamId)
-        {
-            // One big window per team id: a live entry is brought to front, otherwise a window is
-            // created and stored. Closed windows must be removed or set to null, or a closed
-            // window would be activated.
-            if (TeamBigWindowDic.ContainsKey(teamId) && TeamBigWindowDic[teamId]!= null)
-            {
-                TeamBigWindowDic[teamId].Activate();
-            }
-            else
-            {
-                TeamBigWindowDic[teamId] = new TeamBigWindow(teamId);
-                TeamBigWindowDic[teamId].Show();
-            }
-            // Sent in both cases so the window switches to its team info page even when it was
-            // already open.
-            GalaSoft.MvvmLight.Messaging.Messenger.Default.Send("TeamInfo", Utils.VMMessageToken.Team_TeamBigPageChange(teamId));
-        }
-
         /// <summary>
         /// Position saved before a fetch so results can be placed relative to the main window even
         /// if it moved meanwhile.
