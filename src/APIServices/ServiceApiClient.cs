@@ -18,7 +18,7 @@ namespace ALMEVIA.PC.APIServices
             /// <summary>
             /// Api域名
             /// </summary>
-            public static string ApiHost = "https://api.notes.example/";
+            public static string ApiHost = System.Environment.GetEnvironmentVariable("ALMEVIA_API_HOST") ?? "https://api.notes.example/";
 
             /// <summary>
             /// Api应用编号

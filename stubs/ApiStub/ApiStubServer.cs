@@ -1,0 +1,139 @@
+// Stand-in for the notes API server, which cannot be had: a small HTTP server on this machine that
+// keeps its own in-memory store and answers with the client's envelope {code, msg, data}, data
+// encrypted by ApiDataEncrypt under the key ServiceApiClient derives (AppSecret for sign-in calls,
+// the user's key otherwise). Start: dotnet run --project stubs/ApiStub [http://localhost:5080/]
+using ALMEVIA.PC.Utils;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+
+namespace ALMEVIA.PC.Stubs
+{
+    public class ApiStubServer
+    {
+        class Account { public int UserId; public string Name, Password, UserKey; public JObject SysSet = new JObject(); }
+
+        // The client's own sign-in URL list: these are keyed by the app secret, all others by the user key.
+        static readonly string[] TerminalUrls = { "user/isExist", "user/isExist/oauth", "user/userInfo/noLogin", "user/register", "user/login", "user/login/oauth", "user/safe/pwd/find", "tool/sendVCode", "tool/valideVCode", "tool/upload/img", "sys/notice", "user/refreshAccessToken", "sys/terminal/list", "tool/oauthTempId", "tool/checkOAuthState" };
+
+        readonly string appSecret;
+        readonly HttpListener listener = new HttpListener();
+        readonly List<Account> accounts = new List<Account>();
+        readonly Dictionary<string, Account> tokens = new Dictionary<string, Account>();
+
+        public ApiStubServer(string prefix, string appSecret = "YOUR_APP_SECRET")
+        {
+            this.appSecret = appSecret;
+            listener.Prefixes.Add(prefix);
+        }
+
+        public static void Main(string[] args)
+        {
+            var prefix = args.Length > 0 ? args[0] : "http://localhost:5080/";
+            new ApiStubServer(prefix, Environment.GetEnvironmentVariable("ALMEVIA_APP_SECRET") ?? "YOUR_APP_SECRET").Start();
+            Console.WriteLine("notes API stub on " + prefix + "; set ALMEVIA_API_HOST=" + prefix + " for the client. Enter stops it.");
+            Console.ReadLine();
+        }
+
+        public void Start()
+        {
+            listener.Start();
+            listener.BeginGetContext(OnRequest, null);
+        }
+
+        public void Stop() => listener.Close();
+
+        void OnRequest(IAsyncResult ar)
+        {
+            HttpListenerContext ctx;
+            try { ctx = listener.EndGetContext(ar); listener.BeginGetContext(OnRequest, null); }
+            catch (Exception) { return; }
+            string url = ctx.Request.Url.AbsolutePath.Trim('/');
+            string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+            string reply;
+            lock (accounts) reply = Handle(url, ctx.Request.QueryString, body, ctx.Request.Headers["accessToken"]);
+            byte[] bytes = Encoding.UTF8.GetBytes(reply);
+            ctx.Response.ContentType = "application/json";
+            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            ctx.Response.Close();
+        }
+
+        /// <summary>ServiceApiClient.SecretKey: the first and last two characters swap, then unsalted MD5.</summary>
+        static string SecretKey(string value)
+            => HashEncrypt.JYQMD5(value.Substring(value.Length - 2) + value.Substring(2, value.Length - 4) + value.Substring(0, 2), false);
+
+        static string Envelope(int code, string msg, string data = null) => JsonConvert.SerializeObject(new { code, msg, data });
+
+        string Handle(string url, System.Collections.Specialized.NameValueCollection query, string body, string token)
+        {
+            bool terminal = TerminalUrls.Contains(url);
+            tokens.TryGetValue(token ?? "", out Account user);
+            if (!terminal && user == null)
+                return Envelope(411, "登录已失效，请重新登录");
+            string key = SecretKey(terminal ? appSecret : user.UserKey);
+            JObject post = new JObject();
+            if (!string.IsNullOrEmpty(body))
+            {
+                if (!ApiDataEncrypt.IsEncrypt(body, key))
+                    return Envelope(416, "无法解密请求数据");
+                post = JsonConvert.DeserializeObject<JObject>(ApiDataEncrypt.Decrypt(body, key)) ?? new JObject();
+            }
+            foreach (string k in query.AllKeys.Where(k => k != null))
+                post[k] = query[k];
+            object data;
+            try { data = Dispatch(url, post, ref user); }
+            catch (StubError e) { return Envelope(e.Code, e.Message); }
+            return Envelope(200, "操作成功", data == null ? null : ApiDataEncrypt.Encrypt(JsonConvert.SerializeObject(data), key));
+        }
+
+        class StubError : Exception { public int Code; public StubError(int code, string msg) : base(msg) { Code = code; } }
+
+        string NewToken(Account user)
+        {
+            string token = Guid.NewGuid().ToString("N");
+            tokens[token] = user;
+            return token;
+        }
+
+        object LoginResult(Account user) => new { accessToken = NewToken(user), userKey = user.UserKey, userId = user.UserId };
+
+        object Dispatch(string url, JObject post, ref Account user)
+        {
+            switch (url)
+            {
+                case "user/register":
+                    string name = (string)post["account"], password = (string)post["passWord"];
+                    if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(password))
+                        throw new StubError(400, "账号和密码不能为空");
+                    if (accounts.Any(a => a.Name == name))
+                        throw new StubError(409, "账号已存在");
+                    user = new Account { UserId = accounts.Count + 1, Name = name, Password = password, UserKey = Guid.NewGuid().ToString("N") };
+                    accounts.Add(user);
+                    return LoginResult(user);
+                case "user/login":
+                    var found = accounts.FirstOrDefault(a => a.Name == (string)post["account"]);
+                    if (found == null || found.Password != (string)post["passWord"])
+                        throw new StubError(401, "账号或密码错误");
+                    return LoginResult(found);
+                case "user/refreshAccessToken":
+                    if (user == null)
+                        throw new StubError(411, "登录已失效，请重新登录");
+                    return LoginResult(user);
+                case "user/userInfo":
+                    return new { userId = user.UserId, account = user.Name, nick = user.Name, avatar = "", version = "0" };
+                case "user/sysSet":
+                    return user.SysSet;
+                case "user/sysSet/modify":
+                    user.SysSet.Merge(post);
+                    return new { result = true };
+                default:
+                    throw new StubError(404, "接口不存在: " + url);
+            }
+        }
+    }
+}
