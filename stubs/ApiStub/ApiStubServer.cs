@@ -16,7 +16,14 @@ namespace ALMEVIA.PC.Stubs
 {
     public class ApiStubServer
     {
-        class Account { public int UserId; public string Name, Password, UserKey; public JObject SysSet = new JObject(); }
+        class Account
+        {
+            public int UserId, Version;
+            public string Name, Password, UserKey;
+            public JObject SysSet = new JObject();
+            // Latest state of each class and content by id, with the version that last changed it.
+            public Dictionary<string, JObject> Classes = new Dictionary<string, JObject>(), Contents = new Dictionary<string, JObject>();
+        }
 
         // The client's own sign-in URL list: these are keyed by the app secret, all others by the user key.
         static readonly string[] TerminalUrls = { "user/isExist", "user/isExist/oauth", "user/userInfo/noLogin", "user/register", "user/login", "user/login/oauth", "user/safe/pwd/find", "tool/sendVCode", "tool/valideVCode", "tool/upload/img", "sys/notice", "user/refreshAccessToken", "sys/terminal/list", "tool/oauthTempId", "tool/checkOAuthState" };
@@ -131,9 +138,56 @@ namespace ALMEVIA.PC.Stubs
                 case "user/sysSet/modify":
                     user.SysSet.Merge(post);
                     return new { result = true };
+                case "note/class/list":
+                    return user.Classes.Values.Where(c => (int)c["actionType"] != 3)
+                        .Select(c => new { classId = (string)c["classId"], name = (string)c["detail"]["name"], backColor = (string)c["detail"]["backColor"], sort = (int?)c["detail"]["sort"] ?? 0 });
+                case "note/sync":
+                    return post["classes"] == null && post["contents"] == null ? SyncGet(user, (int?)post["version"] ?? 0) : SyncPost(user, post);
                 default:
                     throw new StubError(404, "接口不存在: " + url);
             }
+        }
+
+        /// <summary>Stores the posted classes and contents under a new version; a new item (no id) gets one.</summary>
+        static object SyncPost(Account user, JObject post)
+        {
+            user.Version++;
+            var classIds = new Dictionary<string, string>();
+            var classResults = new List<object>();
+            foreach (JObject c in (post["classes"] as JArray ?? new JArray()))
+            {
+                string id = string.IsNullOrEmpty((string)c["classId"]) ? Guid.NewGuid().ToString("N") : (string)c["classId"];
+                classIds[(string)c["clientId"] ?? id] = id;
+                user.Classes[id] = Change(user, id, "classId", (int)c["actionType"], new JObject { ["name"] = c["name"], ["backColor"] = c["backColor"], ["sort"] = (int?)c["sort"] ?? 0 });
+                classResults.Add(new { classId = id, clientId = (string)c["clientId"], isSave = true, msg = "" });
+            }
+            var contentResults = new List<object>();
+            foreach (JObject c in (post["contents"] as JArray ?? new JArray()))
+            {
+                string id = string.IsNullOrEmpty((string)c["cId"]) ? Guid.NewGuid().ToString("N") : (string)c["cId"];
+                string classId = string.IsNullOrEmpty((string)c["classId"]) && classIds.TryGetValue((string)c["clientClassId"] ?? "", out string mapped) ? mapped : (string)c["classId"];
+                var detail = new JObject { ["classId"] = classId, ["content"] = c["content"], ["nextId"] = c["nextId"], ["lineFeed"] = (int?)c["lineFeed"] ?? 0, ["fontColor"] = c["fontColor"],
+                    ["isRemind"] = c["remindSetting"] != null && c["remindSetting"].HasValues, ["remindSetting"] = c["remindSetting"], ["isCompleted"] = (c["completedList"] as JArray)?.Count > 0 ? 1 : 0 };
+                user.Contents[id] = Change(user, id, "cId", (int)c["actionType"], detail);
+                contentResults.Add(new { cId = id, clientId = (string)c["clientId"], classId, isSave = true, msg = "" });
+            }
+            return new { version = user.Version.ToString(), result = true, syncClassResult = classResults, syncContentResult = contentResults };
+        }
+
+        static JObject Change(Account user, string id, string idName, int actionType, JObject detail)
+            => new JObject { [idName] = id, ["actionType"] = actionType, ["terminalId"] = 1, ["version"] = user.Version, ["versionChangeTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ["detail"] = detail };
+
+        /// <summary>Returns every class and content changed after the client's version.</summary>
+        static object SyncGet(Account user, int version)
+        {
+            var classes = user.Classes.Values.Where(c => (int)c["version"] > version).ToList();
+            var contents = user.Contents.Values.Where(c => (int)c["version"] > version).ToList();
+            return new
+            {
+                version = user.Version.ToString(),
+                syncClassResult = new { count = classes.Count, datas = classes },
+                syncContentResult = new { count = contents.Count, datas = contents },
+            };
         }
     }
 }
