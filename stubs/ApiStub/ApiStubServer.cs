@@ -31,6 +31,9 @@ namespace ALMEVIA.PC.Stubs
         readonly string appSecret;
         readonly HttpListener listener = new HttpListener();
         readonly List<Account> accounts = new List<Account>();
+        class Team { public int TeamId, CreateUserId; public string Name, ShortName, Describe, CreateTime; public List<Account> Users = new List<Account>(), Requests = new List<Account>(); }
+
+        readonly List<Team> teams = new List<Team>();
         readonly Dictionary<string, Account> tokens = new Dictionary<string, Account>();
 
         public ApiStubServer(string prefix, string appSecret = "YOUR_APP_SECRET")
@@ -143,10 +146,38 @@ namespace ALMEVIA.PC.Stubs
                         .Select(c => new { classId = (string)c["classId"], name = (string)c["detail"]["name"], backColor = (string)c["detail"]["backColor"], sort = (int?)c["detail"]["sort"] ?? 0 });
                 case "note/sync":
                     return post["classes"] == null && post["contents"] == null ? SyncGet(user, (int?)post["version"] ?? 0) : SyncPost(user, post);
+                // Teams are made on the web in the real service; team/create and team/join stand in for that.
+                case "team/create":
+                    var created = new Team { TeamId = teams.Count + 1, CreateUserId = user.UserId, Name = (string)post["name"], ShortName = (string)post["shortName"], Describe = (string)post["describe"], CreateTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
+                    created.Users.Add(user);
+                    teams.Add(created);
+                    return new { teamId = created.TeamId };
+                case "team/join":
+                    FindTeam(post, null).Requests.Add(user);
+                    return new { result = true };
+                case "team/myTeams":
+                    Account me = user;
+                    var mine = teams.Where(t => t.Users.Contains(me)).Select(t => new { teamId = t.TeamId, shortName = t.ShortName, name = t.Name, version = "0", createUserId = t.CreateUserId, logo = "" }).ToList();
+                    return new { count = mine.Count, datas = mine };
+                case "team/detailInfo":
+                    var team = FindTeam(post, user);
+                    return new { teamId = team.TeamId, shortName = team.ShortName, name = team.Name, describe = team.Describe, userCount = team.Users.Count, createTime = team.CreateTime, createUserId = team.CreateUserId,
+                        createUserName = team.Users.First(u => u.UserId == team.CreateUserId).Name, myRoleType = team.CreateUserId == user.UserId ? 1 : 3, version = "0" };
+                case "team/teamUsers":
+                    var members = FindTeam(post, user).Users.Where(u => post["userId"] == null || post["userId"].Type == JTokenType.Null || u.UserId == (int)post["userId"])
+                        .Select(u => new { teamId = (int)post["teamId"], userId = u.UserId, userNick = u.Name, userRealName = u.Name, userAvatar = "" }).ToList();
+                    return new { count = members.Count, datas = members };
+                case "team/userJoinRequest":
+                    var requests = FindTeam(post, user).Requests.Select(u => new { teamId = (int)post["teamId"], userId = u.UserId, userNick = u.Name, userRealName = u.Name, userAvatar = "", requestTime = "" }).ToList();
+                    return new { count = requests.Count, datas = requests };
                 default:
                     throw new StubError(404, "接口不存在: " + url);
             }
         }
+
+        /// <summary>The posted team; with a user given, only a team that user belongs to.</summary>
+        Team FindTeam(JObject post, Account member)
+            => teams.FirstOrDefault(t => t.TeamId == ((int?)post["teamId"] ?? 0) && (member == null || t.Users.Contains(member))) ?? throw new StubError(404, "团队不存在");
 
         /// <summary>Stores the posted classes and contents under a new version; a new item (no id) gets one.</summary>
         static object SyncPost(Account user, JObject post)
