@@ -53,6 +53,7 @@ namespace ALMEVIA.PC.Tests
             var info = UserService.UserInfo();
             Assert.Equal(account, info.data.account);
             Assert.Equal(login.data.userId, info.data.userId);
+            Assert.True(UserService.Feedback(new ApiModel.User.FeedbackPost { content = "提醒声音太小" }).data.result);
         }
 
         [Fact]

@@ -32,6 +32,7 @@ namespace ALMEVIA.PC.Tests
             Assert.Equal("买牛奶", got.data.syncContentResult.datas[0].detail.content);
             Assert.Equal("工作", NoteService.ClassList().data.Find(c => c.classId == classId).name);
             Assert.Equal(0, NoteService.SyncGet(got.data.version).data.syncContentResult.count);
+            Assert.Equal(got.data.version, UserService.VersionNums().data.userVersion);
         }
     }
 }

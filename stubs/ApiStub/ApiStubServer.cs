@@ -98,6 +98,9 @@ namespace ALMEVIA.PC.Stubs
             object data;
             try { data = Dispatch(url, post, ref user); }
             catch (StubError e) { return Envelope(e.Code, e.Message); }
+            // The client reads user/versionNums without decrypting it.
+            if (url == "user/versionNums")
+                return JsonConvert.SerializeObject(new { code = 200, msg = "操作成功", data });
             return Envelope(200, "操作成功", data == null ? null : ApiDataEncrypt.Encrypt(JsonConvert.SerializeObject(data), key));
         }
 
@@ -146,6 +149,12 @@ namespace ALMEVIA.PC.Stubs
                         .Select(c => new { classId = (string)c["classId"], name = (string)c["detail"]["name"], backColor = (string)c["detail"]["backColor"], sort = (int?)c["detail"]["sort"] ?? 0 });
                 case "note/sync":
                     return post["classes"] == null && post["contents"] == null ? SyncGet(user, (int?)post["version"] ?? 0) : SyncPost(user, post);
+                case "user/versionNums":
+                    Account self = user;
+                    return new { userVersion = user.Version.ToString(), teamVersions = teams.Where(t => t.Users.Contains(self)).Select(t => new { teamId = t.TeamId, teamVersion = "0", userOnLineCount = t.Users.Count(u => tokens.ContainsValue(u)) }) };
+                case "user/feedback":
+                    Console.WriteLine($"feedback from {user.Name} ({post["email"]} {post["mobile"]}): {post["content"]}");
+                    return new { result = true };
                 // Teams are made on the web in the real service; team/create and team/join stand in for that.
                 case "team/create":
                     var created = new Team { TeamId = teams.Count + 1, CreateUserId = user.UserId, Name = (string)post["name"], ShortName = (string)post["shortName"], Describe = (string)post["describe"], CreateTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") };
