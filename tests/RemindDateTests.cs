@@ -25,5 +25,14 @@ namespace ALMEVIA.PC.Tests
             Assert.Equal(real.AddDays(3), next);
             Assert.Equal(real, info.RemindRealDateTime);
         }
+
+        [Fact]
+        public void CatchUpStopsAtLastOccurrenceBeforeEndTime()
+        {
+            var real = DateTime.Today.AddDays(-5).AddHours(9);
+            var info = Daily(real, interval: 2);
+            info.RemindEndTime = real.AddDays(3);
+            Assert.Equal(real.AddDays(2), RemindDate.GetContentRemindRealDateTime(info));
+        }
     }
 }
