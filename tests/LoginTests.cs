@@ -34,6 +34,14 @@ namespace ALMEVIA.PC.Tests
             Assert.Equal(200, r.code);
             return account;
         }
+
+        public static void SignIn(string account, string password)
+        {
+            var login = UserService.Login(new ApiModel.User.LoginPost { account = account, passWord = password });
+            GlobalInfo.UserKey = login.data.userKey;
+            GlobalInfo.AccessToken = login.data.accessToken;
+            GlobalInfo.UserId = login.data.userId;
+        }
     }
 
     [CollectionDefinition("stub")]

@@ -1,5 +1,4 @@
 using ALMEVIA.PC.APIServices;
-using ApiModel = ALMEVIA.PC.APIServices.ApiModel;
 using System.Collections.Generic;
 using Xunit;
 using static ALMEVIA.PC.APIServices.ApiModel.Note;
@@ -13,10 +12,7 @@ namespace ALMEVIA.PC.Tests
         [Fact]
         public void SavedNoteSyncsBackWithItsNewClass()
         {
-            string account = StubFixture.Register("pw");
-            var login = UserService.Login(new ApiModel.User.LoginPost { account = account, passWord = "pw" });
-            GlobalInfo.UserKey = login.data.userKey;
-            GlobalInfo.AccessToken = login.data.accessToken;
+            StubFixture.SignIn(StubFixture.Register("pw"), "pw");
             var saved = NoteService.SyncPost(new NoteSyncPost
             {
                 version = "0",

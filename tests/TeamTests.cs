@@ -1,4 +1,5 @@
 using ALMEVIA.PC.APIServices;
+using System.Linq;
 using Xunit;
 using static ALMEVIA.PC.APIServices.ApiModel.Team;
 using ApiModel = ALMEVIA.PC.APIServices.ApiModel;
@@ -9,12 +10,7 @@ namespace ALMEVIA.PC.Tests
     [Collection("stub")]
     public class TeamTests
     {
-        static void SignIn(string account)
-        {
-            var login = UserService.Login(new ApiModel.User.LoginPost { account = account, passWord = "pw" });
-            GlobalInfo.UserKey = login.data.userKey;
-            GlobalInfo.AccessToken = login.data.accessToken;
-        }
+        static void SignIn(string account) => StubFixture.SignIn(account, "pw");
 
         [Fact]
         public void CreatedTeamListsItsMembersAndJoinRequests()
@@ -30,6 +26,31 @@ namespace ALMEVIA.PC.Tests
             Assert.Equal("研发部", TeamService.DetailInfo(teamId).data.name);
             Assert.Equal(owner, TeamService.TeamUsers(new TeamUsersPost { teamId = teamId }).data.datas[0].userNick);
             Assert.Equal(other, TeamService.UserJoinRequest(new UserJoinRequestPost { teamId = teamId }).data.datas[0].userNick);
+        }
+
+        [Fact]
+        public void TeamNoteIsSavedHeldCompletedAndLogged()
+        {
+            SignIn(StubFixture.Register("pw"));
+            int teamId = ServiceApiClient.ApiPost<DetailInfoPost>("team/create", new { name = "市场部", shortName = "市场" }).data.teamId;
+            var added = TeamService.NoteSave(new NoteSavePost { teamId = teamId, note = new NoteSavePostInfo { actionType = 1, cId = "Content_ClientId_1", content = "周报" } });
+            Assert.Equal("Content_ClientId_1", added.data.notesResult.clientId);
+            Assert.Equal(teamId, added.data.notesResult.detail.TeamId);
+            string cId = added.data.notesResult.cId;
+            Assert.Equal(200, TeamService.TeamNoteOccupySave(new NoteOccupySavePost { teamId = teamId, contentId = cId, saveType = 1 }).code);
+            Assert.Equal(GlobalInfo.UserId, TeamService.NoteList(new NoteListPost { teamId = teamId }).data.datas.Single().occupyUserId);
+            TeamService.NoteSave(new NoteSavePost { teamId = teamId, note = new NoteSavePostInfo { actionType = 2, cId = cId, content = "周报和月报" } });
+
+            var completed = TeamService.TeamNoteCompleteSave(new NoteCompletePost { teamId = teamId, contentId = cId });
+            Assert.Equal(1, completed.data.isCompleted);
+            Assert.Equal(cId, TeamService.NoteCompleted(new NoteCompletedPost { teamId = teamId }).data.datas.Single().cId);
+            var log = TeamService.NoteLog(new NoteLogPost { teamId = teamId, sortType = 1 }).data.datas;
+            Assert.Equal(new[] { 4, 2, 1 }, log.Select(l => l.actionType));
+            Assert.Equal("周报", log[1].logObj.oldContent);
+            var sync = TeamService.TeamSync(new TeamSyncPost { teamId = teamId, version = added.data.version });
+            Assert.Equal(completed.data.versonNum, sync.data.version);
+            Assert.Equal(1, sync.data.syncNoteResult.datas.Single().detail.status);
+            Assert.Equal(1, TeamService.TeamSearchNotes(new SearchNotesPost { teamId = teamId, keyWords = "月报" }).data[0].noteType);
         }
     }
 }
