@@ -13,6 +13,7 @@ namespace ALMEVIA.PC.Views.Main
             InitializeComponent();
             var vm = new LockPageViewModel();
             this.DataContext = vm;
+            passWoerd.PasswordChanged += (s, e) => vm.PassWord = passWoerd.Password;
             this.Unloaded += (s, e) =>
             {
                 // Unregisters the view model, not the page, since the view model owns its

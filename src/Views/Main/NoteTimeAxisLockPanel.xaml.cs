@@ -23,6 +23,7 @@ namespace ALMEVIA.PC.Views.Main
             var vM = new NoteTimeAxisLockPanelViewModel();
 
             this.DataContext = vM;
+            passWoerd.PasswordChanged += (s, e) => vM.PassWord = passWoerd.Password;
 
             this.Unloaded += new RoutedEventHandler((s, e) =>
             {
