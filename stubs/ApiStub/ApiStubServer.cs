@@ -248,7 +248,7 @@ namespace ALMEVIA.PC.Stubs
                 case "user/data/push/content":
                     Validate(user, post);
                     var classIds = ((string)post["classIds"] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                    var pushed = user.Contents.Values.Where(c => (int)c["actionType"] != 3 && (classIds.Length == 0 || classIds.Contains((string)c["detail"]["classId"]))).Select(c => (string)c["detail"]["content"]);
+                    var pushed = user.Contents.Values.Where(c => (int)c["actionType"] != 3 && (classIds.Length == 0 || classIds.Contains("-1") || classIds.Contains((string)c["detail"]["classId"]))).Select(c => (string)c["detail"]["content"]);
                     Console.WriteLine($"push to {post["address"]}:{Environment.NewLine}{string.Join(Environment.NewLine, pushed)}");
                     return new { result = true };
                 case "sys/notice":

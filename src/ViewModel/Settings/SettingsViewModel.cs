@@ -1499,7 +1499,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                             MessageBoxInfo.ShowDialog("定期推送邮箱不能为空！", "提示");
                             return;
                         }
-                        var parameter = new { cTypes = SysSetInfo.TimerPushCTypes, email = SysSetInfo.TimerPushEmail, cycle = SysSetInfo.TimerPushCycle, cycleTime = SysSetInfo.TimerPushCycleTime };
+                        var parameter = new { timerPushCTypes = SysSetInfo.TimerPushCTypes, timerPushEmail = SysSetInfo.TimerPushEmail, timerPushCycle = SysSetInfo.TimerPushCycle, timerPushCycleTime = SysSetInfo.TimerPushCycleTime };
                         // A bound mobile is validated by code. Otherwise, an account with a
                         // password is validated by password, and one with an empty password is
                         // only shown a message. Mode 2 is the scheduled push, while the manual
@@ -1552,7 +1552,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                             return;
                         }
                         // A class id of "-1" is the "all classes" entry added in the constructor.
-                        var parameter = new { email = PushNoteEmail, classId = PushNoteClassId };
+                        var parameter = new { address = PushNoteEmail, classIds = PushNoteClassId };
                         if (UserInfo.MobileBindStatus == 1)
                         {
                             PushNoteValidateMobile validateMobile = new PushNoteValidateMobile(1, parameter);
