@@ -36,6 +36,12 @@ namespace ALMEVIA.PC.Views.Team
             Close();
         }
 
+        /// <summary>Shows the page named by the clicked tab's Tag, as TeamBigViewModel listens for it.</summary>
+        private void Button_Click_PageChange(object sender, RoutedEventArgs e)
+        {
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Send((string)((FrameworkElement)sender).Tag, Utils.VMMessageToken.Team_TeamBigPageChange(_teamId));
+        }
+
         private void Window_Closed(object sender, EventArgs e)
         {
             GlobalInfo.TeamBigWindowDic[_teamId] = null;
