@@ -1695,8 +1695,8 @@ namespace ALMEVIA.PC.ViewModel.Main
 
                     DispatcherHelper.CheckBeginInvokeOnUI(() =>
                     {
-                        // On failure only the end message is sent. The sync button status is not
-                        // reset to 0 in this branch.
+                        // On failure only the end message is sent; the main window stops the sync
+                        // button on it.
                         if (result.code != 200)
                         {
                             Messenger.Default.Send(string.Empty, VMMessageToken.Main_SyncGetEnd);

@@ -188,6 +188,7 @@ namespace ALMEVIA.PC.Views.Main
             // removes them all with one call.
             Messenger.Default.Register<string>(this, VMMessageToken.Main_LoadingEnd, LoadingEnd);
             Messenger.Default.Register<int>(this, VMMessageToken.Main_ButtonSyncStatus, i => Button_Sync.SyncStatus = i);
+            Messenger.Default.Register<string>(this, VMMessageToken.Main_SyncGetEnd, s => Button_Sync.SyncStatus = 0);
 
             Messenger.Default.Register<VMMessageToken.ApiResultMsg>(this, VMMessageToken.ApiResult_ErrorResult, ApiResult_Error);
 
