@@ -588,7 +588,8 @@ namespace ALMEVIA.PC.Stubs
             var classResults = new List<object>();
             foreach (JObject c in (post["classes"] as JArray ?? new JArray()))
             {
-                string id = string.IsNullOrEmpty((string)c["classId"]) ? Guid.NewGuid().ToString("N") : (string)c["classId"];
+                // An add (action 1) gets a server id; the client's own id comes back as clientId.
+                string id = (int)c["actionType"] == 1 || string.IsNullOrEmpty((string)c["classId"]) ? Guid.NewGuid().ToString("N") : (string)c["classId"];
                 classIds[(string)c["clientId"] ?? id] = id;
                 user.Classes[id] = Change(user, id, "classId", (int)c["actionType"], new JObject { ["name"] = c["name"], ["backColor"] = c["backColor"], ["sort"] = (int?)c["sort"] ?? 0 });
                 classResults.Add(new { classId = id, clientId = (string)c["clientId"], isSave = true, msg = "" });
@@ -596,8 +597,8 @@ namespace ALMEVIA.PC.Stubs
             var contentResults = new List<object>();
             foreach (JObject c in (post["contents"] as JArray ?? new JArray()))
             {
-                string id = string.IsNullOrEmpty((string)c["cId"]) ? Guid.NewGuid().ToString("N") : (string)c["cId"];
-                string classId = string.IsNullOrEmpty((string)c["classId"]) && classIds.TryGetValue((string)c["clientClassId"] ?? "", out string mapped) ? mapped : (string)c["classId"];
+                string id = (int)c["actionType"] == 1 || string.IsNullOrEmpty((string)c["cId"]) ? Guid.NewGuid().ToString("N") : (string)c["cId"];
+                string classId = classIds.TryGetValue((string)c["clientClassId"] ?? "", out string mapped) ? mapped : (string)c["classId"];
                 var detail = new JObject { ["classId"] = classId, ["content"] = c["content"], ["nextId"] = c["nextId"], ["lineFeed"] = (int?)c["lineFeed"] ?? 0, ["fontColor"] = c["fontColor"],
                     ["isRemind"] = c["remindSetting"] != null && c["remindSetting"].HasValues, ["remindSetting"] = c["remindSetting"], ["isCompleted"] = (c["completedList"] as JArray)?.Count > 0 ? 1 : 0 };
                 user.Contents.TryGetValue(id, out JObject old);
