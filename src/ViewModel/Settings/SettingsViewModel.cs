@@ -160,7 +160,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                         // and on failure edit mode stays open.
                         Task task = new Task(() =>
                         {
-                            ServiceResult serviceResult = UserService.UserInfoNickModify(UserNick);
+                            ServiceResult serviceResult = UserService.UserInfoNickModify(UserNick, true);
                             if (serviceResult.IsSuccess)
                             {
                                 DispatcherHelper.CheckBeginInvokeOnUI(() =>
@@ -236,7 +236,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                                     // The image is uploaded first, and the returned server path is
                                     // then saved as the avatar. The local avatar changes only if
                                     // both steps succeed.
-                                    var result = UserService.UserInfoAvatarModify(apiResult.data.filePath);
+                                    var result = UserService.UserInfoAvatarModify(apiResult.data.filePath, true);
                                     DispatcherHelper.CheckBeginInvokeOnUI(() =>
                                     {
                                         if (result.IsSuccess)
@@ -296,7 +296,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                         LockScreenPasswordIsEnabled = false;
                         Task task = new Task(() =>
                         {
-                            var result = UserService.UserInfoLockScreenPasswordModify(UserInfo.LockScreenPassword);
+                            var result = UserService.UserInfoLockScreenPasswordModify(UserInfo.LockScreenPassword, true);
                             DispatcherHelper.CheckBeginInvokeOnUI(() =>
                             {
                                 if (!result.IsSuccess)
@@ -329,7 +329,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            UserService.UserInfoIsDefaultLockScreenModify(UserInfo.IsDefaultLockScreen);
+                            UserService.UserInfoIsDefaultLockScreenModify(UserInfo.IsDefaultLockScreen, true);
                         });
                         task.Start();
                     }));
@@ -350,7 +350,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            UserService.UserInfoLockScreenTypeModify(UserInfo.LockScreenType);
+                            UserService.UserInfoLockScreenTypeModify(UserInfo.LockScreenType, true);
                         });
                         task.Start();
                     }));
@@ -512,7 +512,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            UserService.UserInfoIsOpenWeChatReminderModify(UserInfo.IsOpenWeChatReminder);
+                            UserService.UserInfoIsOpenWeChatReminderModify(UserInfo.IsOpenWeChatReminder, true);
                         });
                         task.Start();
                     }));
@@ -591,7 +591,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                         }
                         Task task = new Task(() =>
                         {
-                            UserService.UserInfoSyncSettingsModify(String.Join(",", syncSettings));
+                            UserService.UserInfoSyncSettingsModify(String.Join(",", syncSettings), true);
                         });
                         task.Start();
                     }));
@@ -752,7 +752,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            var result = UserService.SysSetInfoWindowTopModify(SysSetInfo.WindowTop);
+                            var result = UserService.SysSetInfoWindowTopModify(SysSetInfo.WindowTop, true);
                             if (result.IsSuccess)
                             {
                                 // Window-top and desktop-keep are mutually exclusive. Turning top
@@ -761,7 +761,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                                 if (SysSetInfo.WindowTop && SysSetInfo.DesktopKeep)
                                 {
                                     SysSetInfo.DesktopKeep = false;
-                                    UserService.SysSetInfoDesktopKeepModify(SysSetInfo.DesktopKeep);
+                                    UserService.SysSetInfoDesktopKeepModify(SysSetInfo.DesktopKeep, true);
                                 }
                                 DispatcherHelper.CheckBeginInvokeOnUI(() =>
                                 {
@@ -790,7 +790,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            var result = UserService.SysSetInfoDesktopKeepModify(SysSetInfo.DesktopKeep);
+                            var result = UserService.SysSetInfoDesktopKeepModify(SysSetInfo.DesktopKeep, true);
                             if (result.IsSuccess)
                             {
                                 // Desktop-keep turns off both window-top and showing in the
@@ -801,7 +801,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                                     if (SysSetInfo.WindowTop)
                                     {
                                         SysSetInfo.WindowTop = false;
-                                        UserService.SysSetInfoWindowTopModify(SysSetInfo.WindowTop);
+                                        UserService.SysSetInfoWindowTopModify(SysSetInfo.WindowTop, true);
                                     }
                                     if (UserLocalConfigInfo.ShowInTaskbar)
                                     {
@@ -836,7 +836,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            UserService.SysSetInfoRemindTopModify(SysSetInfo.RemindTop);
+                            UserService.SysSetInfoRemindTopModify(SysSetInfo.RemindTop, true);
                         });
                         task.Start();
                     }));
@@ -859,7 +859,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            UserService.SysSetInfoAutoStartModify(SysSetInfo.AutoStart);
+                            UserService.SysSetInfoAutoStartModify(SysSetInfo.AutoStart, true);
 
 
                             // Changing the autostart entry is handed to a separate helper
@@ -939,7 +939,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            UserService.SysSetInfoHyperlinkDistinguishModify(SysSetInfo.HyperlinkDistinguish);
+                            UserService.SysSetInfoHyperlinkDistinguishModify(SysSetInfo.HyperlinkDistinguish, true);
                         });
                         task.Start();
                     }));
@@ -962,7 +962,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            UserService.SysSetInfoContentFontSizeModify(SysSetInfo.ContentFontSize);
+                            UserService.SysSetInfoContentFontSizeModify(SysSetInfo.ContentFontSize, true);
                             GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(SysSetInfo.ContentFontSize, ALMEVIA.PC.Utils.VMMessageToken.Settings_NoteFontSizeChange);
                         });
                         task.Start();
@@ -986,7 +986,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            var result = UserService.SysSetInfoNoteAddPositionTypeModify(SysSetInfo.NoteAddPositionType);
+                            var result = UserService.SysSetInfoNoteAddPositionTypeModify(SysSetInfo.NoteAddPositionType, true);
                             if (result.IsSuccess)
                             {
                                 // Add position and complete action are kept consistent: adding at
@@ -996,12 +996,12 @@ namespace ALMEVIA.PC.ViewModel.Settings
                                 if (SysSetInfo.NoteAddPositionType == 0 && SysSetInfo.NoteCompleteActionType == 2)
                                 {
                                     SysSetInfo.NoteCompleteActionType = 1;
-                                    UserService.SysSetInfoNoteCompleteActionTypeModify(SysSetInfo.NoteCompleteActionType);
+                                    UserService.SysSetInfoNoteCompleteActionTypeModify(SysSetInfo.NoteCompleteActionType, true);
                                 }
                                 else if (SysSetInfo.NoteAddPositionType == 1 && SysSetInfo.NoteCompleteActionType == 1)
                                 {
                                     SysSetInfo.NoteCompleteActionType = 2;
-                                    UserService.SysSetInfoNoteCompleteActionTypeModify(SysSetInfo.NoteCompleteActionType);
+                                    UserService.SysSetInfoNoteCompleteActionTypeModify(SysSetInfo.NoteCompleteActionType, true);
                                 }
                             }
                         });
@@ -1026,7 +1026,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            var result = UserService.SysSetInfoNoteCompleteActionTypeModify(SysSetInfo.NoteCompleteActionType);
+                            var result = UserService.SysSetInfoNoteCompleteActionTypeModify(SysSetInfo.NoteCompleteActionType, true);
                             if (result.IsSuccess)
                             {
                                 // This is the mirror of the add-position rule. Each command
@@ -1035,12 +1035,12 @@ namespace ALMEVIA.PC.ViewModel.Settings
                                 if (SysSetInfo.NoteCompleteActionType == 2 && SysSetInfo.NoteAddPositionType == 0)
                                 {
                                     SysSetInfo.NoteAddPositionType = 1;
-                                    UserService.SysSetInfoNoteAddPositionTypeModify(SysSetInfo.NoteAddPositionType);
+                                    UserService.SysSetInfoNoteAddPositionTypeModify(SysSetInfo.NoteAddPositionType, true);
                                 }
                                 else if (SysSetInfo.NoteCompleteActionType == 1 && SysSetInfo.NoteAddPositionType == 1)
                                 {
                                     SysSetInfo.NoteAddPositionType = 0;
-                                    UserService.SysSetInfoNoteAddPositionTypeModify(SysSetInfo.NoteAddPositionType);
+                                    UserService.SysSetInfoNoteAddPositionTypeModify(SysSetInfo.NoteAddPositionType, true);
                                 }
                             }
                         });
@@ -1076,7 +1076,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                                 SysSetInfo.DesktopKeep = false;
                                 Task task = new Task(() =>
                                 {
-                                    UserService.SysSetInfoDesktopKeepModify(SysSetInfo.DesktopKeep);
+                                    UserService.SysSetInfoDesktopKeepModify(SysSetInfo.DesktopKeep, true);
                                 });
                                 task.Start();
                             }
@@ -1157,7 +1157,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                         SysSetInfo.RemindTypes = String.Join(",", list); ;
                         Task task = new Task(() =>
                         {
-                            UserService.SysSetInfoRemindTypesModify(SysSetInfo.RemindTypes);
+                            UserService.SysSetInfoRemindTypesModify(SysSetInfo.RemindTypes, true);
                         });
                         task.Start();
                     }));
@@ -1196,7 +1196,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            UserService.SysSetInfoRemindKeepSecondModify(SysSetInfo.RemindKeepSecond);
+                            UserService.SysSetInfoRemindKeepSecondModify(SysSetInfo.RemindKeepSecond, true);
                         });
                         task.Start();
                     }));
@@ -1217,7 +1217,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            UserService.SysSetInfoRemindSoundKeepSecondModify(SysSetInfo.RemindSoundKeepSecond);
+                            UserService.SysSetInfoRemindSoundKeepSecondModify(SysSetInfo.RemindSoundKeepSecond, true);
                         });
                         task.Start();
                     }));
@@ -1243,7 +1243,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
 
                         Task task = new Task(() =>
                         {
-                            UserService.SysSetInfoRemindSoundVolumeModify(SysSetInfo.RemindSoundVolume);
+                            UserService.SysSetInfoRemindSoundVolumeModify(SysSetInfo.RemindSoundVolume, true);
                         });
                         task.Start();
                     }));
@@ -1264,7 +1264,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            UserService.SysSetInfoRemindSoundNameModify(SysSetInfo.RemindSoundName);
+                            UserService.SysSetInfoRemindSoundNameModify(SysSetInfo.RemindSoundName, true);
                         });
                         task.Start();
                     }));
@@ -1304,7 +1304,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            UserService.SysSetInfoImportantRemindIntervalModify(SysSetInfo.ImportantRemindInterval);
+                            UserService.SysSetInfoImportantRemindIntervalModify(SysSetInfo.ImportantRemindInterval, true);
                         });
                         task.Start();
                     }));
@@ -1325,7 +1325,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     {
                         Task task = new Task(() =>
                         {
-                            UserService.SysSetInfoWifiSilenceRemindIntervalModify(SysSetInfo.WifiSilenceRemindInterval);
+                            UserService.SysSetInfoWifiSilenceRemindIntervalModify(SysSetInfo.WifiSilenceRemindInterval, true);
                         });
                         task.Start();
                     }));
