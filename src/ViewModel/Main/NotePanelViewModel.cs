@@ -196,7 +196,7 @@ namespace ALMEVIA.PC.ViewModel.Main
 
                     if (NoteItems == null)
                     {
-                        new ObservableCollection<NoteItemViewModel>();
+                        NoteItems = new ObservableCollection<NoteItemViewModel>();
                         NoteItems.Add(AddNoteItem);
                     }
                     else
