@@ -6,10 +6,25 @@ using ALMEVIA.PC.Stubs;
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Data.SQLite;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using Xunit;
 
 namespace ALMEVIA.PC.Tests
 {
+    static class TestStart
+    {
+        /// <summary>The local store opens with SQLite3MC, and its files go to a fresh config folder.</summary>
+        [ModuleInitializer]
+        internal static void Init()
+        {
+            NativeLibrary.SetDllImportResolver(typeof(SQLiteConnection).Assembly, (n, a, p) => n == "e_sqlite3" ? NativeLibrary.Load("sqlite3mc", a, p) : IntPtr.Zero);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory().CreateSubdirectory("config").FullName);
+        }
+    }
+
     /// <summary>Starts the stubs/ API server on a free local port and points the client's ApiHost at it.</summary>
     public class StubFixture : IDisposable
     {
@@ -42,6 +57,15 @@ namespace ALMEVIA.PC.Tests
             GlobalInfo.AccessToken = login.data.accessToken;
             GlobalInfo.UserId = login.data.userId;
         }
+
+        /// <summary>Signs in as the login window does, opening the local store for the account.</summary>
+        public static string SignInThroughServices(string account = null)
+        {
+            GlobalInfo.SysDB.InitDB();
+            account = account ?? Register("pw");
+            Assert.True(LoginService.Login(account, "pw", true, true).IsSuccess);
+            return account;
+        }
     }
 
     [CollectionDefinition("stub")]
@@ -51,16 +75,14 @@ namespace ALMEVIA.PC.Tests
     public class LoginTests
     {
         [Fact]
-        public void LoginThenProfileUsesTheUserKey()
+        public void SignInStoresTheUserAndTheLastLogin()
         {
-            string account = StubFixture.Register("secret1");
-            var login = UserService.Login(new ApiModel.User.LoginPost { account = account, passWord = "secret1", clientVersion = GlobalInfo.ClientVersion });
-            Assert.Equal(200, login.code);
-            GlobalInfo.UserKey = login.data.userKey;
-            GlobalInfo.AccessToken = login.data.accessToken;
-            var info = UserService.UserInfo();
-            Assert.Equal(account, info.data.account);
-            Assert.Equal(login.data.userId, info.data.userId);
+            string account = StubFixture.SignInThroughServices();
+            Assert.Equal(account, ALMEVIA.PC.Services.UserService.UserInfoGet().Account);
+            var last = LoginService.GetLastLoginInfo();
+            Assert.Equal(account, last.UserAccount);
+            Assert.Equal("pw", ALMEVIA.PC.Utils.AESEncrypt.Decrypt(last.UserPassword));
+            Assert.True(LoginService.LoginByAccessToken(last.AccessToken, account).IsSuccess);
             Assert.True(UserService.Feedback(new ApiModel.User.FeedbackPost { content = "提醒声音太小" }).data.result);
         }
 
@@ -71,6 +93,7 @@ namespace ALMEVIA.PC.Tests
             var wrong = LoginService.Login(account, "nope");
             Assert.False(wrong.IsSuccess);
             Assert.Contains("密码错误", wrong.Msg);
+            Assert.False(LoginService.Login(account, "").IsSuccess);
             Assert.Equal(-2, LoginService.LoginByAccessToken("stale").Code);
         }
     }

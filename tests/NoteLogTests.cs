@@ -1,9 +1,7 @@
-using ALMEVIA.PC.APIServices;
-using System.Collections.Generic;
+using ALMEVIA.PC.Services;
 using System.Linq;
 using Xunit;
-using static ALMEVIA.PC.APIServices.ApiModel.Note;
-using UserService = ALMEVIA.PC.APIServices.UserService;
+using NoteApi = ALMEVIA.PC.APIServices.NoteService;
 
 namespace ALMEVIA.PC.Tests
 {
@@ -11,28 +9,26 @@ namespace ALMEVIA.PC.Tests
     public class NoteLogTests
     {
         [Fact]
-        public void EditsAndCompletionsAreLoggedAndLogDeletionsSync()
+        public void EditsAndCompletionsAreLoggedAndLogDeletionsReachTheServer()
         {
-            StubFixture.SignIn(StubFixture.Register("pw"), "pw");
-            var added = NoteService.SyncPost(new NoteSyncPost { version = "0", contents = new List<NoteSyncContentPost> { new NoteSyncContentPost { actionType = 1, clientId = "n1", content = "买牛奶" } } });
-            string cId = added.data.syncContentResult[0].cId;
-            var done = new List<NoteSyncContentCompletedPost> { new NoteSyncContentCompletedPost { content = "买两瓶牛奶", completedTime = "2026-12-25 10:00:00" } };
-            NoteService.SyncPost(new NoteSyncPost { version = added.data.version, contents = new List<NoteSyncContentPost> { new NoteSyncContentPost { actionType = 2, cId = cId, content = "买两瓶牛奶", completedList = done } } });
+            StubFixture.SignInThroughServices();
+            string classId = NoteTests.AddClass("工作");
+            var milk = NoteTests.AddNote(classId, "买牛奶");
+            milk.Content = "买两瓶牛奶";
+            Assert.True(NoteService.ContentInfoSave(milk, true).IsSuccess);
+            Assert.True(NoteService.ContentInfoCompleted(milk.CId, true).IsSuccess);
+            foreach (var info in NoteApi.LogCompleted(0, "", NoteService.LogCompletedLastId(), 1, 100).data.datas) NoteService.LogCompletedInfoSaveByApiData(info);
+            foreach (var info in NoteApi.LogTimeAxis(0, "", 0, NoteService.LogTimeAxisLastId()).data.datas) NoteService.LogTimeAxisInfoSaveByApiData(info);
+            Assert.Equal(milk.CId, NoteService.LogCompletedInfoGet(classId, key: "两瓶").Datas.Single().CId);
 
-            var edit = NoteService.LogTimeAxis().data.datas[0];
-            Assert.Equal("买牛奶", edit.difference.oldContent);
-            var diff = edit.difference.diffItems.Single();
-            Assert.Equal("两瓶", edit.content.Substring(diff.diffStartIndex, diff.diffLength));
-            Assert.Equal(0, NoteService.LogTimeAxis(indexId: edit.tId).data.count);
+            var edit = NoteService.LogTimeAxisInfoGet(key: "两瓶").Datas.First();
+            Assert.Equal("买牛奶", edit.DifferenceObj.OldContent);
+            var diff = edit.DifferenceObj.DiffItems.Single();
+            Assert.Equal("两瓶", edit.Content.Substring(diff.diffStartIndex, diff.diffLength));
 
-            Assert.Equal(cId, NoteService.LogCompleted().data.datas.Single().cId);
-            Assert.Equal(200, NoteService.NoteRevokeCompleted(new NoteRevokeCompletedPost { cId = cId }).code);
-            Assert.Equal(0, NoteService.LogCompleted().data.count);
-
-            string version = UserService.VersionNums().data.userVersion;
-            NoteService.NoteLogDel(new NoteLogDelPost { delType = 2, indexId = edit.tId });
-            Assert.Equal(edit.tId, NoteService.SyncGet(version).data.syncContentLogDelResult.datas.Single().indexId);
-            Assert.Equal(1, NoteService.LogTimeAxis().data.count);
+            Assert.True(NoteService.LogTimeAxisInfoDeleteByTId(edit.TId, true).IsSuccess);
+            Assert.DoesNotContain(NoteService.LogTimeAxisInfoGet(key: "两瓶").Datas, l => l.TId == edit.TId);
+            Assert.DoesNotContain(NoteApi.LogTimeAxis().data.datas, l => l.tId == edit.TId);
         }
     }
 }

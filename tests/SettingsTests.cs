@@ -15,19 +15,23 @@ namespace ALMEVIA.PC.Tests
     public class SettingsTests
     {
         [Fact]
-        public void ProfileAndSettingsReachOtherTerminalsAndTimedPushNeedsThePassword()
+        public void ProfileSettingsAndProxyAreStoredAndTimedPushNeedsThePassword()
         {
-            StubFixture.SignIn(StubFixture.Register("pw"), "pw");
-            Assert.True(UserService.UserInfoModify(new UserInfoModifyPost { nick = "小明" }).data.result);
-            UserService.SysSetModify(new SysSetModifyPost { windowTop = true });
-            var got = NoteService.SyncGet("0");
-            Assert.Equal("小明", got.data.syncUserInfoResult.detail.nick);
-            Assert.True(got.data.syncUserSetResult.detail.windowTop);
-            Assert.False(NoteService.SyncGet(got.data.version).data.syncUserSetResult.isChange);
+            StubFixture.SignInThroughServices();
+            Assert.True(Services.UserService.UserInfoNickModify("小明", true).IsSuccess);
+            Assert.Equal("小明", Services.UserService.UserInfoGet().Nick);
+            Assert.Equal("小明", UserService.UserInfo().data.nick);
+            Assert.True(Services.UserService.SysSetInfoNewSkinColorModify("#FF5069D5", true).IsSuccess);
+            Assert.Equal("#FF5069D5", Services.UserService.SysSetInfoGet().NewSkinColor);
+            Assert.Equal("#FF5069D5", UserService.SysSet().data.newSkinColor);
 
-            Assert.Equal(403, UserService.SysSetTimePushModify(new SysSetModifyPost { timerPushEmail = "a@b.cn", validateType = 1, vCode = "nope" }).code);
-            Assert.Equal(200, UserService.SysSetTimePushModify(new SysSetModifyPost { timerPushEmail = "a@b.cn", validateType = 1, vCode = "pw" }).code);
-            Assert.Equal("a@b.cn", UserService.SysSet().data.timerPushEmail);
+            Assert.False(Services.UserService.SysSetInfoTimerPushModify(new SysSetModifyPost { timerPushEmail = "a@b.cn", validateType = 1, vCode = "nope" }).IsSuccess);
+            Assert.True(Services.UserService.SysSetInfoTimerPushModify(new SysSetModifyPost { timerPushEmail = "a@b.cn", validateType = 1, vCode = "pw" }).IsSuccess);
+            Assert.Equal("a@b.cn", Services.UserService.SysSetInfoGet().TimerPushEmail);
+
+            Services.ConfigService.ProxyInfoSave(new Models.Common.ProxyInfo { ProxyType = 1, Host = "127.0.0.1", Port = "8080" });
+            Services.ConfigService.ProxyInfoSave(new Models.Common.ProxyInfo { ProxyType = 2, Host = "127.0.0.1", Port = "1080" });
+            Assert.Equal("1080", Services.ConfigService.ProxyInfoGet().Port);
         }
 
         [Fact]

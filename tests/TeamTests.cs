@@ -1,5 +1,7 @@
 using ALMEVIA.PC.APIServices;
+using GalaSoft.MvvmLight.Messaging;
 using System.Linq;
+using System.Threading;
 using Xunit;
 using static ALMEVIA.PC.APIServices.ApiModel.Team;
 using ApiModel = ALMEVIA.PC.APIServices.ApiModel;
@@ -13,7 +15,7 @@ namespace ALMEVIA.PC.Tests
         static void SignIn(string account) => StubFixture.SignIn(account, "pw");
 
         [Fact]
-        public void CreatedTeamListsItsMembersAndJoinRequests()
+        public void SignInCachesTheUsersTeamsWithTheirMembersAndJoinRequests()
         {
             string owner = StubFixture.Register("pw"), other = StubFixture.Register("pw");
             SignIn(owner);
@@ -21,10 +23,13 @@ namespace ALMEVIA.PC.Tests
             SignIn(other);
             Assert.Equal(200, ServiceApiClient.ApiPost<ApiModel.ApiBoolResult>("team/join", new DetailInfoPost { teamId = teamId }).code);
             Assert.Equal(404, TeamService.DetailInfo(teamId).code);
-            SignIn(owner);
-            Assert.Contains(TeamService.MyTeams().data.datas, t => t.teamId == teamId && t.shortName == "研发");
-            Assert.Equal("研发部", TeamService.DetailInfo(teamId).data.name);
-            Assert.Equal(owner, TeamService.TeamUsers(new TeamUsersPost { teamId = teamId }).data.datas[0].userNick);
+
+            var loaded = new ManualResetEventSlim();
+            Messenger.Default.Register<string>(loaded, Utils.VMMessageToken.Team_TeamListReload, m => loaded.Set());
+            StubFixture.SignInThroughServices(owner);
+            Assert.True(loaded.Wait(10000));
+            Assert.Equal("研发部", Services.TeamService.TeamDetailInfoList().Single(t => t.TeamId == teamId).Name);
+            Assert.Equal(owner, Services.TeamService.TeamUsersGet(teamId)[0].userNick);
             Assert.Equal(other, TeamService.UserJoinRequest(new UserJoinRequestPost { teamId = teamId }).data.datas[0].userNick);
         }
 
