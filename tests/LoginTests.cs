@@ -79,6 +79,7 @@ namespace ALMEVIA.PC.Tests
         {
             string account = StubFixture.SignInThroughServices();
             Assert.Equal(account, ALMEVIA.PC.Services.UserService.UserInfoGet().Account);
+            new ALMEVIA.PC.Utils.SQLiteHelp(-1, "other").InitDB();
             var last = LoginService.GetLastLoginInfo();
             Assert.Equal(account, last.UserAccount);
             Assert.Equal("pw", ALMEVIA.PC.Utils.AESEncrypt.Decrypt(last.UserPassword));

@@ -1,6 +1,7 @@
 using ALMEVIA.PC.Models.Common;
 using ALMEVIA.PC.Services;
 using System;
+using System.Data.SQLite;
 using System.Linq;
 using Xunit;
 using static ALMEVIA.PC.Models.Note;
@@ -40,6 +41,18 @@ namespace ALMEVIA.PC.Tests
             Assert.Equal(0, NoteService.ContentInfoGetByCId(milk.CId).IsCompleted);
             Assert.True(NoteService.ContentInfoDelete(report.CId, true).IsSuccess);
             Assert.Equal(milk.CId, NoteService.ContentInfoList(classId).Single().CId);
+        }
+
+        [Fact]
+        public void StoreKeepsATransactionsConnectionAcrossCommands()
+        {
+            using var conn = new SQLiteConnection("Data Source=:memory:");
+            conn.Open();
+            var tran = conn.BeginTransaction();
+            GlobalInfo.SysDB.Execute("create table t(a int)", null, tran);
+            Assert.Equal(0, GlobalInfo.SysDB.QuerOne<int>("select count(*) from t", null, tran));
+            GlobalInfo.SysDB.Execute("insert into t values(1)", null, tran);
+            tran.Commit();
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using ALMEVIA.PC.Utils;
 using System;
+using System.Globalization;
 using Xunit;
 using static ALMEVIA.PC.Models.Note;
 
@@ -33,6 +34,31 @@ namespace ALMEVIA.PC.Tests
             var info = Daily(real, interval: 2);
             info.RemindEndTime = real.AddDays(3);
             Assert.Equal(real.AddDays(2), RemindDate.GetContentRemindRealDateTime(info));
+        }
+
+        static DateTime? Next(DateTime real, int cycleType, int dateType, string specific = null) => RemindDate.GetContentRemindNextDateTime(new ContentRemindInfo
+        {
+            RemindDateType = dateType,
+            RemindRealDateTime = real,
+            RemindCycleType = cycleType,
+            RemindCycleInterval = 1,
+            RemindCycleSpecific = specific,
+        });
+
+        [Fact]
+        public void MonthlyOnThe31stSkipsShorterMonths()
+        {
+            var next = Next(new DateTime(2027, 1, 31, 9, 0, 0), ContentRemindInfo.RemindCycleTypeMonth, ContentRemindInfo.RemindDateTypeSolar);
+            Assert.Equal(new DateTime(2027, 3, 31, 9, 0, 0), next);
+        }
+
+        [Fact]
+        public void LunarCyclesReachTheNextSelectedDayAndMonthOfTheYear()
+        {
+            var cal = new ChineseLunisolarCalendar();
+            var real = cal.ToDateTime(2026, 3, 5, 9, 0, 0, 0);
+            Assert.Equal(cal.ToDateTime(2026, 3, 20, 9, 0, 0, 0), Next(real, ContentRemindInfo.RemindCycleTypeMonth, ContentRemindInfo.RemindDateTypeLunar, "5,20"));
+            Assert.Equal(cal.ToDateTime(2026, 8, 5, 9, 0, 0, 0), Next(real, ContentRemindInfo.RemindCycleTypeYear, ContentRemindInfo.RemindDateTypeLunar, "3,8"));
         }
     }
 }

@@ -412,7 +412,7 @@ namespace ALMEVIA.PC.APIServices
 
                 byte[] data = myWebClient.UploadFile(apiAddress, fileName);
 
-                String content = System.Text.Encoding.Default.GetString(data);
+                String content = System.Text.Encoding.UTF8.GetString(data);
                 ApiModel.ApiResult<TResult> objTemp = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiModel.ApiResult<TResult>>(content);
 
                 return objTemp;

@@ -187,14 +187,14 @@ namespace ALMEVIA.PC.Utils
                     if (remindCycleSpecifics.Count() == 0)
                     {
                         // AddMonths clamps to the month's last day. Example: Jan 31 plus 1 month
-                        // gives Feb 28 (or 29), so the loop below tries to restore the original
-                        // day number.
+                        // gives Feb 28 (or 29), so the loop below moves on by the interval to the
+                        // next month that has the original day number (Mar 31).
                         realNextRT = remindRealTime.AddMonths(remindInfo.RemindCycleInterval);
                         day = remindRealTime.Day;
                         for (int loop = 0; realNextRT.Day != day && loop < 12; loop++)
                         {
-                            realNextRT = remindRealTime.AddMonths(remindInfo.RemindCycleInterval);
-                            realNextRT = remindRealTime.AddDays(day - realNextRT.Day);
+                            realNextRT = remindRealTime.AddMonths(remindInfo.RemindCycleInterval * (loop + 2));
+                            realNextRT = realNextRT.AddDays(day - realNextRT.Day);
                         }
                     }
                     else
@@ -280,8 +280,7 @@ namespace ALMEVIA.PC.Utils
                             realNextRT = CDateTime.lunisolarGetSpecificDay(remindRealTime, remindCycleSpecifics[findIndex], currentLunar);
                             day = remindCycleSpecifics[findIndex];
                         }
-                        // realNextRT.Day is the Gregorian day, while day holds a lunar day.
-                        for (int loop = 0; realNextRT.Day != day && loop < 12; loop++)
+                        for (int loop = 0; currentLunar.GetDayOfMonth(realNextRT) != day && loop < 12; loop++)
                         {
                             realNextRT = CDateTime.lunisolarAddMonths(remindRealTime, remindInfo.RemindCycleInterval, currentLunar);
                             int cDiffDay = currentLunar.GetDayOfMonth(realNextRT);
@@ -400,9 +399,8 @@ namespace ALMEVIA.PC.Utils
                             }
                             else
                             {
-                                // This passes the selected month number as a count of months to
-                                // add, not as a target month.
-                                realNextRT = CDateTime.lunisolarAddMonths(dtCurT, remindCycleSpecifics[findIndex], currentLunar);
+                                // Moves to the selected lunar month of the same year.
+                                realNextRT = CDateTime.lunisolarAddYears(dtCurT, 0, currentLunar, remindCycleSpecifics[findIndex]);
                                 realNextRT = CDateTime.lunisolarGetSpecificDay(realNextRT, day, currentLunar);
                             }
                         }

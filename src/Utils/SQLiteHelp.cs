@@ -58,7 +58,7 @@ namespace ALMEVIA.PC.Utils
                 Directory.CreateDirectory(tempDataDir);
             }
             string dbPath = tempDataDir + "\\\\" + sysDBName;
-            if (userId == 0)
+            if (userId <= 0)
             {
                 if (!FileHelper.IsExistFile(dbPath))
                 {
@@ -117,9 +117,9 @@ namespace ALMEVIA.PC.Utils
                 conn = new SQLiteConnection(connectionString);
             }
 
-            // The using block disposes the connection even when it belongs to a transaction, so
-            // the connection cannot be used after this call returns.
-            using (conn)
+            // The using block disposes only a connection of its own; a transaction's connection
+            // stays open for the transaction's further commands and its commit.
+            using (tran == null ? conn : null)
             {
                 try
                 {
@@ -167,7 +167,7 @@ namespace ALMEVIA.PC.Utils
                 conn = new SQLiteConnection(connectionString);
             }
 
-            using (conn)
+            using (tran == null ? conn : null)
             {
                 try
                 {

@@ -26,13 +26,12 @@ namespace ALMEVIA.PC.Utils
             // One character past the limit is enough to tell whether the text overflows, because
             // the loop stops once the running width passes l.
             string subS = s.Substring(0, s.Length < l + 1 ? s.Length : l + 1);
-            //汉字使用ASC码表示
-            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(subS);
+            //汉字等非ASCII字符计两个宽度
             string substr = "";
             int count = 0;
             for (int i = 0; i < subS.Length; i++)
             {
-                if ((int)bytes[i] == 63)
+                if (subS[i] > 127)
                 {
                     count += 2;
                 }
@@ -81,7 +80,7 @@ namespace ALMEVIA.PC.Utils
                 if (thisInfo != null)
                     account = thisInfo.Account;
             }
-            return string.Format("https://web.notes.example/home/login?account={0}&returnUrl={1}&v=pc_{2}", account, returnUrl, GlobalInfo.ClientVersion);
+            return string.Format("https://web.notes.example/home/login?account={0}&returnUrl={1}&v=pc_{2}", System.Uri.EscapeDataString(account ?? ""), System.Uri.EscapeDataString(returnUrl ?? ""), GlobalInfo.ClientVersion);
         }
 
         /// <summary>
