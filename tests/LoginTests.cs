@@ -84,6 +84,7 @@ namespace ALMEVIA.PC.Tests
             Assert.Equal(account, last.UserAccount);
             Assert.Equal("pw", ALMEVIA.PC.Utils.AESEncrypt.Decrypt(last.UserPassword));
             Assert.True(LoginService.LoginByAccessToken(last.AccessToken, account).IsSuccess);
+            Assert.Equal("pw", ALMEVIA.PC.Utils.AESEncrypt.Decrypt(LoginService.GetLastLoginInfo().UserPassword));
             Assert.True(UserService.Feedback(new ApiModel.User.FeedbackPost { content = "提醒声音太小" }).data.result);
         }
 

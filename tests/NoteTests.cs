@@ -44,6 +44,39 @@ namespace ALMEVIA.PC.Tests
         }
 
         [Fact]
+        public void DraggingANoteAboveAnotherKeepsTheOrderAndTheChain()
+        {
+            StubFixture.SignInThroughServices();
+            string classId = AddClass("工作");
+            var a = AddNote(classId, "a");
+            var b = AddNote(classId, "b");
+            var c = AddNote(classId, "c");
+            var moved = NoteService.ContentInfoGetByCId(a.CId);
+            moved.NextId = c.CId;
+            Assert.True(NoteService.ContentInfoSave(moved).IsSuccess);
+            Assert.Equal(new[] { "b", "a", "c" }, NoteService.ContentInfoList(classId).Select(n => n.Content));
+            Assert.Equal(a.CId, NoteService.ContentInfoGetByCId(b.CId).NextId);
+        }
+
+        [Fact]
+        public void FailedServerSavesAreReportedAndNotApplied()
+        {
+            StubFixture.SignInThroughServices();
+            string classId = AddClass("工作");
+            var milk = AddNote(classId, "买牛奶");
+            var remind = new ContentRemindInfo { CId = milk.CId, RemindDateType = ContentRemindInfo.RemindDateTypeSolar, RemindDateTime = DateTime.Now };
+            Assert.True(NoteService.ContentInfoRemindSave(remind, true).IsSuccess);
+            string token = GlobalInfo.AccessToken;
+            GlobalInfo.AccessToken = "stale";
+            Assert.False(NoteService.ContentInfoRemindSave(remind, true).IsSuccess);
+            Assert.False(NoteService.ContentInfoRemindDelete(milk.CId, true).IsSuccess);
+            Assert.False(NoteService.ClassMove(classId, 1, true).IsSuccess);
+            Assert.False(NoteService.ClassInfoDelete(classId, true).IsSuccess);
+            GlobalInfo.AccessToken = token;
+            Assert.Equal("工作", NoteService.ClassInfoGetById(classId).Name);
+        }
+
+        [Fact]
         public void StoreKeepsATransactionsConnectionAcrossCommands()
         {
             using var conn = new SQLiteConnection("Data Source=:memory:");

@@ -31,6 +31,8 @@ namespace ALMEVIA.PC.Tests
             Assert.Equal("研发部", Services.TeamService.TeamDetailInfoList().Single(t => t.TeamId == teamId).Name);
             Assert.Equal(owner, Services.TeamService.TeamUsersGet(teamId)[0].userNick);
             Assert.Equal(other, TeamService.UserJoinRequest(new UserJoinRequestPost { teamId = teamId }).data.datas[0].userNick);
+            int newTeamId = ServiceApiClient.ApiPost<DetailInfoPost>("team/create", new { name = "设计部", shortName = "设计" }).data.teamId;
+            Assert.Equal("设计部", Services.TeamService.TeamDetailInfoGetById(newTeamId, true).Name);
         }
 
         [Fact]

@@ -75,8 +75,8 @@ namespace ALMEVIA.PC.Services
             };
             var apiResult = ALMEVIA.PC.APIServices.UserService.RefreshAccessToken(postObj);
             
-            // The password is passed as empty, so a token login never writes a stored password
-            // even when isRememberPwd is true.
+            // The password is passed as empty, so a token login keeps the password stored
+            // before when isRememberPwd is true.
             return LoginCallback(apiResult, account, isAutoLogin, isRememberPwd, "");
         }
 
@@ -140,6 +140,8 @@ namespace ALMEVIA.PC.Services
                 }
                 // Deleting the old rows for this user first keeps at most one saved login per
                 // user. The new info has Id 0, so the save below inserts.
+                if (isRememberPwd && ExtConvert.IsEmpty(passWord))
+                    loginInfo.UserPassword = GetLoginInfoByUserId(loginInfo.UserId)?.UserPassword;
                 LoginInfoDeleteByUserId(loginInfo.UserId);
                 LoginInfoSave(loginInfo);
                 #region 初始化团队加载

@@ -306,13 +306,14 @@ namespace ALMEVIA.PC.Services
                 if (api.code != (int)SystemDataCode.Success)
                 {
                     errMsg = api.msg;
+                    return ServiceResult.Failed((int)SystemDataCode.Failed, errMsg);
                 }
 
                 var sc = api.data.syncClassResult.
                     Where(c => c.clientId == classId).
                     FirstOrDefault();
 
-                if (!sc.isSave)
+                if (sc != null && !sc.isSave)
                 {
                     errMsg = sc.msg;
                 }
@@ -406,13 +407,14 @@ namespace ALMEVIA.PC.Services
                 if (api.code != (int)SystemDataCode.Success)
                 {
                     errMsg = api.msg;
+                    return ServiceResult.Failed((int)SystemDataCode.Failed, errMsg);
                 }
 
                 var sc = api.data.syncClassResult.
                     Where(c => c.clientId == classId).
                     FirstOrDefault();
 
-                if (!sc.isSave)
+                if (sc != null && !sc.isSave)
                 {
                     errMsg = sc.msg;
                 }
@@ -712,19 +714,20 @@ namespace ALMEVIA.PC.Services
 
                     string targetPrevId = ContentIdGetByBiz(contentInfo.NextId, 1);
                     // A NextId of "-1" means the note is dropped at the lowest-Sort end. The row
-                    // that was first there is made to point at this note.
+                    // that was first there, or else the row above the target, is made to point at
+                    // this note.
                     if (contentInfo.NextId == "-1")
                     {
                         targetPrevId = ContentIdGetByBiz(contentInfo.CId, 4);
-                        moveSql.Append("UPDATE NoteContentInfo SET  NextId = @CId WHERE ClassId = @ClassId AND CId = @TargetPrevId ; ");
                     }
+                    moveSql.Append("UPDATE NoteContentInfo SET  NextId = @CId WHERE ClassId = @ClassId AND CId = @TargetPrevId ; ");
 
                     //数据库解决排序问题
                     int oldSort = dataInfo.Sort;
                     int newSort = 0;
                     if (ExtConvert.IsEmpty(contentInfo.NextId) || contentInfo.NextId == "-1")
                     {
-                        newSort = 1;
+                        newSort = 0;
                     }
                     else
                     {
@@ -739,9 +742,9 @@ namespace ALMEVIA.PC.Services
                         }
                     }
 
-                    // Moving to Sort 1 pushes every row up to the old position up by one, and the
-                    // note takes Sort 1.
-                    if (newSort == 1)
+                    // Moving to the bottom pushes every row up to the old position up by one, and
+                    // the note takes Sort 1.
+                    if (newSort == 0)
                     {
                         moveSql.Append("UPDATE NoteContentInfo SET  Sort = Sort+1 WHERE ClassId = @ClassId AND Sort <= @OldSort ; ");
                         contentInfo.Sort = 1;
@@ -764,11 +767,11 @@ namespace ALMEVIA.PC.Services
                         else
                         {
                             // Moving to a lower Sort places the note just above the target row at
-                            // newSort+1. When oldSort is already newSort+1 nothing changes, so no
-                            // shift is written.
+                            // newSort+1, and the rows in between move up by one. When oldSort is
+                            // already newSort+1 nothing changes, so no shift is written.
                             if (oldSort != (newSort + 1))
                             {
-                                moveSql.Append("UPDATE NoteContentInfo SET  Sort = Sort-1 WHERE ClassId = @ClassId AND Sort < @OldSort AND Sort > @NewSort; ");
+                                moveSql.Append("UPDATE NoteContentInfo SET  Sort = Sort+1 WHERE ClassId = @ClassId AND Sort < @OldSort AND Sort > @NewSort; ");
                                 contentInfo.Sort = newSort + 1;
                             }
                         }
@@ -1222,7 +1225,7 @@ namespace ALMEVIA.PC.Services
             {
                 // When dropped after a real row that sits below the note, the note goes just above
                 // that row, at target+1.
-                if (newNextId != "-1")
+                if (contentInfo.NextId != "-1")
                 {
                     targetSort = targetSort + 1;
                     contentInfo.Sort = targetSort;
@@ -1242,7 +1245,7 @@ namespace ALMEVIA.PC.Services
             string cId_1 = ContentIdGetByBiz(contentInfo.CId, 1);
             string cId_2 = ContentIdGetByBiz(contentInfo.CId, 2);
             string cId_C = ContentIdGetByBiz(newNextId, 1);
-            if (newNextId == "-1")
+            if (contentInfo.NextId == "-1")
             {
                 cId_C = ContentIdGetByBiz(contentInfo.CId, 4);
             }
@@ -1781,12 +1784,13 @@ namespace ALMEVIA.PC.Services
                 if (api.code != (int)SystemDataCode.Success)
                 {
                     errMsg = api.msg;
+                    return ServiceResult.Failed((int)SystemDataCode.Failed, errMsg);
                 }
                 var sc = api.data.syncContentResult.
                     Where(c => c.clientId == contentInfo.CId).
                     FirstOrDefault();
 
-                if (!sc.isSave)
+                if (sc != null && !sc.isSave)
                 {
                     errMsg = sc.msg;
                 }
@@ -1853,6 +1857,7 @@ namespace ALMEVIA.PC.Services
                 if (api.code != (int)SystemDataCode.Success)
                 {
                     errMsg = api.msg;
+                    return ServiceResult.Failed((int)SystemDataCode.Failed, errMsg);
                 }
 
                 var sc = api.data.syncContentResult.
@@ -2408,8 +2413,9 @@ namespace ALMEVIA.PC.Services
             if (api.code != (int)SystemDataCode.Success)
             {
                 // On a failed post, pull from the server before returning so local data catches up
-                // with whatever the server holds.
+                // with whatever the server holds, and return the sync button to idle.
                 NoteSyncGet();
+                DispatcherHelper.CheckBeginInvokeOnUI(() => { Messenger.Default.Send((int)SyncNoteStatus.NoSync, VMMessageToken.Main_ButtonSyncStatus); });
                 return api;
             }
             // Store the server version directly only when it is exactly one ahead of the version
@@ -2453,8 +2459,7 @@ namespace ALMEVIA.PC.Services
                 }
             }
 
-            // Returns the sync button to idle. This is reached only on the success path; the early
-            // return above skips it.
+            // Returns the sync button to idle, as the early return above does.
             DispatcherHelper.CheckBeginInvokeOnUI(() => { Messenger.Default.Send((int)SyncNoteStatus.NoSync, VMMessageToken.Main_ButtonSyncStatus); });
 
             return api;
@@ -2518,7 +2523,7 @@ namespace ALMEVIA.PC.Services
                     {
                         pList.Add(item);
                     }
-                    foreach (var item in api.data.syncContentResult.datas.Where(c => c.actionType == 3).OrderBy(c => c.detail.sort))
+                    foreach (var item in api.data.syncContentResult.datas.Where(c => c.actionType == 3).OrderBy(c => c.detail?.sort))
                     {
                         pList.Add(item);
                     }

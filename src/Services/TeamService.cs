@@ -93,11 +93,11 @@ namespace ALMEVIA.PC.Services
         /// <returns></returns>
         public static TeamDetailInfo TeamDetailInfoGetById(int teamId, bool isFormServer = false)
         {
-            // With isFormServer set, a team with no local row gets an empty object and is never
-            // fetched from the server.
+            // Without isFormServer, a team with no local row gets an empty object; with it, the
+            // team is fetched from the server.
             TeamDetailInfo detailInfo = GlobalInfo.UserDB.QuerOne<TeamDetailInfo>(@"SELECT * FROM TeamDetailInfo WHERE TeamId = @TeamId", new { TeamId = teamId });
 
-            if (detailInfo == null)
+            if (detailInfo == null && !isFormServer)
             {
                 return new TeamDetailInfo();
             }
@@ -105,9 +105,9 @@ namespace ALMEVIA.PC.Services
             {
                 // TeamSort is a local ordering only, so it is read before the server copy replaces
                 // detailInfo and put back afterwards.
-                int teamSort = detailInfo.TeamSort;
+                int teamSort = detailInfo?.TeamSort ?? 0;
 
-                if (!detailInfo.MyPermissionsStr.IsEmpty())
+                if (!(detailInfo?.MyPermissionsStr).IsEmpty())
                 {
                     detailInfo.MyPermissions = JsonConvert.DeserializeObject<List<PermissionsDetail>>(detailInfo.MyPermissionsStr);
                 }
@@ -128,11 +128,10 @@ namespace ALMEVIA.PC.Services
                         if (teamUserResult.code == 200 && teamUserResult.data != null)
                         {
                             // FirstOrDefault returns null if the current user is not in the member
-                            // list, and reading userState then throws; the catch below logs it and
-                            // the method returns what detailInfo held at that point.
+                            // list, and the state from the detail is kept then.
                             detailInfo.MyUserState = teamUserResult.data.datas.Where(_c => _c.userId == GlobalInfo.UserId)
                                                                               .FirstOrDefault()
-                                                                              .userState;
+                                                                              ?.userState ?? detailInfo.MyUserState;
 
                             // Caching the members here lets TeamUsersGet answer without another
                             // request.
@@ -152,8 +151,9 @@ namespace ALMEVIA.PC.Services
                         detailInfo = TeamDetailInfoGetById(teamId, false);
 
                     // The save runs only on the server path, writing the fresh copy or rewriting
-                    // the local one.
-                    TeamDetailInfoSave(detailInfo);
+                    // the local one; a team that is neither on the server nor local is not saved.
+                    if (detailInfo.TeamId == teamId)
+                        TeamDetailInfoSave(detailInfo);
                 }
             }
             catch (Exception ex)
@@ -211,9 +211,10 @@ namespace ALMEVIA.PC.Services
                 {
                     var detailResult = APIServices.TeamService.DetailInfo(c.teamId);
 
-                    // The detail result is not checked; a failed request gives null data, a null
-                    // model here, and the next line throws.
+                    // A failed request gives null data and a null model here; that team is
+                    // skipped.
                     var detailInfo = ApiModelToTeamDetaiInfo(detailResult.data);
+                    if (detailInfo == null) return;
                     detailInfo.TeamSort = sort;
 
                     var teamUserResult = APIServices.TeamService.TeamUsers(new TeamUsersPost()
@@ -225,7 +226,7 @@ namespace ALMEVIA.PC.Services
                     {
                         detailInfo.MyUserState = teamUserResult.data.datas.Where(_c => _c.userId == GlobalInfo.UserId)
                                                                           .FirstOrDefault()
-                                                                          .userState;
+                                                                          ?.userState ?? detailInfo.MyUserState;
 
                         // The member list is cached per team for TeamUsersGet.
                         GlobalInfo.TempTeamUsers[c.teamId] = teamUserResult.data.datas;
