@@ -155,14 +155,18 @@ namespace ALMEVIA.PC.ViewModel.Team
                     actionType = SelectedActionType
                 });
 
-                // A failed call yields an empty resItems, which then still resets or extends the
-                // list and hides the more button as if no more data existed.
+                // A failed call leaves the list and the more button as they are.
                 if (res.code == 200)
                 {
                     foreach (NoteLogInfo model in res.data.datas)
                     {
                         resItems.Add(ConvertToVM(model));
                     }
+                }
+                else
+                {
+                    DispatcherHelper.CheckBeginInvokeOnUI(() => { MoreBtnStr = "继续加载"; });
+                    return;
                 }
                 #endregion
                 
@@ -175,6 +179,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                     if (_dataPage == 1)
                     {
                         TeamLogItems = resItems;
+                        IsShowMoreBtn = true;
                     }
                     else
                     {
@@ -184,9 +189,8 @@ namespace ALMEVIA.PC.ViewModel.Team
                         }
                     }
                     MoreBtnStr = "继续加载";
-                    // Example: 50 rows keeps the button; 37 rows hides it. IsShowMoreBtn is never
-                    // set back to true in this class, so after a filter change the button stays
-                    // hidden.
+                    // Example: 50 rows keeps the button; 37 rows hides it. A first page shows it
+                    // again, so a filter change can page through the full log.
                     if (resItems.Count < pageSize)
                     {
                         IsShowMoreBtn = false;
@@ -345,7 +349,8 @@ namespace ALMEVIA.PC.ViewModel.Team
 
 
         //[TeamAllLogPage][切换动作]
-        public Dictionary<int, string> ActionTypeItems { get; set; }
+        private Dictionary<int, string> _actionTypeItems;
+        public Dictionary<int, string> ActionTypeItems { get => _actionTypeItems; set { _actionTypeItems = value; RaisePropertyChanged(() => ActionTypeItems); } }
         //切换动作类型
         public int SelectedActionType
         {

@@ -44,7 +44,8 @@ namespace ALMEVIA.PC.ViewModel.Team
 
         public Dictionary<int, string> TimeTypeItems { get; set; }
 
-        public Dictionary<int, string> TeamUserItems { get; set; }
+        private Dictionary<int, string> _teamUserItems;
+        public Dictionary<int, string> TeamUserItems { get => _teamUserItems; set { _teamUserItems = value; RaisePropertyChanged(() => TeamUserItems); } }
 
         private int _selectedTimeType;
 
@@ -178,7 +179,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                      {
                          // With an empty list there is no last item to page from. Returning here
                          // avoids calling TId on the null that LastOrDefault would give.
-                         if (TeamCompletedItems.Count < 1)
+                         if (TeamCompletedItems == null || TeamCompletedItems.Count < 1)
                          {
                              return;
                          }
@@ -234,8 +235,8 @@ namespace ALMEVIA.PC.ViewModel.Team
                 DispatcherHelper.CheckBeginInvokeOnUI(new Action(() =>
                 {
                     // Members are added on the UI thread because TeamUserItems is shown in a
-                    // drop-down. It is a plain Dictionary, so the view is not told about the new
-                    // entries. On a non-200 code only the "all members" entry with key 0 remains.
+                    // drop-down. It is a plain Dictionary, so a filled copy is set to tell the view.
+                    // On a non-200 code only the "all members" entry with key 0 remains.
                     if (teamUserListResult.code == 200)
                     {
                         foreach (TeamUserInfo item in teamUserListResult.data.datas)
@@ -243,6 +244,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                             //加载成员下拉
                             TeamUserItems.Add(item.userId, item.userRealName);
                         }
+                        TeamUserItems = new Dictionary<int, string>(TeamUserItems);
                     }
                 }));
             })).Start();

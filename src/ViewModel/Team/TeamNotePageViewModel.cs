@@ -123,13 +123,14 @@ namespace ALMEVIA.PC.ViewModel.Team
             // release.
             if (GlobalInfo.TempEditTeamNoteItemApiNoteInfo != null)
             {
+                var releaseInfo = GlobalInfo.TempEditTeamNoteItemApiNoteInfo;
                 new Task(() =>
                 {
-                    string teamVersion = TeamService.TeamVersionNumGet(GlobalInfo.TempEditTeamNoteItemApiNoteInfo.TeamId);
+                    string teamVersion = TeamService.TeamVersionNumGet(releaseInfo.TeamId);
                     ApiResult<ApiVersionResult> postNoteUnOccupyApiResult = APIServices.TeamService.TeamNoteOccupySave(new NoteOccupySavePost()
                     {
-                        contentId = GlobalInfo.TempEditTeamNoteItemApiNoteInfo.cId,
-                        teamId = GlobalInfo.TempEditTeamNoteItemApiNoteInfo.TeamId,
+                        contentId = releaseInfo.cId,
+                        teamId = releaseInfo.TeamId,
                         version = teamVersion,
                         saveType = 0
                     });
@@ -140,11 +141,13 @@ namespace ALMEVIA.PC.ViewModel.Team
                     // reply "42" stores "42"; reply "44" stores nothing.
                     if (postNoteUnOccupyApiResult.code == 200 && ExtConvert.ToInt(postNoteUnOccupyApiResult.data.version) - ExtConvert.ToInt(teamVersion) == 1)
                     {
-                        TeamService.TeamVersionNumSet(GlobalInfo.TempEditTeamNoteItemApiNoteInfo.TeamId, postNoteUnOccupyApiResult.data.version);
+                        TeamService.TeamVersionNumSet(releaseInfo.TeamId, postNoteUnOccupyApiResult.data.version);
                     }
                     // Cleared inside the background task, after the release call, so a
-                    // NoteEnterEdit arriving meanwhile can still see the old lock holder.
-                    GlobalInfo.TempEditTeamNoteItemApiNoteInfo = null;
+                    // NoteEnterEdit arriving meanwhile can still see the old lock holder; a
+                    // snapshot that such an edit took since then stays.
+                    if (GlobalInfo.TempEditTeamNoteItemApiNoteInfo == releaseInfo)
+                        GlobalInfo.TempEditTeamNoteItemApiNoteInfo = null;
                 }).Start();//取消占用
             }
             Messenger.Default.Send(true, VMMessageToken.TeamRemind_TeamRemindReload);//重新刷新词条提醒
@@ -200,12 +203,15 @@ namespace ALMEVIA.PC.ViewModel.Team
                     TeamNoteItemViewModel editItem = TeamNoteItems.Where(c => !c.IsReadOnly).FirstOrDefault();
                     if (editItem != null)
                     {
-                        // If the edited note no longer exists on the server, newEditItem is null,
-                        // IndexOf gives -1, and the Insert call throws.
+                        // If the edited note no longer exists on the server, IndexOf gives -1 and
+                        // the edit is not carried over.
                         var newEditItem = teamNoteItems.Where(c => c.CId == editItem.CId).FirstOrDefault();
                         int index = teamNoteItems.IndexOf(newEditItem);
-                        teamNoteItems.Remove(newEditItem);
-                        teamNoteItems.Insert(index, editItem);
+                        if (index >= 0)
+                        {
+                            teamNoteItems.Remove(newEditItem);
+                            teamNoteItems.Insert(index, editItem);
+                        }
                     }
                 }
                 TeamNoteItems = teamNoteItems;
@@ -596,7 +602,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                             // Completion action 1 moves the note to the top with sort 1, 2 moves
                             // it to the bottom with sort equal to the item count; any other value
                             // leaves it in place. Example with 5 items, completing sort 3 under
-                            // action 2: sorts 1..3 drop by one and the item becomes 5.
+                            // action 2: sorts 4 and 5 drop by one and the item becomes 5.
                             if (teamDetailInfo.NoteCompleteActionType == 1)
                             {
                                 foreach (var item in TeamNoteItems.Where(c => c.ApiNoteInfo.sort <= tagItem.ApiNoteInfo.sort))
@@ -610,7 +616,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                             }
                             else if (teamDetailInfo.NoteCompleteActionType == 2)
                             {
-                                foreach (var item in TeamNoteItems.Where(c => c.ApiNoteInfo.sort <= tagItem.ApiNoteInfo.sort))
+                                foreach (var item in TeamNoteItems.Where(c => c.ApiNoteInfo.sort > tagItem.ApiNoteInfo.sort))
                                 {
                                     item.ApiNoteInfo.sort -= 1;
                                 }
@@ -1007,12 +1013,13 @@ namespace ALMEVIA.PC.ViewModel.Team
                         {
                             TeamNoteItemViewModel tagItem = TeamNoteItems.Where(c => c.CId == GlobalInfo.TempEditTeamNoteItemApiNoteInfo.cId).FirstOrDefault();
                             tagItem = ConvertToVM(GlobalInfo.TempEditTeamNoteItemApiNoteInfo, tagItem);
+                            GlobalInfo.TempEditTeamNoteItemApiNoteInfo = null;
                             new Task(() =>
                             {
                                 string teamVersion = TeamService.TeamVersionNumGet(_teamId);
                                 ApiResult<ApiVersionResult> postNoteUnOccupyApiResult = APIServices.TeamService.TeamNoteOccupySave(new NoteOccupySavePost()
                                 {
-                                    contentId = GlobalInfo.TempEditTeamNoteItemApiNoteInfo.cId,
+                                    contentId = tagItem.CId,
                                     teamId = _teamId,
                                     version = teamVersion,
                                     saveType = 0
@@ -1163,7 +1170,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                             });
                             DispatcherHelper.CheckBeginInvokeOnUI(() =>
                             {
-                                string clientId = AddNoteItem.CId;
+                                string clientId = addContentInfo.cId;
                                 TeamNoteItemViewModel noteItem = TeamNoteItems.Where(c => c.CId == clientId).FirstOrDefault();
                                 if (noteItem != null)
                                 {

@@ -19,6 +19,7 @@ namespace ALMEVIA.PC.ViewModel.Team
         #region 成员
 
         private int _teamId;
+        private int _permissionAssignCount;
         private NoteListInfo _apiNoteInfo;
 
         #endregion
@@ -94,7 +95,8 @@ namespace ALMEVIA.PC.ViewModel.Team
             }
             this.CompletedType = appointeeSetting.completedType;
             this.PushTime = appointeeSetting.pushTime;
-            this.PushTime = PushTimeItems.FirstOrDefault().Key;
+            if (this.PushTime == null)
+                this.PushTime = PushTimeItems.FirstOrDefault().Key;
             this.PushOrder = appointeeSetting.pushOrder;
             // An empty saved order falls back to the first entry, so PushOrder always holds one of
             // the listed keys when first shown. The keys list the channel codes in priority order.
@@ -120,6 +122,7 @@ namespace ALMEVIA.PC.ViewModel.Team
             {
                 this.CanAssignCount = teamInfo.UserCount;
             }
+            _permissionAssignCount = this.CanAssignCount;
             #endregion
 
             // The first fill is synchronous, from the cached member list, so the dialog opens with
@@ -245,6 +248,8 @@ namespace ALMEVIA.PC.ViewModel.Team
             // that number, so with 3 enabled members and a limit of 10 the limit becomes 3. This
             // makes "select all" reachable and turns the all-check box on.
             var teamUserTotalCanSelectCount = this.TeamUserItems.Where(c => c.IsEnabled).Count();
+            // Each pass clamps the permission limit again, so a longer server list can raise it.
+            this.CanAssignCount = _permissionAssignCount;
             if (teamUserTotalCanSelectCount <= this.CanAssignCount)
             {
                 this.CanAssignCount = teamUserTotalCanSelectCount;
@@ -502,7 +507,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                                     var str = string.Format("{0}{1}"
                                     , "初十廿三"[(i - 1) / 10]
                                     , "一二三四五六七八九十"[(i - 1) % 10]);
-                                    str = i == 30 ? "三十" : i == 20 ? "廿十" : str;
+                                    str = i == 30 ? "三十" : i == 20 ? "二十" : str;
                                     var NoteRemindCycleSpecificVM = new NoteRemindCycleSpecificViewModel
                                     {
                                         SpecificValue = i.ToString(),
@@ -1028,6 +1033,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                         if (this.CurAssignCount > this.CanAssignCount)
                         {
                             MessageBoxMainInfo.ShowDialog(string.Format("当前可指派{0}人", this.CanAssignCount), "提示");
+                            this.BtnIsEnabled = true;
                             return;
                         }
                         ContentAppointeeInfo appointeeSetting = new ContentAppointeeInfo()

@@ -54,8 +54,9 @@ namespace ALMEVIA.PC.ViewModel.Team
                 _cId = cId;
 
                 // A new note starts again from page 1, so the first load replaces the list instead
-                // of appending to the previous note's items.
+                // of appending to the previous note's items, and its button shows again.
                 _dataPage = 1;
+                IsShowMoreBtn = true;
 
                 // The window title reads ShortName straight after this call, so a null detail
                 // result would throw here.
@@ -90,14 +91,18 @@ namespace ALMEVIA.PC.ViewModel.Team
                    page = _dataPage,
                    pageSize = pageSize,
                });
-               // Any non-200 code leaves the page empty, which then counts as the last page and
-               // hides the load-more button.
+               // Any non-200 code leaves the list and the load-more button as they are.
                if (apiRet.code == 200)
                {
                    foreach (var teamLog in apiRet.data.datas)
                    {
                        teamLogItems.Add(ConvertToVM(teamLog));
                    }
+               }
+               else
+               {
+                   DispatcherHelper.CheckBeginInvokeOnUI(() => { MoreBtnStr = "继续加载"; });
+                   return;
                }
 
                //绑定界面
@@ -119,8 +124,7 @@ namespace ALMEVIA.PC.ViewModel.Team
 
                     MoreBtnStr = "继续加载";
 
-                    // Example: 50 items keeps the button visible; 37 items, or 0 after a failed
-                    // call, hides it.
+                    // Example: 50 items keeps the button visible; 37 items hides it.
                     if (teamLogItems.Count < pageSize)
                     {
                         IsShowMoreBtn = false;
