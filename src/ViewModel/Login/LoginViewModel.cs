@@ -541,13 +541,13 @@ namespace ALMEVIA.PC.ViewModel.Login
                                           if (LastLoginInfo != null && (IsAutoLogin || IsRememberPwd))
                                           {
                                               //1、如果设置为自动登录，当前登录的是上次登录的账号，则判断令牌验证
-                                              if (IsAutoLogin && Account.IsEmpty() && PassWord.IsEmpty() && !LastLoginInfo.AccessToken.IsEmpty())
+                                              if (IsAutoLogin && (Account.IsEmpty() || Account == LastLoginInfo.UserAccount) && (PassWord.IsEmpty() || PassWord == DefaultPassWord) && !LastLoginInfo.AccessToken.IsEmpty())
                                               {
-                                                  // The token path is taken only when both inputs are
-                                                  // empty and a token is stored. Otherwise, for
-                                                  // example when the constructor restored the account,
-                                                  // the password branch runs with the restored or
-                                                  // placeholder password.
+                                                  // The token path is taken when a token is stored
+                                                  // and the inputs are empty or still hold the last
+                                                  // account and the placeholder password that the
+                                                  // constructor restored. A typed or remembered
+                                                  // password goes to the password branch.
                                                   result = LoginService.LoginByAccessToken(LastLoginInfo.AccessToken, Account, IsAutoLogin, IsRememberPwd);
                                               }
                                               //2、用账号密码登录

@@ -990,6 +990,8 @@ namespace ALMEVIA.PC.ViewModel.Main
         /// 提醒数据定时器
         /// </summary>
         private DispatcherTimer remindDataTimer = new DispatcherTimer();
+        private DateTime remindDataLastTime = DateTime.Now;
+        private string remindDataLastCId = "";
 
         /// <summary>
         /// 关闭定时器
@@ -1376,12 +1378,12 @@ namespace ALMEVIA.PC.ViewModel.Main
                             {
                                 Timer remindImportantTimer = new Timer();
                                 // ImportantRemindInterval is in minutes. Example: 60 gives
-                                // 1000*60*60 = 3,600,000 ms. Note that System.Timers.Timer raises
-                                // Elapsed on a thread-pool thread.
+                                // 1000*60*60 = 3,600,000 ms. System.Timers.Timer raises Elapsed
+                                // on a thread-pool thread, so the action is handed to the UI thread.
                                 remindImportantTimer.Interval = 1000 * 60 * item.ImportantRemindInterval;
                                 remindImportantTimer.Elapsed += (s, e) =>
                                 {
-                                    RemindImportantTimerAction(s, e, item.CId);
+                                    DispatcherHelper.CheckBeginInvokeOnUI(() => RemindImportantTimerAction(s, e, item.CId));
                                 };
                                 remindImportantTimer.Start();
                                 remindImportantTimerDic.Add(item.CId, remindImportantTimer);
@@ -1542,6 +1544,11 @@ namespace ALMEVIA.PC.ViewModel.Main
         /// <param name="e"></param>
         public void ReminDataTimerAction(object sender, EventArgs e)
         {
+            DateTime dtNow = DateTime.Now;
+            DateTime dtLast = remindDataLastTime;
+            string lastCId = remindDataLastCId;
+            remindDataLastTime = dtNow;
+            remindDataLastCId = "";
             if (AllRemindItems == null || AllRemindItems.Count == 0)
             {
                 return;
@@ -1549,15 +1556,17 @@ namespace ALMEVIA.PC.ViewModel.Main
 
             SysSetInfo userSetting = UserService.SysSetInfoGet();
 
-            DateTime dtNow = DateTime.Now;
-            // Matches on date, hour, minute and second, so a reminder fires only if this 1-second
-            // tick lands in its exact second. A tick delayed past that second misses it, and two
-            // items due in the same second show only the first (FirstOrDefault).
+            // Matches the reminders that fell due since the last one shown, so a delayed tick
+            // still fires them; of those due together, one is shown per tick in time and CId
+            // order.
             RemindMsgViewModel remindItem = AllRemindItems.Where(c => c.RemindNextDateTime != null
-                && c.RemindNextDateTime.Value.Date == dtNow.Date
-                && c.RemindNextDateTime.Value.Hour == dtNow.Hour
-                && c.RemindNextDateTime.Value.Minute == dtNow.Minute
-                && c.RemindNextDateTime.Value.Second == dtNow.Second).FirstOrDefault();
+                && (c.RemindNextDateTime.Value > dtLast || c.RemindNextDateTime.Value == dtLast && string.CompareOrdinal(c.CId, lastCId) > 0)
+                && c.RemindNextDateTime.Value <= dtNow).OrderBy(c => c.RemindNextDateTime).ThenBy(c => c.CId, StringComparer.Ordinal).FirstOrDefault();
+            if (remindItem != null)
+            {
+                remindDataLastTime = remindItem.RemindNextDateTime.Value;
+                remindDataLastCId = remindItem.CId;
+            }
 
             if (remindItem == null)
                 return;
@@ -1609,8 +1618,8 @@ namespace ALMEVIA.PC.ViewModel.Main
         /// <param name="e"></param>
         public void RemindImportantTimerAction(object sender, EventArgs e, string cId)
         {
-            // Called from a System.Timers.Timer thread for important reminders. It only re-alerts
-            // items that are still in the expired list.
+            // Called on the UI thread from a System.Timers.Timer for important reminders. It only
+            // re-alerts items that are still in the expired list.
             RemindMsgViewModel remindItem = ExpireRemindItems.Where(c => c.CId == cId && c.RemindRType == 1).FirstOrDefault();
 
             if (remindItem == null)
@@ -1687,6 +1696,14 @@ namespace ALMEVIA.PC.ViewModel.Main
             {
                 Messenger.Default.Send(2, VMMessageToken.Main_ButtonSyncStatus);
             });
+            // Ends the sync button and the loading screen when the pull fails or throws.
+            Action syncFailedEnd = () =>
+            {
+                Messenger.Default.Send(string.Empty, VMMessageToken.Main_SyncGetEnd);
+                Messenger.Default.Send(0, VMMessageToken.Main_ButtonSyncStatus);
+                if (isFirst || msg == "LoadingEnd")
+                    Messenger.Default.Send(string.Empty, VMMessageToken.Main_LoadingEnd);
+            };
             new Task(() =>
             {
                 try
@@ -1695,11 +1712,11 @@ namespace ALMEVIA.PC.ViewModel.Main
 
                     DispatcherHelper.CheckBeginInvokeOnUI(() =>
                     {
-                        // On failure only the end message is sent; the main window stops the sync
-                        // button on it.
+                        // On failure only the end messages are sent; the main window stops the
+                        // sync button and the loading screen on them.
                         if (result.code != 200)
                         {
-                            Messenger.Default.Send(string.Empty, VMMessageToken.Main_SyncGetEnd);
+                            syncFailedEnd();
                             return;
                         }
 
@@ -1788,6 +1805,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                 catch (Exception ex)
                 {
                     LogHelp.Error("SyncGet", ex.ToString());
+                    DispatcherHelper.CheckBeginInvokeOnUI(syncFailedEnd);
                 }
             }).Start();
         }

@@ -32,6 +32,7 @@ namespace ALMEVIA.PC.ViewModel.Main
         private string _selectedClassId = "";
 
         private int _selectedSortType = 1;
+        private int _loadCompletedVersion;
 
         private string _searchKey;
 
@@ -336,6 +337,8 @@ namespace ALMEVIA.PC.ViewModel.Main
             {//正在同步数据 不加载数据
                 return;
             }
+            // A newer load stops this one's paging and adding.
+            int loadVersion = ++_loadCompletedVersion;
             //数据项初始化
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
@@ -351,7 +354,7 @@ namespace ALMEVIA.PC.ViewModel.Main
             Task task = new Task(() =>
             {
                 var index = 0;
-                while (true)
+                while (loadVersion == _loadCompletedVersion)
                 {
                     index++;
                     // Pages start at 1 and are read until one comes back empty, so the whole
@@ -362,7 +365,8 @@ namespace ALMEVIA.PC.ViewModel.Main
                     {
                         DispatcherHelper.CheckBeginInvokeOnUI(() =>
                         {
-                            CompletedItems.Add(ConvertToVM(item));
+                            if (loadVersion == _loadCompletedVersion)
+                                CompletedItems.Add(ConvertToVM(item));
                         });
                     }
                     if (logPageRes.Datas == null || logPageRes.Datas.Count == 0)

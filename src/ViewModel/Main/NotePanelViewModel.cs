@@ -367,7 +367,8 @@ namespace ALMEVIA.PC.ViewModel.Main
                 {
                     resultNotes.Add(ConvertToVM(item));
                 }
-                NoteItems = resultNotes;
+                if (classId == ClassInfo.ClassId)
+                    NoteItems = resultNotes;
             }).Start();
         }
 
@@ -482,6 +483,7 @@ namespace ALMEVIA.PC.ViewModel.Main
             {
                 NoteItems.Remove(item);
             }
+            targetIndex = NoteItems.IndexOf(targetNote);
 
             var model = new NoteItemViewModel();
             model.ContentInfo = new ContentInfo() { ClassId = ClassInfo.ClassId, FontColor = GlobalInfo.NoteFontColor };

@@ -258,11 +258,12 @@ namespace ALMEVIA.PC.ViewModel.Main
                         isDeleteRemind = true;
 
                         // A note not yet saved has nothing to delete on the server, so only the
-                        // pending copy is dropped. The code still goes on to the background delete
-                        // below.
+                        // pending copy is dropped and the box closes.
                         if (RemindInfo.CId.IsEmpty() || RemindInfo.CId == "0")
                         {
                             GlobalInfo.TempAddNoteRemindInfo = null;
+                            SendClosedMsg(false);
+                            return;
                         }
 
                         SendClosedMsg(false);

@@ -127,21 +127,23 @@ namespace ALMEVIA.PC.ViewModel.Main
 
             // The search runs on a thread-pool task so typing is not blocked; the result list is
             // filled completely before it is assigned, so bindings see one finished collection.
+            string key = SearchKey;
             Action acion = () =>
             {
                 var list = new ObservableCollection<NoteItemViewModel>();
 
-                var noteItems = NoteService.ContentInfoSearch(SearchKey);
+                var noteItems = NoteService.ContentInfoSearch(key);
 
                 foreach (var item in noteItems)
                 {
                     list.Add(ConvertToVM(item));
                 }
-                NoteItems = list;
+                if (key == SearchKey)
+                    NoteItems = list;
             };
 
-            // Several searches can be running at once, and the last one to finish sets NoteItems
-            // whatever the key order.
+            // Several searches can be running at once; only one whose key is still the search
+            // text sets NoteItems.
             new Task(acion).Start();
         }
 

@@ -25,6 +25,7 @@ namespace ALMEVIA.PC.ViewModel.Main
         private ObservableCollection<NoteTimeAxisItemViewMode> _timeAxisItems;        
         private string _selectedClassId = "";
         private int _selectedActionType;
+        private int _loadTimeAxisVersion;
         private ObservableCollection<ClassInfo> _noteClassItems;
         private string _searchKey = "";
         private bool _isHasItems;
@@ -352,7 +353,8 @@ namespace ALMEVIA.PC.ViewModel.Main
                 return;
             }
             // The clear is queued on the UI thread, and the pages below are also queued there, so
-            // the old items are removed before new ones arrive.
+            // the old items are removed before new ones arrive; a newer load stops this one.
+            int loadVersion = ++_loadTimeAxisVersion;
             DispatcherHelper.CheckBeginInvokeOnUI(() =>
             {
                 if (TimeAxisItems != null)
@@ -368,7 +370,7 @@ namespace ALMEVIA.PC.ViewModel.Main
             {                
                 int page = 0;
                 //循环分页查询并在页面上显示，直到没有数据为止
-                while (true)
+                while (loadVersion == _loadTimeAxisVersion)
                 {
                     //下一页
                     page++;
@@ -383,7 +385,8 @@ namespace ALMEVIA.PC.ViewModel.Main
                         // gradually.
                         DispatcherHelper.CheckBeginInvokeOnUI(() =>
                         {
-                            TimeAxisItems.Add(ConvertToVM(item));
+                            if (loadVersion == _loadTimeAxisVersion)
+                                TimeAxisItems.Add(ConvertToVM(item));
                         });
                     }
                     //无数据时，退出

@@ -42,6 +42,7 @@ namespace ALMEVIA.PC.ViewModel.Main
         /// </summary>
         /// 0-最先到期，1-最晚到期
         private int _selectedSortType = 0;
+        private int _loadNoteItemsVersion;
 
         /// <summary>
         /// 便签项目
@@ -226,21 +227,26 @@ namespace ALMEVIA.PC.ViewModel.Main
         /// </summary>
         private void LoadNoteItems()
         {
-            // Loading runs on a worker task. The filter and sort values are read when the task
-            // runs, not when it is queued, so a quick change of selection is picked up.
+            // Loading runs on a worker task. The filter and sort values are read once when the
+            // task runs, not when it is queued, so a quick change of selection is picked up; a
+            // load that a newer one has overtaken shows nothing.
+            int loadVersion = ++_loadNoteItemsVersion;
             Task task = new Task(() =>
             {
                 ObservableCollection<NoteTimeItemViewModel> timeItems = new ObservableCollection<NoteTimeItemViewModel>();
+                int sortType = this.SelectedSortType;
 
                 // An empty SelectedClassId is the "全部分类" entry and requests notes of every
                 // category. SelectedSortType 0 asks for soonest first and 1 for latest first.
-                List<ContentInfo> contentList = NoteService.ContentInfoListHasRemind(this.SelectedClassId, this.SelectedSortType);
+                List<ContentInfo> contentList = NoteService.ContentInfoListHasRemind(this.SelectedClassId, sortType);
                 foreach (ContentInfo contentInfo in contentList)
                 {
                     timeItems.Add(ConvertToVM(contentInfo));
                 }
 
                 //加入内容
+                if (loadVersion != _loadNoteItemsVersion)
+                    return;
                 this.NoteItems = timeItems;
 
                 //加入分组
@@ -251,33 +257,33 @@ namespace ALMEVIA.PC.ViewModel.Main
                 {
                     GroupName = "超时",
                     Sort = 1,
-                    AllItemsCount = this.NoteItems.Count,
-                    NoteItems = new ObservableCollection<NoteTimeItemViewModel>(this.NoteItems.Where(c => c.GroupName == "超时")),
+                    AllItemsCount = timeItems.Count,
+                    NoteItems = new ObservableCollection<NoteTimeItemViewModel>(timeItems.Where(c => c.GroupName == "超时")),
                 });
                 timeGroups.Add(new NoteTimeGroupViewModel()
                 {
                     GroupName = "今日",
                     Sort = 2,
-                    AllItemsCount = this.NoteItems.Count,
-                    NoteItems = new ObservableCollection<NoteTimeItemViewModel>(this.NoteItems.Where(c => c.GroupName == "今日")),
+                    AllItemsCount = timeItems.Count,
+                    NoteItems = new ObservableCollection<NoteTimeItemViewModel>(timeItems.Where(c => c.GroupName == "今日")),
                 });
                 timeGroups.Add(new NoteTimeGroupViewModel()
                 {
                     GroupName = "明日",
                     Sort = 3,
-                    AllItemsCount = this.NoteItems.Count,
-                    NoteItems = new ObservableCollection<NoteTimeItemViewModel>(this.NoteItems.Where(c => c.GroupName == "明日")),
+                    AllItemsCount = timeItems.Count,
+                    NoteItems = new ObservableCollection<NoteTimeItemViewModel>(timeItems.Where(c => c.GroupName == "明日")),
                 });
                 timeGroups.Add(new NoteTimeGroupViewModel()
                 {
                     GroupName = "未来",
                     Sort = 4,
-                    AllItemsCount = this.NoteItems.Count,
-                    NoteItems = new ObservableCollection<NoteTimeItemViewModel>(this.NoteItems.Where(c => c.GroupName == "未来")),
+                    AllItemsCount = timeItems.Count,
+                    NoteItems = new ObservableCollection<NoteTimeItemViewModel>(timeItems.Where(c => c.GroupName == "未来")),
                 });
                 // Sort type 0 shows groups from 超时 to 未来. Sort type 1 reverses them, so 未来 comes
                 // first, matching the latest-first order of the items.
-                if (this.SelectedSortType == 0)
+                if (sortType == 0)
                 {
                     this.TimeGroups = new ObservableCollection<NoteTimeGroupViewModel>(timeGroups.OrderBy(c => c.Sort));
                 }

@@ -915,6 +915,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                 RegistryKey key = Registry.CurrentUser;//HKEY_CURRENT_USER
                 RegistryKey key2 = key.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Run");
                 object objResult = key2.GetValue("MineRia");
+                key2.Close();
                 if (objResult != null)
                 {
                     isAutoStart = true;
@@ -1705,7 +1706,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
             {
                 { "#000000","黑色" },
                 { "#ffffff","白色" },
-                { "#fff000","红色" },
+                { "#ff0000","红色" },
             };
             RemindSoundKeepSecondItems = new Dictionary<int, string>()
             {

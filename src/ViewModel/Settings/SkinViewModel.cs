@@ -195,9 +195,8 @@ namespace ALMEVIA.PC.ViewModel.Settings
             //透明度
             var userLocalInfo = UserService.UserLocalConfigInfoGet();
 
-            // Fraction back to percent, e.g. 0.85 becomes 85; the cast truncates rather than
-            // rounds.
-            SkinOpacity = (int)(userLocalInfo.SkinOpacity * 100);
+            // Fraction back to percent, e.g. 0.85 becomes 85, rounded so that 0.29 stays 29.
+            SkinOpacity = (int)System.Math.Round(userLocalInfo.SkinOpacity * 100);
 
         }
 
