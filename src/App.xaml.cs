@@ -15,7 +15,7 @@ namespace ALMEVIA.PC
     public partial class App : Application
     {
         [System.Runtime.InteropServices.DllImport("kernel32.dll")]
-        private static extern bool SetProcessWorkingSetSize(IntPtr proc, int min, int max);
+        private static extern bool SetProcessWorkingSetSize(IntPtr proc, IntPtr min, IntPtr max);
         public App()
         {
             Application.Current.DispatcherUnhandledException += App_DispatcherUnhandledException;
@@ -195,7 +195,7 @@ namespace ALMEVIA.PC
             {
                 // Passing -1 for both sizes asks Windows to trim the working set. Pages move out
                 // of RAM, and the memory is not freed.
-                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, -1, -1);
+                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, (IntPtr)(-1), (IntPtr)(-1));
             }
         }
     }

@@ -72,6 +72,8 @@ namespace ALMEVIA.PC.AlmeviaControls
             {
                 var obj2 = d as CDatePicker;
                 obj2.SourceDateStr = "";
+                obj2.CDatePickerVM.SourceDate = "";
+                obj2.CDatePickerVM.SourceDateStr = "";
             }
             return baseValue;
         }

@@ -182,13 +182,14 @@ namespace ALMEVIA.PC.AlmeviaControls
             TextBlock_Highlight.Text = TextStr;
             // With no key, the plain text set above is all that is shown.
             if (ExtConvert.IsEmpty(HKey)) return;
-            // Each space-separated word becomes an escaped alternative "(word)+", so for "ab cd"
-            // the pattern is "(ab)+|(cd)+", matched without regard to case.
+            // Each space-separated word becomes an escaped alternative "((?:word)+)", so for "ab cd"
+            // the pattern is "((?:ab)+)|((?:cd)+)", matched without regard to case; a run of
+            // repeats is captured whole.
             string[] arrayKey = HKey.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             StringBuilder builderRegexString = new StringBuilder();
             foreach (string item in arrayKey)
             {
-                builderRegexString.AppendFormat(@"({0})+|", Regex.Escape(item));
+                builderRegexString.AppendFormat(@"((?:{0})+)|", Regex.Escape(item));
             }
             Regex reg = new Regex(builderRegexString.ToString().TrimEnd(new char[] { '|' }), RegexOptions.IgnoreCase);
             // Because every alternative is a capturing group, Regex.Split keeps the matched text

@@ -70,20 +70,21 @@ namespace ALMEVIA.PC.AlmeviaControls
         }
 
         /// <summary>
-        /// A negative target resets the offset to 0. The transform moves content up by the offset,
+        /// A negative target resets the offset to 0, and a target past the extent stays at the
+        /// extent. The transform moves content up by the offset,
         /// so an offset of 30 means trans.Y is -30. InvalidateMeasure lets the virtualizing base
         /// realize the items that scroll into view, and the scroll owner is refreshed so the
         /// scrollbars follow.
         /// </summary>
         public void SetVerticalOffset(double offset)
         {
-            if (offset < 0 || this.offset.Y >= ExtentHeight)
+            if (offset < 0)
             {
                 offset = 0;
             }
-            else if (offset + this.offset.Y >= ExtentHeight)
+            else if (offset >= ExtentHeight)
             {
-                offset = ExtentHeight - this.offset.Y;
+                offset = ExtentHeight;
                 base.SetVerticalOffset(offset);
             }
             this.offset.Y = offset;

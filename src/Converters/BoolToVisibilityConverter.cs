@@ -24,11 +24,10 @@ namespace ALMEVIA.PC.Converters
         ///<param name="culture">The culture to use in the converter.</param>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Null returns the boxed bool false, not a Visibility; WPF cannot use that for a
-            // Visibility target, so the binding falls back to the default value.
+            // Null counts as false and collapses the element.
             if (value == null)
             {
-                return false;
+                return Visibility.Collapsed;
             }
             // A real bool maps true to Visible and false to Collapsed, so hidden elements take no
             // layout space.
@@ -63,8 +62,8 @@ namespace ALMEVIA.PC.Converters
                         }
                 }
             }
-            // Any other type also returns boxed false rather than Visibility.
-            return false;
+            // Any other type also counts as false.
+            return Visibility.Collapsed;
         }
 
         ///<summary>

@@ -373,14 +373,15 @@ namespace ALMEVIA.PC.AlmeviaControls.ViewModel
         /// <summary>
         /// The result combines the selected cell's calendar date with CurDateHour and
         /// CurDateMinute, and the seconds are forced to 0. If no cell is selected, it falls back to
-        /// the first cell whose day number matches today's day number.
+        /// the browsed month's day with today's day number, or its last day in a shorter month.
         /// </summary>
         public void Confirm()
         {
             var SelectedModel = CalendarDateItems.Where(c => c.IsSelect).FirstOrDefault();
             if (SelectedModel==null)
             {                
-                SelectedModel = CalendarDateItems.Where(c => c.Day == DateTime.Now.Day.ToString()).FirstOrDefault();
+                SelectedModel = CalendarDateItems.Where(c => c.IsSameMonth && c.Day == DateTime.Now.Day.ToString()).FirstOrDefault()
+                    ?? CalendarDateItems.Last(c => c.IsSameMonth);
             }
             var ydt = SelectedModel.DateT;
             ydt = new DateTime(ydt.Year, ydt.Month, ydt.Day, CurDateHour, CurDateMinute, 0);

@@ -8,17 +8,19 @@ using System.Windows.Media;
 namespace ALMEVIA.PC.Views.Main
 {
     /// <summary>
-    /// 拖放的参数：数据源、拖动项原位置和新位置
+    /// 拖放的参数：数据源、拖动项、原位置（不在本列表时为-1）和新位置
     /// </summary>
     public class ProcessDropEventArgs<T> : EventArgs where T : class
     {
         public ObservableCollection<T> ItemsSource { get; private set; }
+        public T DataItem { get; private set; }
         public int OldIndex { get; private set; }
         public int NewIndex { get; private set; }
 
-        public ProcessDropEventArgs(ObservableCollection<T> itemsSource, int oldIndex, int newIndex)
+        public ProcessDropEventArgs(ObservableCollection<T> itemsSource, T dataItem, int oldIndex, int newIndex)
         {
             ItemsSource = itemsSource;
+            DataItem = dataItem;
             OldIndex = oldIndex;
             NewIndex = newIndex;
         }
@@ -82,7 +84,7 @@ namespace ALMEVIA.PC.Views.Main
             }
             if (ProcessDrop != null)
             {
-                ProcessDrop(this, new ProcessDropEventArgs<T>(items, oldIndex, newIndex));
+                ProcessDrop(this, new ProcessDropEventArgs<T>(items, item, oldIndex, newIndex));
             }
             else if (oldIndex > -1)
             {

@@ -103,6 +103,7 @@ namespace ALMEVIA.PC.Views.Main
         /// changing heights.
         /// </summary>
         private DispatcherTimer animationTimer = new DispatcherTimer(); //伸缩动画计时器
+        private EventHandler animationTimerTick;
 
         private DispatcherTimer mainWindowSizeChangedTimer = new DispatcherTimer(); //窗体尺寸改变计时器
 
@@ -417,7 +418,7 @@ namespace ALMEVIA.PC.Views.Main
             // of the z-order, so other windows always cover it.
             if (info.DesktopKeep)
             {
-                IntPtr WindowHandle = new WindowInteropHelper(window).Handle;
+                IntPtr WindowHandle = new WindowInteropHelper(window).EnsureHandle();
                 //调用API，对MainWindow设置父窗口，置于桌面上。
                 CWin32.SetWindowLong(WindowHandle, CWin32.GWLParameter.GWL_HWNDPARENT, CWin32.GetDesktopPtr().ToInt32());
                 //调用API，将MainWindow置于底部，使其保持在桌面上。
@@ -632,7 +633,9 @@ namespace ALMEVIA.PC.Views.Main
             // stays enabled until then, so SizeChanged ignores the in-between heights.
             animationTimer.Stop();
             animationTimer.Interval = new TimeSpan(0, 0, 0, 0, 300);
-            animationTimer.Tick += new EventHandler((s1, e1) =>
+            // The previous click's handler is removed, so only this click's handler runs.
+            animationTimer.Tick -= animationTimerTick;
+            animationTimerTick = new EventHandler((s1, e1) =>
             {
                 if (tb.IsChecked == null || !tb.IsChecked.Value)
                 {
@@ -648,6 +651,7 @@ namespace ALMEVIA.PC.Views.Main
                 this.BeginAnimation(Window.MinHeightProperty, null);
                 animationTimer.Stop();
             });
+            animationTimer.Tick += animationTimerTick;
             animationTimer.Start();
         }
 

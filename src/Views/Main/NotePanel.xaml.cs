@@ -68,7 +68,7 @@ namespace ALMEVIA.PC.Views.Main
         /// </summary>
         void dragManager_ProcessDrop(object sender, ProcessDropEventArgs<NoteItemViewModel> e)
         {
-            NoteItemViewModel sourceItem = e.ItemsSource[e.OldIndex];
+            NoteItemViewModel sourceItem = e.OldIndex > -1 ? e.ItemsSource[e.OldIndex] : e.DataItem;
 
             if (sourceItem == null) return;
 
