@@ -50,6 +50,8 @@ namespace ALMEVIA.PC.Tests
         {
             var next = Next(new DateTime(2027, 1, 31, 9, 0, 0), ContentRemindInfo.RemindCycleTypeMonth, ContentRemindInfo.RemindDateTypeSolar);
             Assert.Equal(new DateTime(2027, 3, 31, 9, 0, 0), next);
+            next = Next(new DateTime(2027, 1, 31, 9, 0, 0), ContentRemindInfo.RemindCycleTypeMonth, ContentRemindInfo.RemindDateTypeSolar, "31");
+            Assert.Equal(new DateTime(2027, 3, 31, 9, 0, 0), next);
         }
 
         [Fact]

@@ -215,11 +215,13 @@ namespace ALMEVIA.PC.Utils
                             day = remindCycleSpecifics[findIndex];
                         }
                         // Retries when the target month is too short for the selected day, so that
-                        // getSpecificDay landed on some other day.
+                        // getSpecificDay landed on some other day: each try moves on by the
+                        // interval to the first selected day.
                         for (int loop = 0; realNextRT.Day != day && loop < 12; loop++)
                         {
-                            realNextRT = remindRealTime.AddMonths(remindInfo.RemindCycleInterval);
+                            realNextRT = remindRealTime.AddMonths(remindInfo.RemindCycleInterval * (loop + 1));
                             realNextRT = CDateTime.getSpecificDay(realNextRT, remindCycleSpecifics[0]);
+                            day = remindCycleSpecifics[0];
                         }
                     }
                 }
