@@ -83,7 +83,7 @@ namespace ALMEVIA.PC.Tests
             conn.Open();
             var tran = conn.BeginTransaction();
             GlobalInfo.SysDB.Execute("create table t(a int)", null, tran);
-            Assert.Equal(0, GlobalInfo.SysDB.QuerOne<int>("select count(*) from t", null, tran));
+            Assert.Equal(0, GlobalInfo.SysDB.QueryOne<int>("select count(*) from t", null, tran));
             GlobalInfo.SysDB.Execute("insert into t values(1)", null, tran);
             tran.Commit();
         }

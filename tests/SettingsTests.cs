@@ -53,7 +53,7 @@ namespace ALMEVIA.PC.Tests
             File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
             var uploaded = ToolService.UploadImg(file);
             Assert.Equal(new byte[] { 1, 2, 3 }, new HttpClient().GetByteArrayAsync(uploaded.data.filePath).Result);
-            Assert.Equal(GlobalInfo.ClientVersion, SysService.TerminalLlist().data.Single(t => t.id == 2).version);
+            Assert.Equal(GlobalInfo.ClientVersion, SysService.TerminalList().data.Single(t => t.id == 2).version);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace ALMEVIA.PC.APIServices
         /// <summary>
         /// 获取点消终端app列表数据
         /// </summary>
-        public static ApiResult<List<TerminalInfo>> TerminalLlist()
+        public static ApiResult<List<TerminalInfo>> TerminalList()
         {
             // Posts a null body; the endpoint needs no parameters.
             ApiResult<List<TerminalInfo>> result = ServiceApiClient.ApiPost<List<TerminalInfo>>(ServiceApiClient.ServiceApiUrl.SysTerminallist, null);

@@ -17,8 +17,8 @@ namespace ALMEVIA.PC.Services
         /// <returns></returns>
         public static ProxyInfo ProxyInfoGet()
         {
-            // This returns whatever QuerOne yields for the first row of the table.
-            var result = GlobalInfo.SysDB.QuerOne<ProxyInfo>("SELECT * FROM ProxyInfo");
+            // This returns whatever QueryOne yields for the first row of the table.
+            var result = GlobalInfo.SysDB.QueryOne<ProxyInfo>("SELECT * FROM ProxyInfo");
             return result;
         }
         #endregion
@@ -35,7 +35,7 @@ namespace ALMEVIA.PC.Services
             var strSQL = new StringBuilder();
             // The table is treated as holding one record: insert when it has no rows, otherwise
             // overwrite.
-            if (GlobalInfo.SysDB.QuerOne<int>("SELECT Count (*) FROM ProxyInfo") <= 0)
+            if (GlobalInfo.SysDB.QueryOne<int>("SELECT Count (*) FROM ProxyInfo") <= 0)
             {
                 strSQL.Append("INSERT INTO ProxyInfo ");
                 strSQL.Append("(ProxyType,Host, Port, UserName,Password)");

@@ -181,11 +181,11 @@ namespace ALMEVIA.PC.Services
         public static Models.Login.LoginInfo GetLastLoginInfo()
         {
             // If the query throws, the error is logged and the default new LoginInfo is returned
-            // instead. What QuerOne returns when there are no rows depends on its own code.
+            // instead. What QueryOne returns when there are no rows depends on its own code.
             var loginInfo = new Models.Login.LoginInfo();
             try
             {
-                loginInfo = GlobalInfo.SysDB.QuerOne<Models.Login.LoginInfo>("SELECT * FROM LoginInfo Order By CreateTime Desc Limit 0,1", null, null);
+                loginInfo = GlobalInfo.SysDB.QueryOne<Models.Login.LoginInfo>("SELECT * FROM LoginInfo Order By CreateTime Desc Limit 0,1", null, null);
             }
             catch (Exception ex)
             {
@@ -241,7 +241,7 @@ namespace ALMEVIA.PC.Services
         public static Models.Login.LoginInfo GetLoginInfoByUserId(int userId)
         {
             var loginInfo = new Models.Login.LoginInfo();
-            loginInfo = GlobalInfo.SysDB.QuerOne<Models.Login.LoginInfo>("SELECT * FROM LoginInfo WHERE UserId = @UserId", new { UserId = userId }, null);
+            loginInfo = GlobalInfo.SysDB.QueryOne<Models.Login.LoginInfo>("SELECT * FROM LoginInfo WHERE UserId = @UserId", new { UserId = userId }, null);
             return loginInfo;
         }
 

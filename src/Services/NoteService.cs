@@ -82,7 +82,7 @@ namespace ALMEVIA.PC.Services
         /// <returns></returns>
         public static ClassInfo ClassInfoGetById(string classId)
         {
-            ClassInfo classInfo = GlobalInfo.UserDB.QuerOne<ClassInfo>("SELECT * FROM NoteClassInfo WHERE ClassId = @ClassId", new
+            ClassInfo classInfo = GlobalInfo.UserDB.QueryOne<ClassInfo>("SELECT * FROM NoteClassInfo WHERE ClassId = @ClassId", new
             {
                 ClassId = classId
             });
@@ -99,7 +99,7 @@ namespace ALMEVIA.PC.Services
         {
             // A delay time, when set, overrides the real reminder time. A note counts as overdue
             // when its effective time is before now.
-            int count = GlobalInfo.UserDB.QuerOne<int>("SELECT Count(*) FROM NoteContentRemindInfo WHERE ClassId = @ClassId AND(( RemindDelayTime < @RemindRealDateTime AND RemindDelayTime IS NOT null ) OR ( RemindRealDateTime < @RemindRealDateTime AND RemindDelayTime IS null) )", new
+            int count = GlobalInfo.UserDB.QueryOne<int>("SELECT Count(*) FROM NoteContentRemindInfo WHERE ClassId = @ClassId AND(( RemindDelayTime < @RemindRealDateTime AND RemindDelayTime IS NOT null ) OR ( RemindRealDateTime < @RemindRealDateTime AND RemindDelayTime IS null) )", new
             {
                 ClassId = classId,
                 RemindRealDateTime = DateTime.Now
@@ -114,7 +114,7 @@ namespace ALMEVIA.PC.Services
         /// <returns></returns>
         public static int ClassContentCount(string classId)
         {
-            int count = GlobalInfo.UserDB.QuerOne<int>("SELECT Count(*) FROM NoteContentInfo WHERE ClassId = @ClassId ", new
+            int count = GlobalInfo.UserDB.QueryOne<int>("SELECT Count(*) FROM NoteContentInfo WHERE ClassId = @ClassId ", new
             {
                 ClassId = classId
             });
@@ -134,7 +134,7 @@ namespace ALMEVIA.PC.Services
         {
             int result = 0;
             StringBuilder updateSql = new StringBuilder();
-            bool isExists = GlobalInfo.UserDB.QuerOne<int>("SELECT Count (*) FROM NoteClassInfo WHERE ClassId = @ClassId", new
+            bool isExists = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM NoteClassInfo WHERE ClassId = @ClassId", new
             {
                 ClassId = classInfo.ClassId
             }) > 0;
@@ -648,7 +648,7 @@ namespace ALMEVIA.PC.Services
         #region 保存
         public static ContentInfo ContentInfoGetByCId(string cId)
         {
-            ContentInfo info = GlobalInfo.UserDB.QuerOne<ContentInfo>("SELECT * FROM NoteContentInfo WHERE CId = @CId", new
+            ContentInfo info = GlobalInfo.UserDB.QueryOne<ContentInfo>("SELECT * FROM NoteContentInfo WHERE CId = @CId", new
             {
                 CId = cId
             });
@@ -677,7 +677,7 @@ namespace ALMEVIA.PC.Services
             StringBuilder updateSql = new StringBuilder();
             StringBuilder moveSql = new StringBuilder();
             object moveParam = null;
-            ContentInfo dataInfo = GlobalInfo.UserDB.QuerOne<ContentInfo>("SELECT * FROM NoteContentInfo WHERE CId = @CId", new
+            ContentInfo dataInfo = GlobalInfo.UserDB.QueryOne<ContentInfo>("SELECT * FROM NoteContentInfo WHERE CId = @CId", new
             {
                 CId = contentInfo.CId
             });
@@ -825,7 +825,7 @@ namespace ALMEVIA.PC.Services
                 {
                     // For a new note, the row at or just above its Sort is also sent with NextId
                     // set to the new CId, so the server's chain matches the local insert.
-                    ContentInfo lastInfo = GlobalInfo.UserDB.QuerOne<ContentInfo>("SELECT * FROM NoteContentInfo WHERE ClassId = @ClassId AND Sort >= @Sort Order BY Sort ASC  limit 0,1 ",
+                    ContentInfo lastInfo = GlobalInfo.UserDB.QueryOne<ContentInfo>("SELECT * FROM NoteContentInfo WHERE ClassId = @ClassId AND Sort >= @Sort Order BY Sort ASC  limit 0,1 ",
                         new { ClassId = contentInfo.ClassId, Sort = contentInfo.Sort });
 
                     if (lastInfo != null)
@@ -930,7 +930,7 @@ namespace ALMEVIA.PC.Services
         {
             int result = 0;
             StringBuilder updateSql = new StringBuilder();
-            ContentInfo dataInfo = GlobalInfo.UserDB.QuerOne<ContentInfo>("SELECT * FROM NoteContentInfo WHERE CId = @CId", new
+            ContentInfo dataInfo = GlobalInfo.UserDB.QueryOne<ContentInfo>("SELECT * FROM NoteContentInfo WHERE CId = @CId", new
             {
                 CId = contentInfo.CId
             });
@@ -1147,7 +1147,7 @@ namespace ALMEVIA.PC.Services
                 // nearest row with a larger Sort in the same class. Biz 2 is the nearest smaller
                 // Sort. For example, with Sorts 1 to 5 and the current row at 3, biz 1 gives the
                 // row at 4 and biz 2 the row at 2.
-                var queryPrevData = GlobalInfo.UserDB.QuerOne<ContentInfo>(
+                var queryPrevData = GlobalInfo.UserDB.QueryOne<ContentInfo>(
                     "SELECT * FROM NoteContentInfo WHERE ClassId = @ClassId AND Sort > @Sort Order BY Sort ASC  limit 0,1 ",
                     new { ClassId = contentInfo.ClassId, Sort = contentInfo.Sort });
                 if (queryPrevData != null)
@@ -1157,7 +1157,7 @@ namespace ALMEVIA.PC.Services
             }
             else if (biz == 2)
             {//2获取下一条
-                var queryNextData = GlobalInfo.UserDB.QuerOne<ContentInfo>(
+                var queryNextData = GlobalInfo.UserDB.QueryOne<ContentInfo>(
                     "SELECT * FROM NoteContentInfo WHERE ClassId = @ClassId AND Sort < @Sort Order BY Sort DESC  limit 0,1 ",
                     new { ClassId = contentInfo.ClassId, Sort = contentInfo.Sort });
                 if (queryNextData != null)
@@ -1167,7 +1167,7 @@ namespace ALMEVIA.PC.Services
             }
             else if (biz == 3)
             {//3获取最后一条
-                var queryLastData = GlobalInfo.UserDB.QuerOne<ContentInfo>(
+                var queryLastData = GlobalInfo.UserDB.QueryOne<ContentInfo>(
                     "SELECT * FROM NoteContentInfo WHERE ClassId = @ClassId  Order BY Sort DESC  limit 0,1 ",
                         new { ClassId = contentInfo.ClassId });
                 if (queryLastData != null)
@@ -1177,7 +1177,7 @@ namespace ALMEVIA.PC.Services
             }
             else if (biz == 4)
             {//4获取第一条
-                var queryData = GlobalInfo.UserDB.QuerOne<ContentInfo>(
+                var queryData = GlobalInfo.UserDB.QueryOne<ContentInfo>(
                     "SELECT * FROM NoteContentInfo WHERE ClassId = @ClassId  Order BY Sort ASC  limit 0,1 ",
                         new { ClassId = contentInfo.ClassId });
                 if (queryData != null)
@@ -1705,7 +1705,7 @@ namespace ALMEVIA.PC.Services
         /// <returns></returns>
         public static ContentRemindInfo ContentRemindInfoGetByCId(string cId)
         {
-            ContentRemindInfo info = GlobalInfo.UserDB.QuerOne<ContentRemindInfo>("SELECT * FROM NoteContentRemindInfo WHERE CId = @CId", new
+            ContentRemindInfo info = GlobalInfo.UserDB.QueryOne<ContentRemindInfo>("SELECT * FROM NoteContentRemindInfo WHERE CId = @CId", new
             {
                 CId = cId
             });
@@ -1722,7 +1722,7 @@ namespace ALMEVIA.PC.Services
         {
             int result = 0;
             StringBuilder updateSql = new StringBuilder();
-            bool isExists = GlobalInfo.UserDB.QuerOne<int>("SELECT Count (*) FROM NoteContentRemindInfo WHERE CId = @CId", new
+            bool isExists = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM NoteContentRemindInfo WHERE CId = @CId", new
             {
                 CId = cntentRemindInfo.CId
             }) > 0;
@@ -1901,7 +1901,7 @@ namespace ALMEVIA.PC.Services
             string result = "";
             // The newest local log row, by Id, gives the last TId received; an empty table returns
             // an empty string.
-            LogTimeAxisInfo info = GlobalInfo.UserDB.QuerOne<LogTimeAxisInfo>("SELECT * FROM LogTimeAxisInfo  Order BY Id DESC limit 0,1 ");
+            LogTimeAxisInfo info = GlobalInfo.UserDB.QueryOne<LogTimeAxisInfo>("SELECT * FROM LogTimeAxisInfo  Order BY Id DESC limit 0,1 ");
             if (info != null)
             {
                 result = info.TId;
@@ -1918,7 +1918,7 @@ namespace ALMEVIA.PC.Services
         {
             try
             {
-                bool isExists = GlobalInfo.UserDB.QuerOne<int>("SELECT Count (*) FROM LogTimeAxisInfo WHERE TId = @TId", new
+                bool isExists = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM LogTimeAxisInfo WHERE TId = @TId", new
                 {
                     TId = apiData.tId
                 }) > 0;
@@ -2098,7 +2098,7 @@ namespace ALMEVIA.PC.Services
         public static string LogCompletedLastId()
         {
             string result = "";
-            LogCompletedInfo info = GlobalInfo.UserDB.QuerOne<LogCompletedInfo>("SELECT * FROM LogCompletedInfo  Order BY Id DESC limit 0,1 ");
+            LogCompletedInfo info = GlobalInfo.UserDB.QueryOne<LogCompletedInfo>("SELECT * FROM LogCompletedInfo  Order BY Id DESC limit 0,1 ");
             if (info != null)
             {
                 result = info.TId;
@@ -2115,7 +2115,7 @@ namespace ALMEVIA.PC.Services
         {
             try
             {
-                bool isExists = GlobalInfo.UserDB.QuerOne<int>("SELECT Count (*) FROM LogCompletedInfo WHERE TId = @TId", new
+                bool isExists = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM LogCompletedInfo WHERE TId = @TId", new
                 {
                     TId = apiData.tId
                 }) > 0;

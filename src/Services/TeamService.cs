@@ -95,7 +95,7 @@ namespace ALMEVIA.PC.Services
         {
             // Without isFormServer, a team with no local row gets an empty object; with it, the
             // team is fetched from the server.
-            TeamDetailInfo detailInfo = GlobalInfo.UserDB.QuerOne<TeamDetailInfo>(@"SELECT * FROM TeamDetailInfo WHERE TeamId = @TeamId", new { TeamId = teamId });
+            TeamDetailInfo detailInfo = GlobalInfo.UserDB.QueryOne<TeamDetailInfo>(@"SELECT * FROM TeamDetailInfo WHERE TeamId = @TeamId", new { TeamId = teamId });
 
             if (detailInfo == null && !isFormServer)
             {
@@ -274,7 +274,7 @@ namespace ALMEVIA.PC.Services
             StringBuilder sql = new StringBuilder();
             // The row count picks INSERT or UPDATE, so each TeamId is stored at most once through
             // this method.
-            bool flag = GlobalInfo.UserDB.QuerOne<int>("SELECT Count (*) FROM TeamDetailInfo WHERE TeamId = @TeamId", new { TeamId = teamDetailInfo.TeamId }) > 0;
+            bool flag = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM TeamDetailInfo WHERE TeamId = @TeamId", new { TeamId = teamDetailInfo.TeamId }) > 0;
             if (!flag)
             {
                 sql.Append("INSERT INTO TeamDetailInfo ");
@@ -361,11 +361,11 @@ namespace ALMEVIA.PC.Services
         /// <returns></returns>
         public static string TeamVersionNumGet(int teamId)
         {
-            // The "0" default is overwritten by the query, which yields whatever QuerOne returns
+            // The "0" default is overwritten by the query, which yields whatever QueryOne returns
             // when no row exists.
             string versionNum = "0";
 
-            versionNum = GlobalInfo.UserDB.QuerOne<string>("SELECT Version FROM TeamDetailInfo WHERE TeamId = @TeamId", new { TeamId = teamId });
+            versionNum = GlobalInfo.UserDB.QueryOne<string>("SELECT Version FROM TeamDetailInfo WHERE TeamId = @TeamId", new { TeamId = teamId });
 
             return versionNum;
         }

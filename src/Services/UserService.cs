@@ -75,7 +75,7 @@ namespace ALMEVIA.PC.Services
             }
             // UserInfo is kept as a single row. The first save inserts it, and every later save
             // overwrites it.
-            bool isExis = GlobalInfo.UserDB.QuerOne<int>("SELECT Count (*) FROM UserInfo",null) > 0;
+            bool isExis = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM UserInfo",null) > 0;
             if (!isExis)
             {
                 StringBuilder sb = new StringBuilder();
@@ -122,7 +122,7 @@ namespace ALMEVIA.PC.Services
         /// <returns></returns>
         public static UserInfo UserInfoGet()
         {
-            UserInfo userInfo = GlobalInfo.UserDB.QuerOne<UserInfo>("SELECT * FROM UserInfo");
+            UserInfo userInfo = GlobalInfo.UserDB.QueryOne<UserInfo>("SELECT * FROM UserInfo");
             // This is the reverse of the clearing done in UserInfoSave: an empty stored avatar
             // comes back as the default image. The line reads Avatar straight away, so it relies
             // on a UserInfo row being present.
@@ -413,7 +413,7 @@ namespace ALMEVIA.PC.Services
             int result = 0;
             // UserSetInfo is also kept as a single row: it is inserted on the first save and
             // overwritten after that.
-            bool isExis = GlobalInfo.UserDB.QuerOne<int>("SELECT Count (*) FROM UserSetInfo",null) > 0;
+            bool isExis = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM UserSetInfo",null) > 0;
             if (!isExis)
             {
                 StringBuilder sb = new StringBuilder();
@@ -463,7 +463,7 @@ namespace ALMEVIA.PC.Services
         {
             // Returns the single settings row as stored, with no defaults filled in, unlike
             // UserInfoGet.
-            SysSetInfo userInfo = GlobalInfo.UserDB.QuerOne<SysSetInfo>("SELECT * FROM UserSetInfo");
+            SysSetInfo userInfo = GlobalInfo.UserDB.QueryOne<SysSetInfo>("SELECT * FROM UserSetInfo");
             return userInfo;
         }
 
@@ -936,7 +936,7 @@ namespace ALMEVIA.PC.Services
         public static UserLocalConfigInfo UserLocalConfigInfoGet()
         {
             // Returns the single local configuration row as stored.
-            UserLocalConfigInfo configInfo = GlobalInfo.UserDB.QuerOne<UserLocalConfigInfo>("SELECT * FROM UserLocalConfigInfo");
+            UserLocalConfigInfo configInfo = GlobalInfo.UserDB.QueryOne<UserLocalConfigInfo>("SELECT * FROM UserLocalConfigInfo");
             return configInfo;
         }
         /// <summary>
@@ -949,7 +949,7 @@ namespace ALMEVIA.PC.Services
             int result = 0;
             StringBuilder sb = new StringBuilder();
             // UserLocalConfigInfo is a single local row that holds window and display preferences.
-            bool isExis = GlobalInfo.UserDB.QuerOne<int>("SELECT Count (*) FROM UserLocalConfigInfo", null) > 0;
+            bool isExis = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM UserLocalConfigInfo", null) > 0;
             if (!isExis)
             {
                 sb.Append("INSERT INTO UserLocalConfigInfo ");
@@ -995,7 +995,7 @@ namespace ALMEVIA.PC.Services
             string versionNum = "0";
             // The value returned is whatever the query yields, not the "0" set on the line above.
             // Callers convert it with ExtConvert.ToInt before comparing versions.
-            versionNum = GlobalInfo.UserDB.QuerOne<string>("SELECT Version FROM UserInfo");
+            versionNum = GlobalInfo.UserDB.QueryOne<string>("SELECT Version FROM UserInfo");
             return versionNum;
         }
         /// <summary>
@@ -1023,7 +1023,7 @@ namespace ALMEVIA.PC.Services
         {
             // Reads the class ID kept separately from the other preferences, since
             // UserLocalConfigInfoSave does not update it.
-            string classId = GlobalInfo.UserDB.QuerOne<string>("SELECT LastSelectClassId FROM UserLocalConfigInfo");
+            string classId = GlobalInfo.UserDB.QueryOne<string>("SELECT LastSelectClassId FROM UserLocalConfigInfo");
             return classId;
         }
         /// <summary>
@@ -1049,7 +1049,7 @@ namespace ALMEVIA.PC.Services
         {
             // Reads the single stored value. Its meaning depends on the local time written by
             // LastSyncDateUpdate.
-            DateTime lastSyncDate = GlobalInfo.UserDB.QuerOne<DateTime>("SELECT LastSyncDate FROM UserLocalConfigInfo");
+            DateTime lastSyncDate = GlobalInfo.UserDB.QueryOne<DateTime>("SELECT LastSyncDate FROM UserLocalConfigInfo");
             return lastSyncDate;
         }
         /// <summary>

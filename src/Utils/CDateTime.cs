@@ -34,7 +34,7 @@ namespace ALMEVIA.PC.Utils
         /// <summary>
         /// 公历月：一月…十二月
         /// </summary>
-        public static string formatMonth2(int month)
+        public static string formatSolarMonth(int month)
         {
             return Numbers[month - 1] + "月";
         }

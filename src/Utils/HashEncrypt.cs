@@ -18,16 +18,16 @@ namespace ALMEVIA.PC.Utils
         public static string JYQSHA1(string value)
         {
 
-            byte[] SrcByte = null;
+            byte[] hash = null;
             using (SHA1 provider = SHA1.Create())
             {
                 // Encoding.Default is the system ANSI code page, so non-ASCII input can hash
                 // differently on machines with other code pages.
-                SrcByte = provider.ComputeHash(Encoding.Default.GetBytes(value + HASHKEY));
+                hash = provider.ComputeHash(Encoding.Default.GetBytes(value + HASHKEY));
             }
 
             // The output is 40 lowercase hex characters.
-            return string.Join(string.Empty, SrcByte.Select(c => c.ToString("x2")).ToArray());
+            return string.Join(string.Empty, hash.Select(c => c.ToString("x2")).ToArray());
         }
 
 
@@ -57,13 +57,13 @@ namespace ALMEVIA.PC.Utils
         public static string JYQMD5(string value, string key)
         {
 
-            byte[] SrcByte = null;
+            byte[] hash = null;
             using (MD5 provider = MD5.Create())
             {
-                SrcByte = provider.ComputeHash(Encoding.Default.GetBytes(value + key));
+                hash = provider.ComputeHash(Encoding.Default.GetBytes(value + key));
             }
 
-            return string.Join(string.Empty, SrcByte.Select(c => c.ToString("x2")).ToArray());
+            return string.Join(string.Empty, hash.Select(c => c.ToString("x2")).ToArray());
         }
     }
 }

@@ -125,10 +125,8 @@ namespace ALMEVIA.PC.Utils
             {
                 return null;
             }
-            // dateTime and remindRealTime start equal. realNextRT keeps this value when no branch
-            // below assigns it.
-            DateTime dateTime = (DateTime)(remindInfo.RemindRealDateTime.Value);
-            DateTime remindRealTime = (DateTime)(remindInfo.RemindRealDateTime.Value);
+            // realNextRT keeps this value when no branch below assigns it.
+            DateTime remindRealTime = remindInfo.RemindRealDateTime.Value;
             List<int> remindCycleSpecifics = new List<int>();
             // RemindCycleSpecific is a comma list of weekdays (1-7), days of the month, or months,
             // depending on the cycle type. int.Parse throws on any entry that is not a number.
@@ -142,7 +140,7 @@ namespace ALMEVIA.PC.Utils
                     remindCycleSpecifics = array.ConvertAll(m => int.Parse(m));
                 }
             }
-            DateTime realNextRT = dateTime;
+            DateTime realNextRT = remindRealTime;
             int day = 0;
             //天
             if (remindInfo.RemindCycleType == ContentRemindInfo.RemindCycleTypeDay)
@@ -211,7 +209,6 @@ namespace ALMEVIA.PC.Utils
                         else
                         {
                             realNextRT = CDateTime.getSpecificDay(realNextRT, remindCycleSpecifics[findIndex]);
-                            day = remindCycleSpecifics[findIndex];
                             day = remindCycleSpecifics[findIndex];
                         }
                         // Retries when the target month is too short for the selected day, so that

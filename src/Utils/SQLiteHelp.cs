@@ -205,7 +205,7 @@ namespace ALMEVIA.PC.Utils
         /// <param name="arg"></param>
         /// <param name="tran"></param>
         /// <returns></returns>
-        public T QuerOne<T>(string sqlStr, object arg = null, SQLiteTransaction tran = null)
+        public T QueryOne<T>(string sqlStr, object arg = null, SQLiteTransaction tran = null)
         {
             return Query<T>(sqlStr, arg, tran).FirstOrDefault();
         }

@@ -53,7 +53,7 @@ namespace ALMEVIA.PC.AlmeviaControls.ViewModel
             // CurDate, CurDateYear and CurDateMonth to mark the selected and same-month cells.
             CurDateYear = CurDate.Year;
             CurDateMonth = CurDate.Month;
-            CurDateMonthStr = CDateTime.formatMonth2(CurDateMonth);
+            CurDateMonthStr = CDateTime.formatSolarMonth(CurDateMonth);
             CurDateHour = CurDate.Hour;
             CurDateMinute = CurDate.Minute;
 
@@ -80,7 +80,7 @@ namespace ALMEVIA.PC.AlmeviaControls.ViewModel
                 // the same reason as in the constructor.
                 CurDateYear = CurDate.Year;
                 CurDateMonth = CurDate.Month;
-                CurDateMonthStr = CDateTime.formatMonth2(CurDateMonth);
+                CurDateMonthStr = CDateTime.formatSolarMonth(CurDateMonth);
                 CurDateHour = CurDate.Hour;
                 CurDateMinute = CurDate.Minute;
                 CalendarDateInit(CurDate.Year, CurDate.Month);
@@ -338,7 +338,7 @@ namespace ALMEVIA.PC.AlmeviaControls.ViewModel
                             CurDateMonth = 1;
                         }
                         // Set after wrapping so the text always matches a month from 1 to 12.
-                        CurDateMonthStr = CDateTime.formatMonth2(CurDateMonth);
+                        CurDateMonthStr = CDateTime.formatSolarMonth(CurDateMonth);
                         CalendarDateInit(CurDateYear, CurDateMonth);
                     }, false);
                 }
@@ -433,7 +433,7 @@ namespace ALMEVIA.PC.AlmeviaControls.ViewModel
                         CurDate = DateTime.Now;
                         CurDateYear = CurDate.Year;
                         CurDateMonth = CurDate.Month;
-                        CurDateMonthStr = CDateTime.formatMonth2(CurDateMonth);
+                        CurDateMonthStr = CDateTime.formatSolarMonth(CurDateMonth);
                         CalendarDateInit(CurDateYear, CurDateMonth);
                     }, false);
                 }

@@ -1771,7 +1771,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                 var snapshotList = UserDataService.SnapshotList();
                 var classList = NoteService.ClassInfoListFromServer();
 
-                var terminalList = SysService.TerminalLlist();
+                var terminalList = SysService.TerminalList();
                 if (terminalList.code == 200)
                 {
                     // The server version is taken from terminal id 2. It is assigned on the worker
