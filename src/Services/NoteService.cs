@@ -751,15 +751,10 @@ namespace ALMEVIA.PC.Services
                     }
                     else
                     {
-                        bool isJa = false;
                         // Moving to a higher Sort shifts the rows between old and new down by one,
                         // and the note takes the target's Sort. For example, moving from 2 to 5
                         // turns 3, 4, 5 into 2, 3, 4, and the note becomes 5.
                         if (oldSort < newSort)
-                        {
-                            isJa = true;
-                        }
-                        if (isJa)
                         {
                             moveSql.Append("UPDATE NoteContentInfo SET  Sort = Sort-1 WHERE ClassId = @ClassId AND Sort > @OldSort AND Sort <= @NewSort; ");
                             contentInfo.Sort = newSort;
@@ -1210,9 +1205,9 @@ namespace ALMEVIA.PC.Services
             }
             else
             {
-                ContentInfo preCO = ContentInfoGetByCId(newNextId);
-                contentInfo.NextId = preCO.CId;
-                contentInfo.Sort = preCO.Sort;
+                ContentInfo targetInfo = ContentInfoGetByCId(newNextId);
+                contentInfo.NextId = targetInfo.CId;
+                contentInfo.Sort = targetInfo.Sort;
             }
             int targetSort = contentInfo.Sort;
 
@@ -1242,12 +1237,12 @@ namespace ALMEVIA.PC.Services
             // The neighbours are read before the SQL runs, so they reflect the order before the
             // move. The old previous row is relinked past the note, and the new previous row
             // points at it.
-            string cId_1 = ContentIdGetByBiz(contentInfo.CId, 1);
-            string cId_2 = ContentIdGetByBiz(contentInfo.CId, 2);
-            string cId_C = ContentIdGetByBiz(newNextId, 1);
+            string prevCId = ContentIdGetByBiz(contentInfo.CId, 1);
+            string prevNextId = ContentIdGetByBiz(contentInfo.CId, 2);
+            string targetPrevId = ContentIdGetByBiz(newNextId, 1);
             if (contentInfo.NextId == "-1")
             {
-                cId_C = ContentIdGetByBiz(contentInfo.CId, 4);
+                targetPrevId = ContentIdGetByBiz(contentInfo.CId, 4);
             }
             updateSql.Append("UPDATE NoteContentInfo SET  NextId = @PrevNextId WHERE ClassId = @ClassId AND CId = @PrevCId; ");
             updateSql.Append("UPDATE NoteContentInfo SET  NextId = @CId WHERE ClassId = @ClassId AND CId = @TargetPrevId; ");
@@ -1260,9 +1255,9 @@ namespace ALMEVIA.PC.Services
                 NextId = contentInfo.NextId,
                 OldSort = oldSort,
                 TargetSort = targetSort,
-                PrevCId = cId_1,
-                PrevNextId = ExtConvert.IsEmpty(cId_2) ? "-1" : cId_2,
-                TargetPrevId = cId_C
+                PrevCId = prevCId,
+                PrevNextId = ExtConvert.IsEmpty(prevNextId) ? "-1" : prevNextId,
+                TargetPrevId = targetPrevId
             };
 
             if (!isSaveServer)
@@ -1278,24 +1273,24 @@ namespace ALMEVIA.PC.Services
                     ContentInfo = contentInfo,
                 };
                 pList.Add(saveInfo);
-                ContentInfo cInfo_1 = ContentInfoGetByCId(cId_1);
-                ContentInfo cInfo_C = ContentInfoGetByCId(cId_C);
-                if (cInfo_1 != null)
+                ContentInfo prevInfo = ContentInfoGetByCId(prevCId);
+                ContentInfo targetPrevInfo = ContentInfoGetByCId(targetPrevId);
+                if (prevInfo != null)
                 {
-                    cInfo_1.NextId = ExtConvert.IsEmpty(cId_2) ? "-1" : cId_2;
+                    prevInfo.NextId = ExtConvert.IsEmpty(prevNextId) ? "-1" : prevNextId;
                     pList.Add(new NoteSyncContentPost()
                     {
                         actionType = 2,
-                        ContentInfo = cInfo_1,
+                        ContentInfo = prevInfo,
                     });
                 }
-                if (cInfo_C != null)
+                if (targetPrevInfo != null)
                 {
-                    cInfo_C.NextId = contentInfo.CId;
+                    targetPrevInfo.NextId = contentInfo.CId;
                     pList.Add(new NoteSyncContentPost()
                     {
                         actionType = 2,
-                        ContentInfo = cInfo_C,
+                        ContentInfo = targetPrevInfo,
                     });
                 }
                 string errMsg = "";
@@ -1381,7 +1376,6 @@ namespace ALMEVIA.PC.Services
                         CompletedList = new List<NoteSyncContentCompletedPost>()
                     };
 
-                    noteSyncContentPost.CompletedList = new List<NoteSyncContentCompletedPost>();
                     var completed = new NoteSyncContentCompletedPost()
                     {
                         CompletedTime = DateTime.Now.ToString(),
@@ -1588,7 +1582,7 @@ namespace ALMEVIA.PC.Services
                     return ServiceResult.Failed((int)SystemDataCode.Failed, api.msg);
                 }
 
-                result = result = GlobalInfo.UserDB.Execute(updateSql.ToString(), new
+                result = GlobalInfo.UserDB.Execute(updateSql.ToString(), new
                 {
                     CId = cId
                 });
@@ -1638,7 +1632,6 @@ namespace ALMEVIA.PC.Services
                     CompletedList = new List<NoteSyncContentCompletedPost>()
                 };
 
-                noteSyncContentPost.CompletedList = new List<NoteSyncContentCompletedPost>();
                 var completed = new NoteSyncContentCompletedPost()
                 {
                     CompletedTime = DateTime.Now.ToString(),
@@ -1652,12 +1645,12 @@ namespace ALMEVIA.PC.Services
                 pList.Add(noteSyncContentPost);
 
                 //更新下一条
-                string prevNextId = ContentIdGetByBiz(contentInfo.CId, 1);
-                ContentInfo prevNewInfo = ContentInfoGetByCId(prevNextId);
+                string prevCId = ContentIdGetByBiz(contentInfo.CId, 1);
+                ContentInfo prevNewInfo = ContentInfoGetByCId(prevCId);
                 if (prevNewInfo != null)
                 {
-                    string prevCId = ContentIdGetByBiz(contentInfo.CId, 2);
-                    prevNewInfo.NextId = ExtConvert.IsEmpty(prevCId) ? "-1" : prevCId;
+                    string prevNextId = ContentIdGetByBiz(contentInfo.CId, 2);
+                    prevNewInfo.NextId = ExtConvert.IsEmpty(prevNextId) ? "-1" : prevNextId;
                     pList.Add(new NoteSyncContentPost()
                     {
                         actionType = 2,
@@ -1715,16 +1708,16 @@ namespace ALMEVIA.PC.Services
         /// <summary>
         /// ContentInfoRemind 保存
         /// </summary>
-        /// <param name="cntentRemindInfo"></param>
+        /// <param name="contentRemindInfo"></param>
         /// <param name="isSaveServer">是否保存到服务器</param>
         /// <returns></returns>
-        public static ServiceResult ContentInfoRemindSave(ContentRemindInfo cntentRemindInfo, bool isSaveServer = false)
+        public static ServiceResult ContentInfoRemindSave(ContentRemindInfo contentRemindInfo, bool isSaveServer = false)
         {
             int result = 0;
             StringBuilder updateSql = new StringBuilder();
             bool isExists = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM NoteContentRemindInfo WHERE CId = @CId", new
             {
-                CId = cntentRemindInfo.CId
+                CId = contentRemindInfo.CId
             }) > 0;
             if (!isExists)
             {
@@ -1754,20 +1747,20 @@ namespace ALMEVIA.PC.Services
             }
             if (!isSaveServer)
             {
-                result = GlobalInfo.UserDB.Execute(updateSql.ToString(), cntentRemindInfo);
+                result = GlobalInfo.UserDB.Execute(updateSql.ToString(), contentRemindInfo);
             }
             else
             {
                 List<NoteSyncContentPost> pList = new List<NoteSyncContentPost>();
                 // Remind action 1 adds the reminder on the server; 2 edits an existing one.
                 int biz = !isExists ? 1 : 2;
-                ContentInfo contentInfo = ContentInfoGetByCId(cntentRemindInfo.CId);
+                ContentInfo contentInfo = ContentInfoGetByCId(contentRemindInfo.CId);
                 // The note is flagged as having a reminder and saved locally before the post is
                 // sent.
                 contentInfo.IsRemind = true;
                 ContentInfoSave(contentInfo);
-                cntentRemindInfo.ClassId = contentInfo.ClassId;
-                contentInfo.RemindSetting = cntentRemindInfo;
+                contentRemindInfo.ClassId = contentInfo.ClassId;
+                contentInfo.RemindSetting = contentRemindInfo;
                 var saveInfo = new NoteSyncContentPost()
                 {
                     actionType = 2,
@@ -1798,12 +1791,12 @@ namespace ALMEVIA.PC.Services
                 {
                     return ServiceResult.Failed((int)SystemDataCode.Failed, errMsg);
                 }
-                result = GlobalInfo.UserDB.Execute(updateSql.ToString(), cntentRemindInfo);
+                result = GlobalInfo.UserDB.Execute(updateSql.ToString(), contentRemindInfo);
             }
 
             if (result > 0)
             {
-                return ServiceResult.Success(cntentRemindInfo, "保存成功");
+                return ServiceResult.Success(contentRemindInfo, "保存成功");
             }
 
             return ServiceResult.Failed((int)SystemDataCode.Failed, "操作失败");

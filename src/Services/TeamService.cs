@@ -24,7 +24,7 @@ namespace ALMEVIA.PC.Services
         /// </summary>
         /// <param name="apiModel"></param>
         /// <returns></returns>
-        public static TeamDetailInfo ApiModelToTeamDetaiInfo(DetailInfo apiModel)
+        public static TeamDetailInfo ApiModelToTeamDetailInfo(DetailInfo apiModel)
         {
             // A null server model maps to null, not an empty object; callers check for null before
             // use.
@@ -89,15 +89,15 @@ namespace ALMEVIA.PC.Services
         /// 根据班组ID 获取班组详情
         /// </summary>
         /// <param name="teamId"></param>
-        /// <param name="isFormServer">是否服务器获取</param>
+        /// <param name="isFromServer">是否服务器获取</param>
         /// <returns></returns>
-        public static TeamDetailInfo TeamDetailInfoGetById(int teamId, bool isFormServer = false)
+        public static TeamDetailInfo TeamDetailInfoGetById(int teamId, bool isFromServer = false)
         {
-            // Without isFormServer, a team with no local row gets an empty object; with it, the
+            // Without isFromServer, a team with no local row gets an empty object; with it, the
             // team is fetched from the server.
             TeamDetailInfo detailInfo = GlobalInfo.UserDB.QueryOne<TeamDetailInfo>(@"SELECT * FROM TeamDetailInfo WHERE TeamId = @TeamId", new { TeamId = teamId });
 
-            if (detailInfo == null && !isFormServer)
+            if (detailInfo == null && !isFromServer)
             {
                 return new TeamDetailInfo();
             }
@@ -112,12 +112,12 @@ namespace ALMEVIA.PC.Services
                     detailInfo.MyPermissions = JsonConvert.DeserializeObject<List<PermissionsDetail>>(detailInfo.MyPermissionsStr);
                 }
 
-                if (isFormServer)
+                if (isFromServer)
                 {
                     var dataResult = APIServices.TeamService.DetailInfo(teamId);
                     if (dataResult.code == 200 && dataResult.data != null)
                     {
-                        detailInfo = ApiModelToTeamDetaiInfo(dataResult.data);
+                        detailInfo = ApiModelToTeamDetailInfo(dataResult.data);
                         detailInfo.TeamSort = teamSort;
 
                         var teamUserResult = APIServices.TeamService.TeamUsers(new TeamUsersPost()
@@ -145,7 +145,7 @@ namespace ALMEVIA.PC.Services
                         }
                     }
 
-                    // ApiModelToTeamDetaiInfo returns null only for null data, which the check
+                    // ApiModelToTeamDetailInfo returns null only for null data, which the check
                     // above already excludes; this reload guards the save below.
                     if (detailInfo == null)
                         detailInfo = TeamDetailInfoGetById(teamId, false);
@@ -213,7 +213,7 @@ namespace ALMEVIA.PC.Services
 
                     // A failed request gives null data and a null model here; that team is
                     // skipped.
-                    var detailInfo = ApiModelToTeamDetaiInfo(detailResult.data);
+                    var detailInfo = ApiModelToTeamDetailInfo(detailResult.data);
                     if (detailInfo == null) return;
                     detailInfo.TeamSort = sort;
 
@@ -274,8 +274,8 @@ namespace ALMEVIA.PC.Services
             StringBuilder sql = new StringBuilder();
             // The row count picks INSERT or UPDATE, so each TeamId is stored at most once through
             // this method.
-            bool flag = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM TeamDetailInfo WHERE TeamId = @TeamId", new { TeamId = teamDetailInfo.TeamId }) > 0;
-            if (!flag)
+            bool isExists = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM TeamDetailInfo WHERE TeamId = @TeamId", new { TeamId = teamDetailInfo.TeamId }) > 0;
+            if (!isExists)
             {
                 sql.Append("INSERT INTO TeamDetailInfo ");
                 sql.Append(@"( TeamId,VipLevel,ShortName,Name,Describe, Logo,UserCountLimit,UserFreeCount,UserCount,UserOnLineCount,UserJoinType,IsShowClass,MyUserRealName,MyUserJob,MyRoleType,MyRoleName,MyUserState,Status,Version,CreateTime,
@@ -377,11 +377,8 @@ namespace ALMEVIA.PC.Services
         /// <returns></returns>
         public static int TeamVersionNumSet(int teamId, string versionNum)
         {
-            int reslut = 0;
             // Returns the number of rows updated, 0 when the team has no local row.
-            reslut = GlobalInfo.UserDB.Execute("UPDATE TeamDetailInfo SET Version = @Version WHERE TeamId = @TeamId", new { TeamId = teamId, Version = versionNum });
-
-            return reslut;
+            return GlobalInfo.UserDB.Execute("UPDATE TeamDetailInfo SET Version = @Version WHERE TeamId = @TeamId", new { TeamId = teamId, Version = versionNum });
         }
 
         /// <summary>

@@ -75,8 +75,8 @@ namespace ALMEVIA.PC.Services
             }
             // UserInfo is kept as a single row. The first save inserts it, and every later save
             // overwrites it.
-            bool isExis = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM UserInfo",null) > 0;
-            if (!isExis)
+            bool isExists = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM UserInfo",null) > 0;
+            if (!isExists)
             {
                 StringBuilder sb = new StringBuilder();
                 sb.Append("INSERT INTO UserInfo ");
@@ -413,8 +413,8 @@ namespace ALMEVIA.PC.Services
             int result = 0;
             // UserSetInfo is also kept as a single row: it is inserted on the first save and
             // overwritten after that.
-            bool isExis = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM UserSetInfo",null) > 0;
-            if (!isExis)
+            bool isExists = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM UserSetInfo",null) > 0;
+            if (!isExists)
             {
                 StringBuilder sb = new StringBuilder();
                 sb.Append("INSERT INTO UserSetInfo ");
@@ -463,8 +463,8 @@ namespace ALMEVIA.PC.Services
         {
             // Returns the single settings row as stored, with no defaults filled in, unlike
             // UserInfoGet.
-            SysSetInfo userInfo = GlobalInfo.UserDB.QueryOne<SysSetInfo>("SELECT * FROM UserSetInfo");
-            return userInfo;
+            SysSetInfo setInfo = GlobalInfo.UserDB.QueryOne<SysSetInfo>("SELECT * FROM UserSetInfo");
+            return setInfo;
         }
 
         /// <summary>
@@ -949,8 +949,8 @@ namespace ALMEVIA.PC.Services
             int result = 0;
             StringBuilder sb = new StringBuilder();
             // UserLocalConfigInfo is a single local row that holds window and display preferences.
-            bool isExis = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM UserLocalConfigInfo", null) > 0;
-            if (!isExis)
+            bool isExists = GlobalInfo.UserDB.QueryOne<int>("SELECT Count (*) FROM UserLocalConfigInfo", null) > 0;
+            if (!isExists)
             {
                 sb.Append("INSERT INTO UserLocalConfigInfo ");
                 // Only the first insert seeds LastSelectClassId and LastSyncDate from the object

@@ -1875,7 +1875,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                     {
                         //保存团队信息
                         TeamDetailInfo curTeam =
-                            TeamService.ApiModelToTeamDetaiInfo(teamSyncResult.data.syncInfoResult.detail);
+                            TeamService.ApiModelToTeamDetailInfo(teamSyncResult.data.syncInfoResult.detail);
                         // The user's own state is not part of the team info payload, so it is
                         // carried over from the local copy.
                         curTeam.MyUserState = teamDetail.MyUserState;
