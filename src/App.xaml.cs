@@ -78,7 +78,7 @@ namespace ALMEVIA.PC
             }
 
             //外部引用文件
-            System.Collections.ObjectModel.Collection<ResourceDictionary> dicColleciton = this.Resources.MergedDictionaries;
+            System.Collections.ObjectModel.Collection<ResourceDictionary> dicCollection = this.Resources.MergedDictionaries;
 
             //根据传入的皮肤文件生成相应的皮肤名称
             string skinName = "Skin" + skinColor.Remove(0, 1).ToUpper();
@@ -90,7 +90,7 @@ namespace ALMEVIA.PC
                 var skinUri = new System.Uri(skinPath, System.UriKind.RelativeOrAbsolute);
                 ResourceDictionary skinRes = new ResourceDictionary();
                 skinRes.Source = skinUri;
-                dicColleciton.Add(skinRes);
+                dicCollection.Add(skinRes);
             }
             catch (System.Exception ex)
             {
@@ -98,11 +98,11 @@ namespace ALMEVIA.PC
             }
 
             //集合中存在旧的皮肤引用则移除
-            if (dicColleciton.Count > 0)
+            if (dicCollection.Count > 0)
             {
                 // The new skin was appended last, so an older skin entry is met first and removed.
                 // If the first match is the new skin, nothing older remains before it.
-                foreach (ResourceDictionary dicItem in dicColleciton)
+                foreach (ResourceDictionary dicItem in dicCollection)
                 {
                     // The match is case-insensitive because both sides are lowered. An entry whose
                     // Source is null would fail here.
@@ -122,7 +122,7 @@ namespace ALMEVIA.PC
                             // Removing an item while enumerating with foreach would throw on the
                             // next step, so the loop must break right after the removal. Only one
                             // old skin is dropped per call.
-                            dicColleciton.Remove(dicItem);
+                            dicCollection.Remove(dicItem);
                             break;
                         }
                     }

@@ -390,16 +390,16 @@ namespace ALMEVIA.PC
             var sourceType = source.GetType();
             // Fields are looked up on the static type T, not the runtime type, so fields declared
             // only on a derived type are not copied.
-            var sTargetType = typeof(T);
+            var targetType = typeof(T);
             // Boxing through object lets SetValue change structs as well; the modified copy is
             // what gets returned.
             object o = data;
-            var fileds = sourceType.GetFields(BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            foreach (var filed in fileds)
+            var fields = sourceType.GetFields(BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            foreach (var field in fields)
             {
                 try
                 {
-                    sTargetType.GetField(filed.Name, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, filed.GetValue(source));
+                    targetType.GetField(field.Name, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, field.GetValue(source));
                 }
                 catch (Exception)
                 {

@@ -48,16 +48,13 @@ namespace ALMEVIA.PC.AlmeviaControls
                 obj.CDatePickerVM.SourceDate = baseValue.ToString();
                 if (!ExtConvert.IsEmpty(obj.CDatePickerVM.SourceDate))
                 {
-                    if (!ExtConvert.IsEmpty(obj.CDatePickerVM.SourceDate))
+                    if (obj.CDatePickerVM.IsShowCLunar)
                     {
-                        if (obj.CDatePickerVM.IsShowCLunar)
-                        {
-                            obj.SourceDateStr = Utils.CDateTime.SolarToChineseLunisolarDate(ExtConvert.ToDate(obj.CDatePickerVM.SourceDate),true);
-                        }
-                        else
-                        {
-                            obj.SourceDateStr = ExtConvert.ToDate(obj.CDatePickerVM.SourceDate).ToString("yyyy-MM-dd HH:mm");
-                        }
+                        obj.SourceDateStr = Utils.CDateTime.SolarToChineseLunisolarDate(ExtConvert.ToDate(obj.CDatePickerVM.SourceDate),true);
+                    }
+                    else
+                    {
+                        obj.SourceDateStr = ExtConvert.ToDate(obj.CDatePickerVM.SourceDate).ToString("yyyy-MM-dd HH:mm");
                     }
                 }
                 else
@@ -70,10 +67,10 @@ namespace ALMEVIA.PC.AlmeviaControls
             }
             else
             {
-                var obj2 = d as CDatePicker;
-                obj2.SourceDateStr = "";
-                obj2.CDatePickerVM.SourceDate = "";
-                obj2.CDatePickerVM.SourceDateStr = "";
+                var obj = d as CDatePicker;
+                obj.SourceDateStr = "";
+                obj.CDatePickerVM.SourceDate = "";
+                obj.CDatePickerVM.SourceDateStr = "";
             }
             return baseValue;
         }

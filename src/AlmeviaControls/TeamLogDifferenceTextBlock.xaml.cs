@@ -39,13 +39,13 @@ namespace ALMEVIA.PC.AlmeviaControls
         /// default value, so the block stays empty until a value is set.
         /// </summary>
         public static readonly DependencyProperty TeamLogInfoProperty =
-          DependencyProperty.Register("TeamLogInfo", typeof(NoteLogInfo), typeof(TeamLogDifferenceTextBlock), new PropertyMetadata(new NoteLogInfo(), TeamLogInfoPropertyChangedChanged));
+          DependencyProperty.Register("TeamLogInfo", typeof(NoteLogInfo), typeof(TeamLogDifferenceTextBlock), new PropertyMetadata(new NoteLogInfo(), TeamLogInfoPropertyChanged));
         
         /// <summary>
         /// Every assignment of TeamLogInfo re-renders the block, so each branch must fully replace
         /// what the previous log left behind.
         /// </summary>
-        public static void TeamLogInfoPropertyChangedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        public static void TeamLogInfoPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             TeamLogDifferenceTextBlock controller = (TeamLogDifferenceTextBlock)d;
             var tBlock = controller.TextBlock_Diff;
@@ -64,25 +64,25 @@ namespace ALMEVIA.PC.AlmeviaControls
             }
             else if (logInfo.actionType == 3)
             {
-                var textDe = new TextDecoration();
-                textDe.PenOffsetUnit = TextDecorationUnit.Pixel;
-                textDe.PenThicknessUnit = TextDecorationUnit.Pixel;
+                var strikeThrough = new TextDecoration();
+                strikeThrough.PenOffsetUnit = TextDecorationUnit.Pixel;
+                strikeThrough.PenThicknessUnit = TextDecorationUnit.Pixel;
 
                 //Pen
-                textDe.PenOffset = -5;
+                strikeThrough.PenOffset = -5;
 
                 Pen pen = new Pen();
-                SolidColorBrush mySolidColorBrush = new SolidColorBrush();
-                mySolidColorBrush.Color = (Color)ColorConverter.ConvertFromString("#D56758");
-                pen.Brush = mySolidColorBrush;
+                SolidColorBrush brush = new SolidColorBrush();
+                brush.Color = (Color)ColorConverter.ConvertFromString("#D56758");
+                pen.Brush = brush;
                 pen.Thickness = 2.0;
 
-                textDe.Pen = pen;
+                strikeThrough.Pen = pen;
 
-                TextDecorationCollection cl = new TextDecorationCollection();
-                cl.Add(textDe);
+                TextDecorationCollection decorations = new TextDecorationCollection();
+                decorations.Add(strikeThrough);
 
-                tBlock.TextDecorations = cl;
+                tBlock.TextDecorations = decorations;
                 tBlock.Foreground = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#333333"));
 
                 tBlock.Text = logInfo.logObj.newContent;
@@ -128,26 +128,26 @@ namespace ALMEVIA.PC.AlmeviaControls
                     }
                     else if (t.Item2 == 2)
                     {
-                        var textDe = new TextDecoration();
-                        textDe.PenOffsetUnit = TextDecorationUnit.Pixel;
-                        textDe.PenThicknessUnit = TextDecorationUnit.Pixel;
+                        var strikeThrough = new TextDecoration();
+                        strikeThrough.PenOffsetUnit = TextDecorationUnit.Pixel;
+                        strikeThrough.PenThicknessUnit = TextDecorationUnit.Pixel;
 
                         //Pen
-                        textDe.PenOffset = -5;
+                        strikeThrough.PenOffset = -5;
 
                         Pen pen = new Pen();
-                        SolidColorBrush mySolidColorBrush = new SolidColorBrush();
-                        mySolidColorBrush.Color = (Color)ColorConverter.ConvertFromString("#D56758");
-                        pen.Brush = mySolidColorBrush;
+                        SolidColorBrush brush = new SolidColorBrush();
+                        brush.Color = (Color)ColorConverter.ConvertFromString("#D56758");
+                        pen.Brush = brush;
                         pen.Thickness = 2.0;
 
-                        textDe.Pen = pen;
+                        strikeThrough.Pen = pen;
 
-                        TextDecorationCollection cl = new TextDecorationCollection();
-                        cl.Add(textDe);
+                        TextDecorationCollection decorations = new TextDecorationCollection();
+                        decorations.Add(strikeThrough);
 
                         var run = new Run(t.Item1);
-                        run.TextDecorations = cl;
+                        run.TextDecorations = decorations;
                         run.Foreground = new SolidColorBrush((Color)ColorConverter.ConvertFromString("#333333"));
                         tBlock.Inlines.Add(run);
                     }
@@ -221,9 +221,9 @@ namespace ALMEVIA.PC.AlmeviaControls
             set { SetValue(HKeyProperty, value); }
         }
         public static readonly DependencyProperty HKeyProperty =
-          DependencyProperty.Register("HKey", typeof(string), typeof(TeamSearchHighlightTextBlock), new PropertyMetadata(null, HKeyPropertyChangedChanged));
+          DependencyProperty.Register("HKey", typeof(string), typeof(TeamSearchHighlightTextBlock), new PropertyMetadata(null, HKeyPropertyChanged));
 
-        public static void HKeyPropertyChangedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        public static void HKeyPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
         }
 
@@ -233,9 +233,9 @@ namespace ALMEVIA.PC.AlmeviaControls
             set { SetValue(TextStrProperty, value); }
         }
         public static readonly DependencyProperty TextStrProperty =
-          DependencyProperty.Register("TextStr", typeof(string), typeof(TeamSearchHighlightTextBlock), new PropertyMetadata(null, TextStrPropertyChangedChanged));
+          DependencyProperty.Register("TextStr", typeof(string), typeof(TeamSearchHighlightTextBlock), new PropertyMetadata(null, TextStrPropertyChanged));
 
-        public static void TextStrPropertyChangedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        public static void TextStrPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
 
         }

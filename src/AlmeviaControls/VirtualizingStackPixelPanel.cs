@@ -41,26 +41,21 @@ namespace ALMEVIA.PC.AlmeviaControls
             get { return Convert.ToInt32(this.GetValue(ScrollOffsetProperty)); }
             set { this.SetValue(ScrollOffsetProperty, value); }
         }
-        double tempOf = 0;
 
         public override void LineDown()
         {
-            tempOf += ScrollOffset;
             this.SetVerticalOffset(this.VerticalOffset + ScrollOffset);
         }
         public override void LineUp()
         {
-            tempOf -= ScrollOffset;
             this.SetVerticalOffset(this.VerticalOffset - ScrollOffset);
         }
         public override void MouseWheelDown()
         {
-            tempOf += ScrollOffset;
             this.SetVerticalOffset(this.VerticalOffset + ScrollOffset);
         }
         public override void MouseWheelUp()
         {
-            tempOf -= ScrollOffset;
             this.SetVerticalOffset(this.VerticalOffset - ScrollOffset);
         }
 

@@ -33,8 +33,8 @@ namespace ALMEVIA.PC.Converters
             // layout space.
             if (value is bool)
             {
-                var visibility = (bool)value;
-                switch (visibility)
+                var isVisible = (bool)value;
+                switch (isVisible)
                 {
                     case true:
                         {

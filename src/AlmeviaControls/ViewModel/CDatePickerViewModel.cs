@@ -377,17 +377,17 @@ namespace ALMEVIA.PC.AlmeviaControls.ViewModel
         /// </summary>
         public void Confirm()
         {
-            var SelectedModel = CalendarDateItems.Where(c => c.IsSelect).FirstOrDefault();
-            if (SelectedModel==null)
+            var selectedModel = CalendarDateItems.Where(c => c.IsSelect).FirstOrDefault();
+            if (selectedModel==null)
             {                
-                SelectedModel = CalendarDateItems.Where(c => c.IsSameMonth && c.Day == DateTime.Now.Day.ToString()).FirstOrDefault()
+                selectedModel = CalendarDateItems.Where(c => c.IsSameMonth && c.Day == DateTime.Now.Day.ToString()).FirstOrDefault()
                     ?? CalendarDateItems.Last(c => c.IsSameMonth);
             }
-            var ydt = SelectedModel.DateT;
-            ydt = new DateTime(ydt.Year, ydt.Month, ydt.Day, CurDateHour, CurDateMinute, 0);
+            var selectedDate = selectedModel.DateT;
+            selectedDate = new DateTime(selectedDate.Year, selectedDate.Month, selectedDate.Day, CurDateHour, CurDateMinute, 0);
             // Stored as text in "yyyy-MM-dd HH:mm", for example "2020-03-05 09:07". Going through
             // the setter also reloads the picker state from this value.
-            SourceDate = ydt.ToString("yyyy-MM-dd HH:mm");
+            SourceDate = selectedDate.ToString("yyyy-MM-dd HH:mm");
             // This comes after SourceDate so the plain date text is the default. It is replaced by
             // the lunar form when IsShowCLunar is true.
             SourceDateStr = SourceDate;
@@ -453,8 +453,8 @@ namespace ALMEVIA.PC.AlmeviaControls.ViewModel
         void CalendarDateInit(int year,int month)
         {            
             var curFirstDay = new DateTime(year, month, 1);
-            var fristIndex = (int)curFirstDay.DayOfWeek;//取每月第一天是星期几
-            curFirstDay = curFirstDay.AddDays(-fristIndex);                        
+            var firstIndex = (int)curFirstDay.DayOfWeek;//取每月第一天是星期几
+            curFirstDay = curFirstDay.AddDays(-firstIndex);                        
             // A new collection is assigned instead of clearing the old one, so bindings are
             // notified once through CalendarDateItems instead of once per cell.
             CalendarDateItems = new ObservableCollection<CalendarDateViewModel>();

@@ -107,7 +107,7 @@ namespace ALMEVIA.PC.Views.Main
 
         private DispatcherTimer mainWindowSizeChangedTimer = new DispatcherTimer(); //窗体尺寸改变计时器
 
-        private readonly int agWidth = 12; //四角区域的大小
+        private readonly int cornerWidth = 12; //四角区域的大小
 
         private readonly int bThickness = 2; //十字线区域的厚度
 
@@ -115,15 +115,15 @@ namespace ALMEVIA.PC.Views.Main
 
         //托盘动画
         static DispatcherTimer NotificationAreaIconAni_Timer = new DispatcherTimer();
-        static bool s_bNotifyIconShow = true;
+        static bool isNotifyIconShown = true;
 
         //战报计时器
-        static int ReportHook_Normal_Second = 0;
+        static int ReportHook_Hide_Second = 0;
         /// <summary>
         /// These counters are static, so every instance of the window adds to the same totals.
         /// ReportHook_Timer_Tick sends them and resets them together.
         /// </summary>
-        static int ReportHook_Minimized_Second = 0;
+        static int ReportHook_Open_Second = 0;
         private DispatcherTimer ReportHook_Timer = new DispatcherTimer();
         #endregion
 
@@ -264,9 +264,9 @@ namespace ALMEVIA.PC.Views.Main
             // Each 500 ms tick swaps the tray icon between the normal and alpha images, so a full
             // blink takes one second. The flag is static and is reset by
             // NotificationAreaIconAni_End.
-            NotificationAreaIconAni_Timer.Tick += delegate (object param0, EventArgs param1)
+            NotificationAreaIconAni_Timer.Tick += delegate (object sender, EventArgs e)
             {
-                if (s_bNotifyIconShow)
+                if (isNotifyIconShown)
                 {
                     NotificationAreaIcon.Icon = new BitmapImage(new Uri(@"/ALMEVIA.PC;component/Themes/image/32.ico", UriKind.RelativeOrAbsolute));
                 }
@@ -274,7 +274,7 @@ namespace ALMEVIA.PC.Views.Main
                 {
                     NotificationAreaIcon.Icon = new BitmapImage(new Uri(@"/ALMEVIA.PC;component/Themes/image/alpha.ico", UriKind.RelativeOrAbsolute));
                 }
-                s_bNotifyIconShow = !s_bNotifyIconShow;
+                isNotifyIconShown = !isNotifyIconShown;
             };
 
             //战报计时器初始化
@@ -346,8 +346,8 @@ namespace ALMEVIA.PC.Views.Main
                         MainViewModel vm = this.DataContext as MainViewModel;
                         if (vm.CurMainPage.DataContext is MainPageViewModel)
                         {
-                            MainPageViewModel vm1 = vm.CurMainPage.DataContext as MainPageViewModel;
-                            if (vm1.CurMainPanel.DataContext is ALMEVIA.PC.ViewModel.Team.TeamMainPageViewModel)
+                            MainPageViewModel mainPageVM = vm.CurMainPage.DataContext as MainPageViewModel;
+                            if (mainPageVM.CurMainPanel.DataContext is ALMEVIA.PC.ViewModel.Team.TeamMainPageViewModel)
                             {
                                 guide2.Top = this.Top + 88;
                             }
@@ -418,21 +418,20 @@ namespace ALMEVIA.PC.Views.Main
             // of the z-order, so other windows always cover it.
             if (info.DesktopKeep)
             {
-                IntPtr WindowHandle = new WindowInteropHelper(window).EnsureHandle();
+                IntPtr windowHandle = new WindowInteropHelper(window).EnsureHandle();
                 //调用API，对MainWindow设置父窗口，置于桌面上。
-                CWin32.SetWindowLong(WindowHandle, CWin32.GWLParameter.GWL_HWNDPARENT, CWin32.GetDesktopPtr().ToInt32());
+                CWin32.SetWindowLong(windowHandle, CWin32.GWLParameter.GWL_HWNDPARENT, CWin32.GetDesktopPtr().ToInt32());
                 //调用API，将MainWindow置于底部，使其保持在桌面上。
-                CWin32.SetWindowPos(WindowHandle, CWin32.CStatus.HWND_BOTTOM, 0, 0, 0, 0, 0x0003 | 0x0010 | 0x0200 | 0x0400);
+                CWin32.SetWindowPos(windowHandle, CWin32.CStatus.HWND_BOTTOM, 0, 0, 0, 0, 0x0003 | 0x0010 | 0x0200 | 0x0400);
             }
             else
             {
-                IntPtr WindowHandle = new WindowInteropHelper(window).Handle;
-                IntPtr intPtr_Test = CWin32.GetDesktopPtr();
+                IntPtr windowHandle = new WindowInteropHelper(window).Handle;
                 // Clearing the owner undoes the desktop parenting from the branch above. The
                 // window is then put back into normal non-topmost ordering, and the taskbar entry
                 // comes from local config.
-                CWin32.SetWindowLong(WindowHandle, CWin32.GWLParameter.GWL_HWNDPARENT, 0);
-                CWin32.SetWindowPos(WindowHandle, CWin32.CStatus.HWND_NOTOPMOST, 0, 0, 0, 0, 0x0003 | 0x0010 | 0x0200 | 0x0400);
+                CWin32.SetWindowLong(windowHandle, CWin32.GWLParameter.GWL_HWNDPARENT, 0);
+                CWin32.SetWindowPos(windowHandle, CWin32.CStatus.HWND_NOTOPMOST, 0, 0, 0, 0, 0x0003 | 0x0010 | 0x0200 | 0x0400);
                 window.ShowInTaskbar = true;
 
                 var config = UserService.UserLocalConfigInfoGet();
@@ -740,24 +739,24 @@ namespace ALMEVIA.PC.Views.Main
                         return new IntPtr((int)HitTest.HTCAPTION);
                     }
                     handled = true;
-                    if (mousePoint.Y - Top <= agWidth && mousePoint.Y - Top >= -1 && mousePoint.X - Left <= agWidth && mousePoint.X - Left >= -1 && Height > 25)
+                    if (mousePoint.Y - Top <= cornerWidth && mousePoint.Y - Top >= -1 && mousePoint.X - Left <= cornerWidth && mousePoint.X - Left >= -1 && Height > 25)
                     {
                         // ResizeMode switches to CanResize only while the cursor is on a border
                         // zone; otherwise the XAML's CanMinimize is restored.
                         ResizeMode = ResizeMode.CanResize;
                         return new IntPtr((int)HitTest.HTTOPLEFT);
                     }
-                    else if (Height + Top - mousePoint.Y <= agWidth && Height + Top - mousePoint.Y >= -1 && mousePoint.X - Left <= agWidth && mousePoint.X - Left >= -1 && Height > 25)
+                    else if (Height + Top - mousePoint.Y <= cornerWidth && Height + Top - mousePoint.Y >= -1 && mousePoint.X - Left <= cornerWidth && mousePoint.X - Left >= -1 && Height > 25)
                     {
                         ResizeMode = ResizeMode.CanResize;
                         return new IntPtr((int)HitTest.HTBOTTOMLEFT);
                     }
-                    else if (mousePoint.Y - Top <= agWidth && mousePoint.Y - Top >= -1 && Width + Left - mousePoint.X <= agWidth && Width + Left - mousePoint.X >= -1 && Height > 25)
+                    else if (mousePoint.Y - Top <= cornerWidth && mousePoint.Y - Top >= -1 && Width + Left - mousePoint.X <= cornerWidth && Width + Left - mousePoint.X >= -1 && Height > 25)
                     {
                         ResizeMode = ResizeMode.CanResize;
                         return new IntPtr((int)HitTest.HTTOPRIGHT);
                     }
-                    else if (Width + Left - mousePoint.X <= agWidth && Width + Left - mousePoint.X >= -1 && Height + Top - mousePoint.Y <= agWidth && Height + Top - mousePoint.Y >= -1 && Height > 25)
+                    else if (Width + Left - mousePoint.X <= cornerWidth && Width + Left - mousePoint.X >= -1 && Height + Top - mousePoint.Y <= cornerWidth && Height + Top - mousePoint.Y >= -1 && Height > 25)
                     {
                         ResizeMode = ResizeMode.CanResize;
                         return new IntPtr((int)HitTest.HTBOTTOMRIGHT);
@@ -915,7 +914,7 @@ namespace ALMEVIA.PC.Views.Main
             // Stops the blinking and restores the normal icon. It also resets the flag to true so
             // the next blink starts from the normal icon.
             NotificationAreaIconAni_Timer.Stop();
-            s_bNotifyIconShow = true;
+            isNotifyIconShown = true;
             NotificationAreaIcon.Icon = new BitmapImage(new Uri(@"/ALMEVIA.PC;component/Themes/image/32.ico", UriKind.RelativeOrAbsolute));
         }
         #endregion
@@ -930,25 +929,25 @@ namespace ALMEVIA.PC.Views.Main
         {
             if(WindowState != WindowState.Minimized)
             {
-                ReportHook_Minimized_Second += 2;
+                ReportHook_Open_Second += 2;
             }
             else
             {
-                ReportHook_Normal_Second += 2;
+                ReportHook_Hide_Second += 2;
             }
 
-            if (ReportHook_Minimized_Second + ReportHook_Normal_Second >= 600)
+            if (ReportHook_Open_Second + ReportHook_Hide_Second >= 600)
             {
-                int _temp_ReportHook_Minimized_Second = ReportHook_Minimized_Second;
-                int _temp_ReportHook_Normal_Second = ReportHook_Normal_Second;
+                int openSecond = ReportHook_Open_Second;
+                int hideSecond = ReportHook_Hide_Second;
 
                 new System.Threading.Tasks.Task(() =>
                 {
-                    APIServices.UserService.UserOnlineTimePost(new UserOnlineTimePost() { openTime = _temp_ReportHook_Minimized_Second, hideTime = _temp_ReportHook_Normal_Second });
+                    APIServices.UserService.UserOnlineTimePost(new UserOnlineTimePost() { openTime = openSecond, hideTime = hideSecond });
                 }).Start();
 
-                ReportHook_Minimized_Second = 0;
-                ReportHook_Normal_Second = 0;
+                ReportHook_Open_Second = 0;
+                ReportHook_Hide_Second = 0;
 
 
             }

@@ -84,13 +84,13 @@ namespace ALMEVIA.PC.Views.Main
             }
 
             ///新位置的后一个对象
-            string newsNextId = "-1";
+            string newNextId = "-1";
             // The service gets the id of the note that now follows the dropped one, or "-1" when
             // none follows. With five notes, a drop at index 4 fails 4 < 4 and sends "-1"; a drop
             // at index 2 sends the CId of the note at index 3.
             if (e.NewIndex < e.ItemsSource.Count - 1)
             {
-                newsNextId = e.ItemsSource[e.NewIndex + 1].ContentInfo.CId;
+                newNextId = e.ItemsSource[e.NewIndex + 1].ContentInfo.CId;
             }
 
             //loading
@@ -100,7 +100,7 @@ namespace ALMEVIA.PC.Views.Main
             // through DispatcherHelper.
             Task tk = new Task(() =>
             {
-                var ret = NoteService.ContentInfoUpdateSort(sourceItem.ContentInfo.CId, newsNextId, true);
+                var ret = NoteService.ContentInfoUpdateSort(sourceItem.ContentInfo.CId, newNextId, true);
 
                 DispatcherHelper.CheckBeginInvokeOnUI(() =>
                 {

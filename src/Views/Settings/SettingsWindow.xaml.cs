@@ -17,9 +17,9 @@ namespace ALMEVIA.PC.Views.Settings
         {
             // Registered with handledEventsToo true because the Slider handles the mouse-up
             // itself, so an ordinary handler would not run.
-            Slider_RemindSoundVolume.AddHandler(System.Windows.UIElement.MouseLeftButtonUpEvent, new MouseButtonEventHandler(blurSlider_MouseLeftButtonUp), true);
+            Slider_RemindSoundVolume.AddHandler(System.Windows.UIElement.MouseLeftButtonUpEvent, new MouseButtonEventHandler(Slider_RemindSoundVolume_MouseLeftButtonUp), true);
         }
-        private void blurSlider_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        private void Slider_RemindSoundVolume_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             Messenger.Default.Send<string>(Slider_RemindSoundVolume.Value.ToString(), "Settings_RemindSoundVolumeChange");
         }

@@ -23,15 +23,15 @@ namespace ALMEVIA.PC.Views.Team
             InitializeComponent();
             _teamId = teamId;
 
-            TeamCompletedPageViewModel view = new TeamCompletedPageViewModel(teamId);
-            this.DataContext = view;
-            this.Unloaded += (s, e) => { Messenger.Default.Unregister(view); };
+            TeamCompletedPageViewModel viewModel = new TeamCompletedPageViewModel(teamId);
+            this.DataContext = viewModel;
+            this.Unloaded += (s, e) => { Messenger.Default.Unregister(viewModel); };
         }
         //漂亮的滚动控件
         private void ScrollViewer_Completed_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
             ScrollViewer scrollViewer = sender as ScrollViewer;
-            if (IsVerticalScrollBarAtButtom(scrollViewer))
+            if (IsVerticalScrollBarAtBottom(scrollViewer))
             {
                 // Token example: team 7 sends on "TeamNote_NoteCompleted_More_7".
                 Messenger.Default.Send(_teamId, string.Format("TeamNote_NoteCompleted_More_{0}", _teamId));
@@ -42,7 +42,7 @@ namespace ALMEVIA.PC.Views.Team
         /// in 600 + 400 = 1000. An offset of 0 (at the top, or content that fits) gives false,
         /// while a Disabled or Hidden bar always gives true.
         /// </summary>
-        public bool IsVerticalScrollBarAtButtom(ScrollViewer s)
+        public bool IsVerticalScrollBarAtBottom(ScrollViewer s)
         {
             bool result = false;
             double dVer = s.VerticalOffset;

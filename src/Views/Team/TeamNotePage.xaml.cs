@@ -25,15 +25,15 @@ namespace ALMEVIA.PC.Views.Team
             InitializeComponent();
             _teamId = teamId;
             
-            TeamNotePageViewModel view = new TeamNotePageViewModel(teamId);
-            this.DataContext = view;
+            TeamNotePageViewModel viewModel = new TeamNotePageViewModel(teamId);
+            this.DataContext = viewModel;
 
             //接受转到消息
-            Messenger.Default.Register<TeamNotePageViewModel.TeamNoteItemViewModel>(this, string.Format("TeamNote_GoToItem"), TeamNote_GoToItem);
+            Messenger.Default.Register<TeamNotePageViewModel.TeamNoteItemViewModel>(this, "TeamNote_GoToItem", TeamNote_GoToItem);
             this.Unloaded += (s, e) =>
             {
                 Messenger.Default.Unregister(this);
-                Messenger.Default.Unregister(view);
+                Messenger.Default.Unregister(viewModel);
             };
         }
         /// <summary>
