@@ -409,10 +409,10 @@ namespace ALMEVIA.PC.ViewModel.Login
                 // The user id sent by LoginInfoViewModel.LoginInfoDeleteCommand selects the row,
                 // and only the first match is removed. If the list has not loaded yet or has no
                 // such id, nothing happens.
-                var linfoItem = LoginInfoItems.Where(c => c.LoginInfo.UserId == userId).FirstOrDefault();
-                if (linfoItem != null)
+                var loginInfoItem = LoginInfoItems.Where(c => c.LoginInfo.UserId == userId).FirstOrDefault();
+                if (loginInfoItem != null)
                 {
-                    LoginInfoItems.Remove(linfoItem);
+                    LoginInfoItems.Remove(loginInfoItem);
                 }
             });
             // Any failure while opening the database or restoring the last login is logged and
@@ -472,8 +472,8 @@ namespace ALMEVIA.PC.ViewModel.Login
                 // A new empty collection is assigned before any item is queued, so the UI
                 // callbacks below always add to this instance.
                 LoginInfoItems = new ObservableCollection<LoginInfoViewModel>();
-                List<LoginInfo> linfoItems = LoginService.GetLastLoginInfoList();
-                foreach (LoginInfo item in linfoItems)
+                List<LoginInfo> lastLoginInfos = LoginService.GetLastLoginInfoList();
+                foreach (LoginInfo item in lastLoginInfos)
                 {
                     // Entries without an account are skipped. A missing avatar is replaced by
                     // GlobalInfo.DefaultAvatar before the item view model is created.

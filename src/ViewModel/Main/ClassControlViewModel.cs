@@ -88,7 +88,7 @@ namespace ALMEVIA.PC.ViewModel.Main
             #endregion
 
             //初始化正式数据，启动线程并行加载
-            Task tas = new Task(() =>
+            Task task = new Task(() =>
             {
                 // Classes load before teams on the same task. TeamVMInit runs last and may select
                 // a team, so a stored id that matches a team wins over the class selection made
@@ -100,7 +100,7 @@ namespace ALMEVIA.PC.ViewModel.Main
             });
             // The task runs ClassVMInit and TeamVMInit off the UI thread. Only the team selection
             // step marshals back through DispatcherHelper.
-            tas.Start();
+            task.Start();
         }
         #endregion
 
@@ -1142,7 +1142,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                             if (dr == true)
                             {
                                 //启动线程
-                                Task tas = new Task(() =>
+                                Task task = new Task(() =>
                                 {
                                     //删除分类
                                     var result = NoteService.ClassInfoDelete(ClassId, true);
@@ -1159,7 +1159,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                                         Messenger.Default.Send<string>(ClassId, VMMessageToken.Class_ClassListReload);
                                     });
                                 });
-                                tas.Start();
+                                task.Start();
                             }
                         }, () =>
                         {
@@ -1190,7 +1190,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                             if (dr == true)
                             {
                                 //启动线程
-                                Task tas = new Task(() =>
+                                Task task = new Task(() =>
                                 {
                                     //清空分类
                                     var result = NoteService.ClassClear(ClassId, true);
@@ -1209,7 +1209,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                                         Messenger.Default.Send<string>(ClassId, VMMessageToken.Main_NotePanelReload);
                                     });
                                 });
-                                tas.Start();
+                                task.Start();
                             }
                         }, () =>
                         {
@@ -1276,7 +1276,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                             Messenger.Default.Send<string>(string.Format("{0},{1}", ClassId, tagSort), "_Class_ClassMove");
 
                             //保存排序
-                            Task tas = new Task(() =>
+                            Task task = new Task(() =>
                             {
                                 //有分类间 排序刷新
                                 var result = NoteService.ClassMove(ClassId, tagSort, true);
@@ -1293,7 +1293,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                                 });
 
                             });
-                            tas.Start();
+                            task.Start();
 
                         }, s =>
                         {

@@ -75,7 +75,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                     // the notice.
                     DispatcherTimer timer = new DispatcherTimer();
                     timer.Interval = new TimeSpan(0, 0, 0, 3);
-                    timer.Tick += (param0, param1) =>
+                    timer.Tick += (s, e) =>
                     {
                         IsShowTeamArrearsBox = false;
                         timer.Stop();

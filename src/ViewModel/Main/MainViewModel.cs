@@ -559,10 +559,10 @@ namespace ALMEVIA.PC.ViewModel.Main
                                 if (apiResult.data.isCompleted == 1)
                                 {
                                     //如果是即时团签
-                                    var mndContent = GlobalInfo.TempTeamRemindNoteList.Where(c => c.cId == apiResult.data.cId).FirstOrDefault();
-                                    if (mndContent != null)
+                                    var teamRemindNote = GlobalInfo.TempTeamRemindNoteList.Where(c => c.cId == apiResult.data.cId).FirstOrDefault();
+                                    if (teamRemindNote != null)
                                     {
-                                        GlobalInfo.TempTeamRemindNoteList.Remove(mndContent);
+                                        GlobalInfo.TempTeamRemindNoteList.Remove(teamRemindNote);
                                     }
                                 }
                                 ExpireRemindHandle();
@@ -931,7 +931,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                     else
                     {
                         //如果是当前团签页面
-                        bool isUse = false;
+                        bool isTeamPageShown = false;
                         // If the team's note page is already open, the item is opened directly.
                         // Otherwise the team is selected and its page switched to first.
                         if (CurMainPage.DataContext is MainPageViewModel)
@@ -944,7 +944,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                                 {
                                     if (teamMainPageVM.TeamDetailInfo.TeamId == SelectExpireRemindItem.RTypeId.ToInt())
                                     {
-                                        isUse = true;
+                                        isTeamPageShown = true;
                                         Messenger.Default.Send(SelectExpireRemindItem.CId
                                             , VMMessageToken.TeamNote_TeamNotePageGoItem(SelectExpireRemindItem.RTypeId.ToInt()));
                                     }
@@ -952,7 +952,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                             }
                         }
 
-                        if (!isUse)
+                        if (!isTeamPageShown)
                         {
                             Messenger.Default.Send(SelectExpireRemindItem.RTypeId.ToInt(), VMMessageToken.Class_TeamSelectChange);
                             Messenger.Default.Send(string.Format("TeamMainPage|{0}", SelectExpireRemindItem.RTypeId.ToInt()), VMMessageToken.Main_MainPagePanelChange);
@@ -1135,9 +1135,9 @@ namespace ALMEVIA.PC.ViewModel.Main
             InitTeamRemindItems();
 
             //提醒数据定时器
-            remindDataTimer.Tick += ReminDataTimerAction;
+            remindDataTimer.Tick += RemindDataTimerAction;
             // The 1-second interval must stay in step with the exact-second match in
-            // ReminDataTimerAction. A longer interval would skip reminders.
+            // RemindDataTimerAction. A longer interval would skip reminders.
             remindDataTimer.Interval = new TimeSpan(0, 0, 0, 1);
             remindDataTimer.Start();
 
@@ -1156,10 +1156,6 @@ namespace ALMEVIA.PC.ViewModel.Main
             GlobalInfo.SyncGetTimer.Interval = new TimeSpan(0, 0, 0, 10);
             GlobalInfo.SyncGetTimer.Start();
 
-            Task carryOutPlanTask = new Task(() =>
-            {
-            });
-            carryOutPlanTask.Start();
         }
 
         #endregion
@@ -1542,7 +1538,7 @@ namespace ALMEVIA.PC.ViewModel.Main
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        public void ReminDataTimerAction(object sender, EventArgs e)
+        public void RemindDataTimerAction(object sender, EventArgs e)
         {
             DateTime dtNow = DateTime.Now;
             DateTime dtLast = remindDataLastTime;
@@ -1742,9 +1738,9 @@ namespace ALMEVIA.PC.ViewModel.Main
                         //同步日志
                         if (result.data.syncClearDataResult.isClearAllTimeAxis)
                         {
-                            Messenger.Default.Send("Reload", "NoteTimeLogPage_NoteTimeAxis_LoadDataFormServer");
+                            Messenger.Default.Send("Reload", "NoteTimeLogPage_NoteTimeAxis_LoadDataFromServer");
                             Messenger.Default.Send("Reload",
-                                "NoteTimeLogPage_NoteCompleted_LoadDataFormServer");
+                                "NoteTimeLogPage_NoteCompleted_LoadDataFromServer");
                         }
 
                         //还原快照
@@ -1768,12 +1764,12 @@ namespace ALMEVIA.PC.ViewModel.Main
                                 if (result.data.syncContentLogDelResult.datas.Where(c => c.delType == 1).Count() > 0)
                                 {
                                     Messenger.Default.Send("Reload",
-                                        "NoteTimeLogPage_NoteCompleted_LoadDataFormServer");
+                                        "NoteTimeLogPage_NoteCompleted_LoadDataFromServer");
                                 }
                                 else if (result.data.syncContentLogDelResult.datas.Where(c => c.delType == 2).Count() > 0)
                                 {
                                     Messenger.Default.Send("Reload",
-                                        "NoteTimeLogPage_NoteTimeAxis_LoadDataFormServer");
+                                        "NoteTimeLogPage_NoteTimeAxis_LoadDataFromServer");
                                 }
                             }
                         }

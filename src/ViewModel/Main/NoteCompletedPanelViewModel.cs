@@ -53,7 +53,7 @@ namespace ALMEVIA.PC.ViewModel.Main
             NoteFontSize = UserService.SysSetInfoGet().ContentFontSize;
             // The first load passes true, so local data is still shown when the server has nothing
             // new.
-            LoadDataFormServer(true);
+            LoadDataFromServer(true);
             //加载分类数据
             Task task = new Task(() =>
             {
@@ -75,10 +75,10 @@ namespace ALMEVIA.PC.ViewModel.Main
 
             Messenger.Default.Register<string>(this, "NoteCompleted_DeleteData", LogDataDelete);
 
-            Messenger.Default.Register<string>(this, "NoteTimeLogPage_NoteCompleted_LoadDataFormServer", s =>
+            Messenger.Default.Register<string>(this, "NoteTimeLogPage_NoteCompleted_LoadDataFromServer", s =>
             {
                 var isLoadLocal = s == "Reload";
-                LoadDataFormServer(isLoadLocal);
+                LoadDataFromServer(isLoadLocal);
             });
             
         }
@@ -214,7 +214,7 @@ namespace ALMEVIA.PC.ViewModel.Main
         /// <summary>
         /// 向服务器请求数据
         /// </summary>
-        private void LoadDataFormServer(bool isLoadLocal = false)
+        private void LoadDataFromServer(bool isLoadLocal = false)
         {
             // The global flag blocks overlapping syncs. LoadCompletedItems also checks it, so the
             // flag must be cleared before the list reloads on every path.

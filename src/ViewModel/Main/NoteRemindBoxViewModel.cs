@@ -153,14 +153,14 @@ namespace ALMEVIA.PC.ViewModel.Main
                         IsShowRemindCycleSpecific = true;
                         if (RemindDateType == 1) //农历
                         {
-                            var dict1 = new[] {"初", "十", "廿", "三"};
-                            var dict2 = new[] {"一", "二", "三", "四", "五", "六", "七", "八", "九", "十"};
+                            var tensNames = new[] {"初", "十", "廿", "三"};
+                            var unitNames = new[] {"一", "二", "三", "四", "五", "六", "七", "八", "九", "十"};
                             for (var k = 1; k <= 30; k++)
                             {
                                 // Lunar day names come from the tens prefix and the units digit.
                                 // For example, k=11 gives (10/10=1, 10%10=0) and so "十十", while
                                 // k=21 gives "廿一".
-                                var name = string.Format("{0}{1}", dict1[(k-1)/10], dict2[(k-1)%10]);
+                                var name = string.Format("{0}{1}", tensNames[(k-1)/10], unitNames[(k-1)%10]);
                                 // Days 20 and 30 do not follow the prefix pattern and are set by
                                 // hand.
                                 name = k == 30 ? "三十" : k == 20 ? "廿十" : name;

@@ -128,7 +128,7 @@ namespace ALMEVIA.PC.ViewModel.Main
             // The search runs on a thread-pool task so typing is not blocked; the result list is
             // filled completely before it is assigned, so bindings see one finished collection.
             string key = SearchKey;
-            Action acion = () =>
+            Action action = () =>
             {
                 var list = new ObservableCollection<NoteItemViewModel>();
 
@@ -144,7 +144,7 @@ namespace ALMEVIA.PC.ViewModel.Main
 
             // Several searches can be running at once; only one whose key is still the search
             // text sets NoteItems.
-            new Task(acion).Start();
+            new Task(action).Start();
         }
 
         /// <summary>

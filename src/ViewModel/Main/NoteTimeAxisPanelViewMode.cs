@@ -174,7 +174,7 @@ namespace ALMEVIA.PC.ViewModel.Main
             NoteFontSize = UserService.SysSetInfoGet().ContentFontSize;
 
             //加载服务器时间轴数据
-            LoadDataFormServer(true);
+            LoadDataFromServer(true);
 
             //异步加载本地分类
             new Task(new Action(() => {
@@ -196,7 +196,7 @@ namespace ALMEVIA.PC.ViewModel.Main
             //删除数据
             Messenger.Default.Register<string>(this, "NoteTimeAxis_DeleteData", LogDataDelete);
             //加载服务器时间轴数据消息
-            Messenger.Default.Register<string>(this, "NoteTimeLogPage_NoteTimeAxis_LoadDataFormServer", s =>
+            Messenger.Default.Register<string>(this, "NoteTimeLogPage_NoteTimeAxis_LoadDataFromServer", s =>
             {
                 //重新加载数据
                 bool isLoadLocal = s == "Reload";
@@ -207,7 +207,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                     SearchKey = GlobalInfo.NoteSearchKey;
                     isLoadLocal = true;
                 }
-                LoadDataFormServer(isLoadLocal);
+                LoadDataFromServer(isLoadLocal);
             });
         }
         /// <summary>
@@ -215,7 +215,7 @@ namespace ALMEVIA.PC.ViewModel.Main
         /// 加载完成后，再从本地数据库加载
         /// </summary>
         /// <param name="isLoadLocal"></param>
-        private void LoadDataFormServer(bool isLoadLocal=false)
+        private void LoadDataFromServer(bool isLoadLocal=false)
         {
             // Guard against overlapping syncs. LoadTimeAxisItems checks the same flag and does
             // nothing while it is set.

@@ -74,7 +74,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                                     // The "NoteTimeAxisPanel" payload is not "Reload", so the
                                     // timeline view model reloads local data only when the search
                                     // key has changed.
-                                    Messenger.Default.Send<string>("NoteTimeAxisPanel", "NoteTimeLogPage_NoteTimeAxis_LoadDataFormServer");
+                                    Messenger.Default.Send<string>("NoteTimeAxisPanel", "NoteTimeLogPage_NoteTimeAxis_LoadDataFromServer");
                                 }
                                 CurPanel = NoteTimeAxisPanel;
                             }
@@ -87,7 +87,7 @@ namespace ALMEVIA.PC.ViewModel.Main
                             }
                             else
                             {
-                                Messenger.Default.Send<string>("NoteCompletedPanel", "NoteTimeLogPage_NoteCompleted_LoadDataFormServer");
+                                Messenger.Default.Send<string>("NoteCompletedPanel", "NoteTimeLogPage_NoteCompleted_LoadDataFromServer");
                             }
                             CurPanel = NoteCompletedPanel;
                         }

@@ -185,16 +185,16 @@ namespace ALMEVIA.PC.ViewModel.Settings
         #endregion
 
         #region 我的头像
-        private bool _isUploadAvatarl = false;
+        private bool _isUploadAvatar = false;
         /// <summary>
         /// 用户头像
         /// </summary>
         public bool IsUploadAvatar
         {
-            get { return _isUploadAvatarl; }
+            get { return _isUploadAvatar; }
             set
             {
-                _isUploadAvatarl = value;
+                _isUploadAvatar = value;
                 RaisePropertyChanged(() => IsUploadAvatar);
             }
         }
@@ -910,12 +910,10 @@ namespace ALMEVIA.PC.ViewModel.Settings
             bool isAutoStart = false;
             try
             {
-                string fileName = System.Environment.CurrentDirectory + "/torlario.exe";
-                string fileName1 = System.Windows.Forms.Application.ExecutablePath;
                 RegistryKey key = Registry.CurrentUser;//HKEY_CURRENT_USER
-                RegistryKey key2 = key.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Run");
-                object objResult = key2.GetValue("MineRia");
-                key2.Close();
+                RegistryKey runKey = key.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Run");
+                object objResult = runKey.GetValue("MineRia");
+                runKey.Close();
                 if (objResult != null)
                 {
                     isAutoStart = true;

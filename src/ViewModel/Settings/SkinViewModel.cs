@@ -80,7 +80,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                         UserLocalConfigInfo userLocalInfo = UserService.UserLocalConfigInfoGet();
                         // Percent to fraction, e.g. 85 becomes 0.85. Opacity is saved locally
                         // before the server call, so it persists even if the colour save fails.
-                        userLocalInfo.SkinOpacity = (double)(SkinOpacity / 100d);
+                        userLocalInfo.SkinOpacity = SkinOpacity / 100d;
                         UserService.UserLocalConfigInfoSave(userLocalInfo);
 
                         //皮肤颜色
@@ -138,7 +138,7 @@ namespace ALMEVIA.PC.ViewModel.Settings
                     ?? (_skinOpacityChangeCommand = new RelayCommand(() =>
                     {
                         // Preview only: sends the fraction to listeners without saving anything.
-                        double newOpacity = (double)(SkinOpacity / 100d);
+                        double newOpacity = SkinOpacity / 100d;
                         Messenger.Default.Send(newOpacity, VMMessageToken.Skin_SkinOpacityChange);
                     }, false));
             }
