@@ -89,10 +89,10 @@ namespace ALMEVIA.PC.ViewModel.Team
                 TeamDetailInfo = teamInfo;
 
                 //加载成员列表
-                ObservableCollection<TeamUserItemViewModel> tMorItems = new ObservableCollection<TeamUserItemViewModel>();
+                ObservableCollection<TeamUserItemViewModel> teamUserItems = new ObservableCollection<TeamUserItemViewModel>();
                 // A synthetic entry with UserId 0 goes first, so selecting it sends userId = 0 (no
                 // member filter), the same default as _selectedUserId.
-                tMorItems.Add(new TeamUserItemViewModel()
+                teamUserItems.Add(new TeamUserItemViewModel()
                 {
                     UserId = 0,
                     UserRealName = "全部成员"
@@ -114,12 +114,12 @@ namespace ALMEVIA.PC.ViewModel.Team
                             UserNick = model.userNick,
                             UserRealName = model.userRealName
                         };
-                        tMorItems.Add(item);
+                        teamUserItems.Add(item);
                     }
                     // The whole collection is swapped in from the background thread rather than
                     // added to item by item, so the bound ObservableCollection is never modified
                     // off the UI thread.
-                    TeamUserItems = tMorItems;
+                    TeamUserItems = teamUserItems;
                 }               
             });
             task.Start();
@@ -231,10 +231,10 @@ namespace ALMEVIA.PC.ViewModel.Team
                             vm.IsImportant = true;
                         }
 
-                        DateTime? dDt = apiModel.logObj.newRemindInfo.remindDelayTime.ToDateOrNull();
+                        DateTime? delayTime = apiModel.logObj.newRemindInfo.remindDelayTime.ToDateOrNull();
                         // Delay is shown only while the delay time is still in the future at
                         // conversion time; an unparsable or empty value gives null and no marker.
-                        if (dDt != null && dDt > DateTime.Now)
+                        if (delayTime != null && delayTime > DateTime.Now)
                         {
                             vm.IsDelayTime = true;
                         }

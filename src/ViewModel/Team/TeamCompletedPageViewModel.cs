@@ -359,34 +359,34 @@ namespace ALMEVIA.PC.ViewModel.Team
         /// <returns></returns>
         private TeamCompletedItemViewModel ConvertToVM(NoteCompletedInfo apiModel)
         {
-            TeamCompletedItemViewModel vmModel = new TeamCompletedItemViewModel();
+            TeamCompletedItemViewModel completedItemVM = new TeamCompletedItemViewModel();
 
-            vmModel.TeamId = _teamId;
-            vmModel.TId = apiModel.tId;
-            vmModel.CId = apiModel.cId;
-            vmModel.Content = apiModel.content;
+            completedItemVM.TeamId = _teamId;
+            completedItemVM.TId = apiModel.tId;
+            completedItemVM.CId = apiModel.cId;
+            completedItemVM.Content = apiModel.content;
             // This formats the completion time for display, for example 2019/03/05 14:07.
-            vmModel.CompletedTime = apiModel.completedTime.ToDate().ToString("yyyy/MM/dd HH:mm");
-            vmModel.IsOverTime = apiModel.isOverTime;
-            vmModel.IsImportant = apiModel.isImportant;
-            vmModel.IsDelayTime = apiModel.isDelay;
+            completedItemVM.CompletedTime = apiModel.completedTime.ToDate().ToString("yyyy/MM/dd HH:mm");
+            completedItemVM.IsOverTime = apiModel.isOverTime;
+            completedItemVM.IsImportant = apiModel.isImportant;
+            completedItemVM.IsDelayTime = apiModel.isDelay;
 
             // Only overdue items get the red dot. Every other item is set back to the default
             // color.
-            if (vmModel.IsOverTime)
+            if (completedItemVM.IsOverTime)
             {
                 //逾期-原点红色
-                vmModel.DotColour = GlobalInfo.NoteFontDotRedColor;
+                completedItemVM.DotColour = GlobalInfo.NoteFontDotRedColor;
             }
             else
             {
                 //默认原点
-                vmModel.DotColour = GlobalInfo.NoteFontDotDefaultColor;
+                completedItemVM.DotColour = GlobalInfo.NoteFontDotDefaultColor;
             }
 
             // Start with an empty collection so TeamAppointeeItems is never null, even when
             // appointees is null.
-            vmModel.TeamAppointeeItems = new ObservableCollection<TeamAppointeeItemViewModel>();
+            completedItemVM.TeamAppointeeItems = new ObservableCollection<TeamAppointeeItemViewModel>();
 
             // When completedType is -1, the row shows the creator with State 2 in place of the
             // appointees. Otherwise it shows the appointees, or an empty list when none are
@@ -410,13 +410,13 @@ namespace ALMEVIA.PC.ViewModel.Team
                         teamAppointeeItems.Add(teamAppointeeItem);
                     }
 
-                    vmModel.TeamAppointeeItems = teamAppointeeItems;
+                    completedItemVM.TeamAppointeeItems = teamAppointeeItems;
                 }
             }
             else
             {
                 //添加创建人
-                vmModel.TeamAppointeeItems.Add(new TeamAppointeeItemViewModel()
+                completedItemVM.TeamAppointeeItems.Add(new TeamAppointeeItemViewModel()
                 {
                     UserId = apiModel.userId,
                     UserRealName = apiModel.userRealName,
@@ -427,14 +427,14 @@ namespace ALMEVIA.PC.ViewModel.Team
             //被派人部分填写
             if (apiModel.completedType == 1)
             {
-                vmModel.AppointeeIcon = "/ALMEVIA.PC;component/Themes/image/team/team_assign_part.png";
+                completedItemVM.AppointeeIcon = "/ALMEVIA.PC;component/Themes/image/team/team_assign_part.png";
             }
             else
             {
-                vmModel.AppointeeIcon = "/ALMEVIA.PC;component/Themes/image/team/team_assign.png";
+                completedItemVM.AppointeeIcon = "/ALMEVIA.PC;component/Themes/image/team/team_assign.png";
             }
 
-            return vmModel;
+            return completedItemVM;
         }
 
         #region 团队工作完成列表-列表项

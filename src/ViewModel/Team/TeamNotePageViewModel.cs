@@ -230,10 +230,10 @@ namespace ALMEVIA.PC.ViewModel.Team
                 {
                     if (item.IsAppointee)
                     {
-                        TeamAppointeeItemViewModel uappointeeItem = item.TeamAppointeeItems.Where(c => c.UserId == GlobalInfo.UserId && c.State == 0).FirstOrDefault();
-                        if (uappointeeItem != null)
+                        TeamAppointeeItemViewModel myAppointeeItem = item.TeamAppointeeItems.Where(c => c.UserId == GlobalInfo.UserId && c.State == 0).FirstOrDefault();
+                        if (myAppointeeItem != null)
                         {
-                            uappointeeItem.State = 1;
+                            myAppointeeItem.State = 1;
                             contentIds.Add(item.CId);
                         }
                     }
@@ -1136,7 +1136,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                         // the note is appended.
                         if (teamDetailInfo.NoteAddPositionType == 1)
                         {
-                            addContentInfo.cId = $"Content_ClientId_{_teamId}_1"; ;
+                            addContentInfo.cId = $"Content_ClientId_{_teamId}_1";
                             TeamNoteItemViewModel firstItem = TeamNoteItems.FirstOrDefault();
                             if (firstItem != null)
                             {

@@ -464,13 +464,13 @@ namespace ALMEVIA.PC.ViewModel.Team
                         // IsSelect ticks are kept only if they are already in RemindCycleSpecific.
                         // For example, if the stored value is "1,3,5", then under the weekly cycle
                         // Monday, Wednesday and Friday come back ticked.
-                        var s = new ObservableCollection<NoteRemindCycleSpecificViewModel>();
+                        var specificItems = new ObservableCollection<NoteRemindCycleSpecificViewModel>();
                         if (this.RemindCycleType == 2)
                         {
                             this.IsShowRemindCycleSpecific = true;
                             for (int i = 1; i <= 7; i++)
                             {
-                                var NoteRemindCycleSpecificVM = new NoteRemindCycleSpecificViewModel
+                                var specificVM = new NoteRemindCycleSpecificViewModel
                                 {
                                     SpecificValue=i.ToString(),
                                     SpecificName = string.Format("周{0}", "一二三四五六日"[i - 1]),
@@ -483,10 +483,10 @@ namespace ALMEVIA.PC.ViewModel.Team
                                     // "" so this Split always has a string to work on.
                                     if (this.RemindCycleSpecific.Split(',').Contains(i.ToString()))
                                     {
-                                        NoteRemindCycleSpecificVM.IsSelect = true;
+                                        specificVM.IsSelect = true;
                                     }
                                 }
-                                s.Add(NoteRemindCycleSpecificVM);
+                                specificItems.Add(specificVM);
                             }
                         }
                         else if (this.RemindCycleType == 3)
@@ -508,7 +508,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                                     , "初十廿三"[(i - 1) / 10]
                                     , "一二三四五六七八九十"[(i - 1) % 10]);
                                     str = i == 30 ? "三十" : i == 20 ? "二十" : str;
-                                    var NoteRemindCycleSpecificVM = new NoteRemindCycleSpecificViewModel
+                                    var specificVM = new NoteRemindCycleSpecificViewModel
                                     {
                                         SpecificValue = i.ToString(),
                                         SpecificName = str,
@@ -517,17 +517,17 @@ namespace ALMEVIA.PC.ViewModel.Team
                                     {
                                         if (this.RemindCycleSpecific.Split(',').Contains(i.ToString()))
                                         {
-                                            NoteRemindCycleSpecificVM.IsSelect = true;
+                                            specificVM.IsSelect = true;
                                         }
                                     }
-                                    s.Add(NoteRemindCycleSpecificVM);
+                                    specificItems.Add(specificVM);
                                 }
                             }
                             else
                             {
                                 for (int i = 1; i <= 31; i++)
                                 {
-                                    var NoteRemindCycleSpecificVM = new NoteRemindCycleSpecificViewModel
+                                    var specificVM = new NoteRemindCycleSpecificViewModel
                                     {
                                         SpecificValue = i.ToString(),
                                         SpecificName = i.ToString(),
@@ -536,10 +536,10 @@ namespace ALMEVIA.PC.ViewModel.Team
                                     {
                                         if (this.RemindCycleSpecific.Split(',').Contains(i.ToString()))
                                         {
-                                            NoteRemindCycleSpecificVM.IsSelect = true;
+                                            specificVM.IsSelect = true;
                                         }
                                     }
-                                    s.Add(NoteRemindCycleSpecificVM);
+                                    specificItems.Add(specificVM);
                                 }
                             }
                         }
@@ -548,7 +548,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                             this.IsShowRemindCycleSpecific = true;
                             for (int i = 1; i <= 12; i++)
                             {
-                                var NoteRemindCycleSpecificVM = new NoteRemindCycleSpecificViewModel
+                                var specificVM = new NoteRemindCycleSpecificViewModel
                                 {
                                     SpecificValue = i.ToString(),
                                     SpecificName = string.Format("{0}月", i),
@@ -557,18 +557,18 @@ namespace ALMEVIA.PC.ViewModel.Team
                                 {
                                     if (this.RemindCycleSpecific.Split(',').Contains(i.ToString()))
                                     {
-                                        NoteRemindCycleSpecificVM.IsSelect = true;
+                                        specificVM.IsSelect = true;
                                     }
                                 }
-                                s.Add(NoteRemindCycleSpecificVM);
+                                specificItems.Add(specificVM);
                             }
                         }
                         else
                         {
                             this.IsShowRemindCycleSpecific = false;
-                            s.Clear();
+                            specificItems.Clear();
                         }
-                        RemindCycleSpecificItems = s;
+                        RemindCycleSpecificItems = specificItems;
                     }));
             }
             set { _remindCycleTypeChangeCommand = value; }
@@ -1006,7 +1006,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                                 // Monday and Friday give "1,5". A non-repeating cycle leaves this
                                 // field unset.
                                 remindSetting.remindCycleSpecific = string.Join(","
-                                    , RemindCycleSpecificItems.Where(c => c.IsSelect).Select(c => c.SpecificValue)); ;
+                                    , RemindCycleSpecificItems.Where(c => c.IsSelect).Select(c => c.SpecificValue));
                             }
 
                             remindSetting.remindRealDateTime = RemindDateTime.ToString();

@@ -178,7 +178,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                         // The page is reset before loading so the first page replaces the list
                         // instead of being appended to old results.
                         _dataPage = 1;
-                        LoadTeamSerachItems();
+                        LoadTeamSearchItems();
                     }));
             }
             set
@@ -199,12 +199,12 @@ namespace ALMEVIA.PC.ViewModel.Team
                         {
                             return;
                         }
-                        // The page number moves forward before loading, and LoadTeamSerachItems
+                        // The page number moves forward before loading, and LoadTeamSearchItems
                         // reads _dataPage to decide between append and replace. Because of the
                         // count guard above, nothing is loaded until a first search has produced
                         // items.
                         _dataPage++;
-                        LoadTeamSerachItems();
+                        LoadTeamSearchItems();
                     }));
             }
             set
@@ -226,7 +226,7 @@ namespace ALMEVIA.PC.ViewModel.Team
             });
             taskLoad.Start();
         }
-        private void LoadTeamSerachItems()
+        private void LoadTeamSearchItems()
         {
             // The same value is sent as the request's pageSize and used to detect the last page.
             // Change both together or the More button logic breaks.
@@ -344,18 +344,18 @@ namespace ALMEVIA.PC.ViewModel.Team
             //执行参与者
             if (apiModel.assignSetting != null)
             {
-                var TeamAppointeeItems = new ObservableCollection<TeamAppointeeItemViewModel>();
+                var appointeeItems = new ObservableCollection<TeamAppointeeItemViewModel>();
                 foreach (var item in apiModel.assignSetting)
                 {
-                    TeamAppointeeItemViewModel tmpTaslAppointeeVM = new TeamAppointeeItemViewModel()
+                    TeamAppointeeItemViewModel appointeeItemVM = new TeamAppointeeItemViewModel()
                     {
                         UserId = item.userId,
                         UserRealName = item.userRealName,
                         State = item.state
                     };
-                    TeamAppointeeItems.Add(tmpTaslAppointeeVM);
+                    appointeeItems.Add(appointeeItemVM);
                 }
-                itemVM.TeamAppointeeItems = TeamAppointeeItems;
+                itemVM.TeamAppointeeItems = appointeeItems;
                 // IsAppointee is set only when at least one assignee came back. An empty list
                 // leaves it false while still assigning the empty collection.
                 if (itemVM.TeamAppointeeItems.Count > 0)
@@ -706,16 +706,15 @@ namespace ALMEVIA.PC.ViewModel.Team
                             //检测当前界面
                             if (GlobalInfo.MainPage != null && GlobalInfo.MainPage.DataContext is MainPageViewModel)
                             {
-                                MainPageViewModel MainVM = GlobalInfo.MainPage.DataContext as MainPageViewModel;
+                                MainPageViewModel mainVM = GlobalInfo.MainPage.DataContext as MainPageViewModel;
                                 //哪个panel
-                                if (MainVM.CurMainPanel.DataContext is TeamMainPageViewModel)
+                                if (mainVM.CurMainPanel.DataContext is TeamMainPageViewModel)
                                 {
-                                    TeamMainPageViewModel TeamMainVM = MainVM.CurMainPanel.DataContext as TeamMainPageViewModel;
-                                    if (TeamMainVM.CurPage.DataContext is TeamNotePageViewModel)
+                                    TeamMainPageViewModel teamMainVM = mainVM.CurMainPanel.DataContext as TeamMainPageViewModel;
+                                    if (teamMainVM.CurPage.DataContext is TeamNotePageViewModel)
                                     {
-                                        var TeamMainPageVM = TeamMainVM.CurPage.DataContext as TeamNotePageViewModel;
                                         //检测ID,直接跳转
-                                        if (TeamMainVM.TeamDetailInfo.TeamId == this.TeamId)
+                                        if (teamMainVM.TeamDetailInfo.TeamId == this.TeamId)
                                         {
                                             isOpen = true;
                                             Messenger.Default.Send(this.CId, VMMessageToken.TeamNote_TeamNotePageGoItem(ExtConvert.ToInt(this.TeamId)));

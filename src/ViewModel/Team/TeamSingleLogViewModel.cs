@@ -166,10 +166,10 @@ namespace ALMEVIA.PC.ViewModel.Team
                     }
 
                     //延期处理
-                    DateTime? rDelayTime = apiModel.logObj.newRemindInfo.remindDelayTime.ToDateOrNull();
+                    DateTime? delayTime = apiModel.logObj.newRemindInfo.remindDelayTime.ToDateOrNull();
                     // A delay only counts while its time is still in the future; a past or
                     // unparsable delay time leaves IsDelayTime false.
-                    if (rDelayTime.HasValue && rDelayTime.Value > DateTime.Now)
+                    if (delayTime.HasValue && delayTime.Value > DateTime.Now)
                     {
                         vm.IsDelayTime = true;
                     }
@@ -186,7 +186,7 @@ namespace ALMEVIA.PC.ViewModel.Team
                         vm.AppointeeIcon = "/ALMEVIA.PC;component/Themes/image/team/team_assign_part.png";
                     }
 
-                    ObservableCollection<TeamAppointeeItemViewModel> appontees = new ObservableCollection<TeamAppointeeItemViewModel>();
+                    ObservableCollection<TeamAppointeeItemViewModel> appointees = new ObservableCollection<TeamAppointeeItemViewModel>();
                     // A null appointeesUser list throws here when newAppointeeInfo itself is
                     // present.
                     foreach (var user in apiModel.logObj.newAppointeeInfo.appointeesUser)
@@ -197,9 +197,9 @@ namespace ALMEVIA.PC.ViewModel.Team
                             UserRealName = user.userRealName,
                             State = user.state,
                         };
-                        appontees.Add(item);
+                        appointees.Add(item);
                     }
-                    vm.TeamAppointeeItems = appontees;
+                    vm.TeamAppointeeItems = appointees;
                 }
             }
 
